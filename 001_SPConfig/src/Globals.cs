@@ -1,0 +1,344 @@
+using SPConfig.RemoteControl.Modules.SP231.Data;
+using System.Runtime.CompilerServices;
+using System.Collections.Generic;
+using System.Data;
+using System.Web.UI;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Media.Animation;
+using System.Drawing.Imaging;
+using System.Drawing.Drawing2D;
+using System.Windows.Media.Media3D;
+using System.Windows.Resources;
+using System.Windows.Markup;
+using System.Windows.Media.TextFormatting;
+using System.Windows.Interop;
+using System.Windows.Controls.Primitives;
+using System.Windows.Forms;
+using System.Management;
+using System.Data.OleDb;
+using System.Data.SqlClient;
+using System.IO.Ports;
+using System.Security.Cryptography.X509Certificates;
+using Microsoft.Win32;
+using WindowsFormsApplication1;
+using System.Deployment.Application;
+
+namespace SPConfig
+{
+    /// <summary>
+    /// Shared application-wide state. Many members must be set before other classes run:
+    /// rcSp231PartitionsData reads remoteControlLanguage and remoteCondtrolDataTable in its field
+    /// initializers, and it reads valueRow, Data, rcUserRights, rcSP231Partitions and
+    /// mainRemoteControlWindow when loading areas.
+    /// </summary>
+    public static class Globals
+    {
+        /// <summary>
+        /// Selects which panel family is being driven. Only SP3 changes area handling here: in
+        /// SetStartingDataG16 it turns on stay zones and the stay and sleep captions.
+        /// </summary>
+        public enum RelayDevice
+        {
+            SP2 = 0,
+            SP3 = 1,
+            SK3 = 2
+        }
+        public static RelayDevice relayDevice;
+        public static string[] pumps;
+        public static string[] sizes;
+        public static string[] workTypes;
+        public static string[] bombSizes;
+        public static string[] s;
+        public static string[] pAvidas;
+        public static string[] haidrostats;
+        public static string[] perdas;
+        public static string[] blioks;
+        public static string[] boritimai;
+        public static string[] cheks;
+        public static string[] baterjus;
+        public static string[] v;
+        public static string[] volts;
+        public static string[] KtypesWrt;
+        public static string[] KtypesRdd;
+        public static string[] ktypesSp3WrtSK3Phone;
+        public static string[] Languages;
+        public static string[] LanguagesInDB;
+
+        public static double lang;
+
+        public static int gaunamuImasIlgis;
+
+        public static double butina;
+        public static double sustoktas;
+
+        /// <summary>
+        /// Register image read from the panel. SetData reads area blocks from it starting at index
+        /// 20112, so it must hold at least 20081 + 31 * areaCount + 30 entries.
+        /// </summary>
+        public static int[] Data;
+
+        public static bool klaidaCRC;
+
+        public static bool[] Coils;
+        public static bool[] CoilsSet;
+
+        public static int[] Input;
+
+        public static int[] Wrt;
+
+        public static int[] IntIn;
+
+        public static int[] UserWrt;
+
+        public static int[] UserRdd;
+
+        public static bool[] Discret;
+        public static bool[] DiscreteSet;
+
+        public static int[] NormalMode;
+
+        public static int[] HyconectedSensors;
+
+        public static int[] WrtBuf;
+        public static int[] RddBuf;
+
+        /// <summary>
+        /// Starts at zero explicitly. Every other numeric field starts at its type default.
+        /// </summary>
+        public static int daugkartines = 0;
+
+        public static bool compare;
+
+        public static byte S;
+
+        public static bool[] SwithBoolValues;
+
+        public static int lenrtn;
+
+        public static int[] Rdd;
+
+        public static int begin;
+        public static int prev;
+
+        public static int tipai;
+        public static int tipui;
+        public static int tipuiSP3;
+        public static int tipuiSK3Phone;
+
+        public static DataTable dataTableMEM;
+
+        public static bool[] connectedIRSensors;
+        public static bool pasibaige;
+
+        public static bool IKopija;
+
+        public static double versija;
+        public static double versija100;
+
+        public static string[] inputTypesT;
+        public static bool[] inputTypesF;
+        public static int[] inputTypesI;
+        public static string[] inputTypesSP3WrtSK3Phone;
+        public static string[] inputCats;
+        public static bool[] inputTypesHasCat;
+        public static string[] outputTypesT;
+        public static bool[] outputTypesF;
+        public static int[] outputTypesI;
+        public static string[] SComonitoringDescriptionT;
+        public static bool[] SComonitoringDescriptionF;
+        public static int[] SComonitoringDescriptionI;
+        public static string[] bitMask;
+        public static bool sendListIFC;
+        public static string deviceID;
+        public static string deviceSecurityID;
+        public static string crc;
+        public static string actualPilnoCRCIndex;
+        public static string actualPilnoCRCKeyForWrite;
+        public static string pilnoCRCKeyForWrite;
+        public static string actualPilnoCRC;
+        /// <summary>
+        /// Comma-separated row. The fifth field (index 4) holds two state characters per area, in
+        /// area order, so 8 areas need 16 characters.
+        /// </summary>
+        public static string valueRow;
+
+        public static int begin1;
+        public static int begin2;
+        public static int begin3;
+        public static int begin4;
+
+        public static bool startas;
+        public static bool sustok;
+
+        public static int[] ioModulis;
+        public static bool trisLygio;
+        public static bool protEtiketesNustatymai;
+        public static bool wasConnect;
+        public static bool pinOpened;
+        public static bool pincodeFromDB;
+        public static System.Windows.Threading.DispatcherTimer kronas;
+        public static int senosIi;
+
+        public static bool[] skyriaiGaliUzdaryti;
+
+        public static bool[] irenginiogaliuzdaryti;
+
+        public static bool[] armed;
+
+        public static int from01;
+        public static int to02;
+
+        public static int intUserLogin;
+
+        public static int normalModeOff;
+
+        public static bool modeStayEnabled;
+        public static bool modeSleepEnabled;
+
+        public static bool pagalbaAtidaryta;
+
+        public static bool exitAfterRead;
+
+        public static bool armSensors;
+
+        public static byte serialNumberFirst;
+        public static byte serialNumberSecond;
+        public static byte serialNumberThird;
+
+        public static bool deviceIsSk3;
+
+        public static byte[] smsTemp;
+
+        public static string presetConfigPath;
+        public static bool presetConfigExport;
+
+        public static int maxDevicesCount;
+
+        public static string ethIP;
+        public static string ethMask;
+        public static string ethGateway;
+        public static string ethDns;
+        public static string ethLocalPort;
+        public static string ethRemotePort;
+        public static string wifiIP;
+        public static string wifiMask;
+        public static string wifiGateway;
+        public static string wifiDns;
+        public static string wifiLocalPort;
+        public static string wifiRemotePort;
+        public static string gprsAPN;
+        public static string gprsLogin;
+        public static string gprsPass;
+        public static string mobGatewayIP;
+        public static string mobGatewayPort;
+        public static string remoteComputerPort;
+        public static string monitoringDir;
+        public static string mobGatewayDir;
+        public static string CSCode;
+        public static string dnsIP;
+        public static string SPAdminPass;
+        public static string SPMonitoringPass;
+        public static string DeviceLogin;
+        public static string DevicePass;
+
+        public static List<System.Windows.Controls.Control> changedControls;
+        public static List<System.Windows.Controls.Control> activeControls;
+
+        public static int GHour;
+        public static int GMinute;
+        public static int GSecond;
+        public static int GDay;
+        public static int GMonth;
+        public static int GYear;
+
+        public static double updateCheckCtrl;
+
+        public static decimal controlPanelSummerVersion;
+
+        public static bool windowShowSatus;
+
+        public static WindowState mainWindowState;
+
+        public static bool needToTranslate;
+        public static int languageLengh;
+        public static int startAdressOfLanugage;
+        public static string configurationFileName;
+        public static string language;
+        public static string platform;
+
+        public static LanguageMap langMap;
+
+        public static string pinKeyboardCode;
+        public static string pinArm;
+        public static string pinDisa;
+        public static string pinPera;
+
+        public static int MSPortNameDiff;
+
+        public static ConsoleOutput consoleOutput;
+
+        public static double softwareVersion;
+        public static bool console;
+
+        public static string SmsPassword;
+        /// <summary>
+        /// Off by default, so SMS code checking stays on unless something enables it.
+        /// </summary>
+        public static bool SmsCodeIgnoringEnabled = false;
+
+        public static string SmsOutputAlarmOn;
+        public static string SmsOutputAlarmOff;
+
+        public static RemoteControl.Modules.SP231.Data.rcSp231OutputData rcSp231OutputData;
+
+        public static RemoteControl.Modules.SP231.rcSp231Video rcSP231Cctv;
+        public static RemoteControl.Modules.SP231.rcSp231Partitions rcSP231Partitions;
+
+        public static RemoteControl.mainWindow mainRemoteControlWindow;
+
+        /// <summary>
+        /// Language index passed to Translator together with remoteCondtrolDataTable. Both are read
+        /// once, when an rcSp231PartitionsData is created, so changing them later does not
+        /// re-translate existing captions.
+        /// </summary>
+        public static int remoteControlLanguage;
+
+        public static string[] rcUserList;
+
+        public static DataTable remoteCondtrolDataTable;
+        public static bool connectedWithComputer;
+
+        public static User rcUser;
+        /// <summary>
+        /// Per-area permission and enable flags, indexed from 0 by area number minus 1. Partitions
+        /// and PartitionsEnableStatus need at least areaCount entries.
+        /// </summary>
+        public static UserRights rcUserRights;
+
+        public static string credentialsFileName;
+        public static UsernamePasswords usernamePasswords;
+
+        /// <summary>
+        /// By default only the state view and the grid view are shown; the image view and structure
+        /// view start hidden.
+        /// </summary>
+        public static bool partitionDisplayState = true;
+        public static bool partitionDisplayGrid = true;
+        public static bool partitionDisplayImage = false;
+        public static bool partitionDisplayStructure = false;
+
+        public static int GraphicHangingFileNameNumber;
+
+        /// <summary>
+        /// Font family name applied by name, so it must exist on the machine or WPF falls back to
+        /// another font.
+        /// </summary>
+        public static string MainFont = "Calibri";
+
+        public static bool DelayFirstStart = false;
+        public static bool MessageForDelay = true;
+
+        public static int lenbyte;
+    }
+}
