@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Text;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Threading;
 using System.IO.Ports;
@@ -36,8 +34,8 @@ namespace SPConfig
         }
         /// <summary>
         /// Fills the port list before setPortName, so the index it selects lines up with the
-        /// entries in the combo box. The periodic rescan then starts on a new thread each time this
-        /// is called.
+        /// entries in the combo box. The periodic rescan then starts on a new thread, which replaces
+        /// the one a previous call started.
         /// </summary>
         public static COMPort showWindow(string currentLanguage, DataTable dt, string portName)
         {
@@ -58,6 +56,11 @@ namespace SPConfig
             }
             comPort.ScanSerial();
             comPort.setPortName(portName);
+            try
+            {
+                scanThread.Abort();
+            }
+            catch { }
             scanThread = new Thread(comPort.scanAllPorts);
             scanThread.Start();
 
@@ -183,9 +186,7 @@ namespace SPConfig
             if ((errosInInitAndOpenSerialCOM == false) || (MainWindow.comPortName == this.cmbCOMPort.Text))
             {
                 MainWindow.comPortName = this.cmbCOMPort.Text;
-                // Text already holds the full port name, so this label shows the "COM" prefix
-                // twice, for example "COMCOM3".
-                Globals.mainWindow.statusLabelCOM.Content = "State: COM" + this.cmbCOMPort.Text;
+                Globals.mainWindow.statusLabelCOM.Content = "State: " + this.cmbCOMPort.Text;
                 
                 if (cmbCOMPort.Text == "")
                 {
@@ -269,20 +270,21 @@ namespace SPConfig
         }
         /// <summary>
         /// Polls the device list every 3 seconds until a device with the matching VID/PID is found
-        /// or nowSearching is cleared. The WMI query itself runs on the UI thread.
+        /// or nowSearching is cleared. The WMI query itself runs on the UI thread, so its errors are
+        /// caught there.
         /// </summary>
         private void searchedFirstCOMPort()
         {
             Action act = null;
             string portName = "";
-            try
+            nowSearching = true;
+            while (nowSearching)
             {
-                nowSearching = true;
-                while (nowSearching)
-                {
-                    Dispatcher dispatcher = comPort.Dispatcher;
-                    if (act == null)
-                        act = new Action(() =>
+                Dispatcher dispatcher = comPort.Dispatcher;
+                if (act == null)
+                    act = new Action(() =>
+                    {
+                        try
                         {
                             ManagementObjectSearcher objMOS = new ManagementObjectSearcher("SELECT * FROM Win32_PnPEntity");
                             ManagementObjectCollection objMOC = objMOS.Get();
@@ -292,10 +294,7 @@ namespace SPConfig
                             {
                                 pnpDeviceId = mo.GetPropertyValue("PNPDeviceID") as string;
                                 name = mo.GetPropertyValue("Name") as string;
-                                // PNPDeviceID can be null for some entries, and Contains would
-                                // then throw a NullReferenceException. That exception is not
-                                // caught here.
-                                if (pnpDeviceId.Contains("VID_04D8") && pnpDeviceId.Contains("PID_000A"))
+                                if (pnpDeviceId != null && pnpDeviceId.Contains("VID_04D8") && pnpDeviceId.Contains("PID_000A"))
                                 {
                                     // Takes the text between "(" and ")" in the device name. For
                                     // example, "Device (COM5)" gives "COM5".
@@ -325,12 +324,12 @@ namespace SPConfig
                                 // empty entry.
                                 this.setPortName("");
                             }
-                        });
-                    dispatcher.BeginInvoke(act, null);
-                    Thread.Sleep(3000);
-                }
+                        }
+                        catch (ManagementException) { }
+                    });
+                dispatcher.BeginInvoke(act, null);
+                Thread.Sleep(3000);
             }
-            catch (ManagementException) { }
         }
 
         private void cmbCOMPort_SelectionChanged(object sender, SelectionChangedEventArgs e)

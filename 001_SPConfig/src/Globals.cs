@@ -1,28 +1,6 @@
-using SPConfig.RemoteControl.Modules.SP231.Data;
-using System.Runtime.CompilerServices;
 using System.Collections.Generic;
 using System.Data;
-using System.Web.UI;
 using System.Windows;
-using System.Windows.Controls;
-using System.Windows.Media.Animation;
-using System.Drawing.Imaging;
-using System.Drawing.Drawing2D;
-using System.Windows.Media.Media3D;
-using System.Windows.Resources;
-using System.Windows.Markup;
-using System.Windows.Media.TextFormatting;
-using System.Windows.Interop;
-using System.Windows.Controls.Primitives;
-using System.Windows.Forms;
-using System.Management;
-using System.Data.OleDb;
-using System.Data.SqlClient;
-using System.IO.Ports;
-using System.Security.Cryptography.X509Certificates;
-using Microsoft.Win32;
-using WindowsFormsApplication1;
-using System.Deployment.Application;
 
 namespace SPConfig
 {
@@ -267,16 +245,12 @@ namespace SPConfig
         public static string language;
         public static string platform;
 
-        public static LanguageMap langMap;
-
         public static string pinKeyboardCode;
         public static string pinArm;
         public static string pinDisa;
         public static string pinPera;
 
         public static int MSPortNameDiff;
-
-        public static ConsoleOutput consoleOutput;
 
         public static double softwareVersion;
         public static bool console;
@@ -290,13 +264,6 @@ namespace SPConfig
         public static string SmsOutputAlarmOn;
         public static string SmsOutputAlarmOff;
 
-        public static RemoteControl.Modules.SP231.Data.rcSp231OutputData rcSp231OutputData;
-
-        public static RemoteControl.Modules.SP231.rcSp231Video rcSP231Cctv;
-        public static RemoteControl.Modules.SP231.rcSp231Partitions rcSP231Partitions;
-
-        public static RemoteControl.mainWindow mainRemoteControlWindow;
-
         /// <summary>
         /// Language index passed to Translator together with remoteCondtrolDataTable. Both are read
         /// once, when an rcSp231PartitionsData is created, so changing them later does not
@@ -309,15 +276,7 @@ namespace SPConfig
         public static DataTable remoteCondtrolDataTable;
         public static bool connectedWithComputer;
 
-        public static User rcUser;
-        /// <summary>
-        /// Per-area permission and enable flags, indexed from 0 by area number minus 1. Partitions
-        /// and PartitionsEnableStatus need at least areaCount entries.
-        /// </summary>
-        public static UserRights rcUserRights;
-
         public static string credentialsFileName;
-        public static UsernamePasswords usernamePasswords;
 
         /// <summary>
         /// By default only the state view and the grid view are shown; the image view and structure
@@ -340,5 +299,24 @@ namespace SPConfig
         public static bool MessageForDelay = true;
 
         public static int lenbyte;
+
+        /// <summary>
+        /// Set by the main window's constructor, before any tab or window code runs.
+        /// </summary>
+        public static MainWindow mainWindow;
+
+        /// <summary>
+        /// The language the texts are shown in: the column of the translation table.
+        /// </summary>
+        public static string Language
+        {
+            get { return language; }
+            set { language = value; }
+        }
+
+        /// <summary>
+        /// Set when the serial port receives data; the module link waits on it.
+        /// </summary>
+        public static System.Threading.AutoResetEvent autoResetForComPort;
     }
 }

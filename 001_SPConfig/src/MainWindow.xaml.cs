@@ -1,15 +1,139 @@
+using System;
+using System.Data;
+using System.IO;
 using System.IO.Ports;
+using System.Runtime.InteropServices;
 using System.Windows;
-using System.Windows.Controls;
-using System.Windows.Interop;
-using System.Xml.Serialization;
 using System.Threading;
-using System.Windows.Threading;
 
 namespace SPConfig
 {
+    /// <summary>
+    /// Interaction logic for MainWindow.xaml
+    /// </summary>
     public partial class MainWindow : Window
     {
+        /// <summary>
+        /// Field order and types must stay as they are, because the layout must match the native
+        /// device-interface broadcast structure. Name holds only the first character of a
+        /// variable-length string that follows in native memory.
+        /// </summary>
+        private struct DevBroadcastDeviceinterface
+        {
+            internal int Size;
+            internal int DeviceType;
+            internal int Reserved;
+            internal Guid ClassGuid;
+            internal short Name;
+        }
+
+        #region USB_CONNECTIVITY
+
+        /// <summary>
+        /// Native code calls these back using cdecl. Any delegate instance passed to native code
+        /// must stay referenced for as long as native code may call it, or the garbage collector
+        /// can free it.
+        /// </summary>
+        [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
+        public delegate void TReceiveE(
+        System.IntPtr packet,
+        int packetLength,
+        uint objectNr,
+        ulong objectUID,
+        uint receiverID
+        );
+
+        [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
+        public delegate void TReceiveE2(
+        System.IntPtr packet,
+        int packetLength
+        );
+
+        [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
+        public delegate void TReceiveHandleCustomMessage(
+        System.IntPtr msg,
+        int msgLen,
+        uint objectNr,
+        ulong objectUID,
+        uint receiverID
+        );
+
+        [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
+        public delegate void TReceiveOnBusy(
+        uint objectNr,
+        ulong objectUID,
+        uint receiverID
+        );
+
+        [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
+        public delegate void TReceiveOnNoConnection(
+        uint objectNr,
+        ulong objectUID,
+        uint receiverID
+        );
+
+        #endregion
+
+        private delegate void UpdateUiTextDelegate(string text);
+
+        /// <summary>
+        /// The port chosen in the COM port window; "" while none is chosen.
+        /// </summary>
+        public static string comPortName { get; set; } = "";
+
+        public DataTable dt;
+        public string currentLanguage = "English";
+        public string ConnectedDevice = "";
+        public Thread comPortWindow;
+
+        /// <summary>
+        /// The link to the module on comPortName, made by Read.
+        /// </summary>
+        public ModuleLink link;
+
+        private COMPort comPort;
+        private SerialPort serialPort;
+
+        public MainWindow()
+        {
+            InitializeComponent();
+            Globals.mainWindow = this;
+            dt = Translator.ReadTable(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Translations.txt"));
+            Globals.Language = currentLanguage;
+            Globals.autoResetForComPort = new AutoResetEvent(false);
+        }
+
+        private void mniComPort_Click(object sender, RoutedEventArgs e)
+        {
+            comPort = COMPort.showWindow(currentLanguage, dt, comPortName);
+        }
+
+        /// <summary>
+        /// Asks the module on the chosen port for its type, then shows that module's panel.
+        /// </summary>
+        private void btnRead_Click(object sender, RoutedEventArgs e)
+        {
+            if (serialPort == null || serialPort.PortName != comPortName)
+            {
+                if (link != null)
+                {
+                    link.Close();
+                }
+                serialPort = comPort.InitSerial(comPortName);
+                serialPort.DataReceived += serialPort_DataReceived;
+                link = new ModuleLink(serialPort, Globals.autoResetForComPort, 3000);
+            }
+            string type = link.ReadModuleType();
+            if (type == null)
+            {
+                statusLabelStatus.Content = Translator.GetTranslation("msgModuleNotAnswering", Globals.Language, dt);
+                MessageBox.Show(Translator.GetTranslation("msgModuleNotAnswering", Globals.Language, dt));
+                return;
+            }
+            ConnectedDevice = type;
+            statusLabelStatus.Content = Translator.GetTranslation("lblModuleType", Globals.Language, dt) + " " + type;
+        }
+
         #region
 
         /// <summary>

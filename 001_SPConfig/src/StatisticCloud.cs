@@ -1,20 +1,4 @@
-using SPConfig.Gv17.Data;
-using SPConfig.IPCam.Data;
-using SPConfig.IPCam.Data.SettingIPCamLib;
-using SPConfig.Language;
-using SPConfig.P030RK.Data;
-using SPConfig.P040KDR;
-using SPConfig.P230.Data;
-using SPConfig.P231NEW;
-using SPConfig.Sigur.Data;
-using SPConfig.SMS.Data;
-using SPConfig.SMS.Data.SMS_SettingLib;
-using SPConfig.SP.Data;
-using SPConfig.SP230.Data;
-using SPConfig.SP231.Constructor;
-using SPConfig.SP231.Data;
 using System.Collections.Generic;
-using System.Web.Script.Serialization;
 
 namespace SPConfig
 {
