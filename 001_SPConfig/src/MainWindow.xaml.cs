@@ -91,6 +91,8 @@ namespace SPConfig
         /// </summary>
         public ModuleLink link;
 
+        public G16M.G16mPanel g16m;
+
         private COMPort comPort;
         private SerialPort serialPort;
 
@@ -132,6 +134,12 @@ namespace SPConfig
             }
             ConnectedDevice = type;
             statusLabelStatus.Content = Translator.GetTranslation("lblModuleType", Globals.Language, dt) + " " + type;
+            if (type == "g16m")
+            {
+                g16m = new G16M.G16mPanel();
+                ccModulePanel.Content = g16m;
+                g16m.Read();
+            }
         }
 
         #region

@@ -1,6 +1,5 @@
 using System.ComponentModel;
 using System.Collections.Generic;
-using System.Windows.Markup;
 
 namespace SPConfig.G16M.Data
 {

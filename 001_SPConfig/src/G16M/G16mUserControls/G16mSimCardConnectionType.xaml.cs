@@ -1,6 +1,4 @@
-using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Media.Animation;
 using SPConfig.G16M.Data;
 
 

@@ -1,8 +1,4 @@
-using SPConfig.TConfig;
-using SPConfig.TConfig.ChangeConfig;
 using SPConfig.TConfig.ChangeConfig.G16m;
-using SPConfig.TConfig.ChangeConfig.RsModules;
-using SPConfig.TConfig.ChangeConfig.RsModules.Outs;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -244,7 +240,6 @@ namespace SPConfig.G16M.G16mUserControls.RsModules
 
         private W17u_1DData dataContext;
 
-        private bool _useDns;
         private string _modCode = "";
 
         public string modCode

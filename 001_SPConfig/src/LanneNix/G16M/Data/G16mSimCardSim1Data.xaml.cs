@@ -2,9 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows;
-using LanneNix.TConfig.ChangeConfig.G16m;
+using SPConfig.TConfig.ChangeConfig.G16m;
 
-namespace LanneNix.G16M.Data
+namespace SPConfig.G16M.Data
 {
     /// <summary>
     /// View model for one SIM card's mobile network settings. The constructor flag chooses which
@@ -60,9 +60,9 @@ namespace LanneNix.G16M.Data
         /// <param name="_dataDic"></param>
         public void SetData(Dictionary<string, string> _dataDic)
         {
-            // Only the Ge16, GT and GTplus variants carry these settings. Any other variant leaves
-            // the properties as they are.
-            if (Globals.mainWindow.g16m.ModuleSubType != G16mSubType.Ge16 && Globals.mainWindow.g16m.ModuleSubType != G16mSubType.GT && Globals.mainWindow.g16m.ModuleSubType != G16mSubType.GTplus)
+            // Only the Ge16, GT, GTplus and x45 variants carry these settings. Any other variant
+            // leaves the properties as they are.
+            if (Globals.mainWindow.g16m.ModuleSubType != G16mSubType.Ge16 && Globals.mainWindow.g16m.ModuleSubType != G16mSubType.GT && Globals.mainWindow.g16m.ModuleSubType != G16mSubType.GTplus && Globals.mainWindow.g16m.ModuleSubType != G16mSubType.x45)
                 return;
 
             // On GT and GTplus only the first card is handled, so the second card's instance
@@ -149,7 +149,7 @@ namespace LanneNix.G16M.Data
         {
             // The same variant rules as in SetData apply here. Skipped cases return the dictionary
             // unchanged.
-            if (Globals.mainWindow.g16m.ModuleSubType != G16mSubType.Ge16 && Globals.mainWindow.g16m.ModuleSubType != G16mSubType.GT && Globals.mainWindow.g16m.ModuleSubType != G16mSubType.GTplus)
+            if (Globals.mainWindow.g16m.ModuleSubType != G16mSubType.Ge16 && Globals.mainWindow.g16m.ModuleSubType != G16mSubType.GT && Globals.mainWindow.g16m.ModuleSubType != G16mSubType.GTplus && Globals.mainWindow.g16m.ModuleSubType != G16mSubType.x45)
                 return _dataFromCommunicatorInDictionary;
 
             if (isSimCard2 && (Globals.mainWindow.g16m.ModuleSubType == G16mSubType.GT || Globals.mainWindow.g16m.ModuleSubType == G16mSubType.GTplus))
