@@ -318,5 +318,33 @@ namespace SPConfig
         /// Set when the serial port receives data; the module link waits on it.
         /// </summary>
         public static System.Threading.AutoResetEvent autoResetForComPort;
+
+        // GV17
+        /// <summary>
+        /// Code page of the texts in the module's records; set from the SMS charset before each
+        /// conversion.
+        /// </summary>
+        public static int CodePage = 1252;
+
+        /// <summary>
+        /// True when the module is reached through the cloud service instead of the USB link.
+        /// </summary>
+        public static bool ThrouRemoteControl;
+
+        /// <summary>
+        /// Gives the time as "HH:mm" with hours 0-23 and minutes 0-59; text that is no time gives
+        /// "00:00".
+        /// </summary>
+        public static string CheckTimeFormat(string time)
+        {
+            string[] parts = (time ?? "").Replace('_', '0').Split(':');
+            int hour;
+            int minute;
+            if (parts.Length != 2 || !int.TryParse(parts[0], out hour) || !int.TryParse(parts[1], out minute) || hour < 0 || minute < 0)
+            {
+                return "00:00";
+            }
+            return System.Math.Min(hour, 23).ToString("00") + ":" + System.Math.Min(minute, 59).ToString("00");
+        }
     }
 }

@@ -454,15 +454,15 @@ namespace SPConfig.Gv17.Data
             {
               data[index1 + 18]
             });
-            int num3 = this.UsersList[index2].DialList.IndexOf(this.UsersList[index2].DialList.Where<ItemCombBoolGv17User>((Func<ItemCombBoolGv17User, bool>) (X => X.Id == 3)).FirstOrDefault<ItemCombBoolGv17User>());
-            int num4 = this.UsersList[index2].DialList.IndexOf(this.UsersList[index2].DialList.Where<ItemCombBoolGv17User>((Func<ItemCombBoolGv17User, bool>) (X => X.Id == 4)).FirstOrDefault<ItemCombBoolGv17User>());
-            int num5 = this.UsersList[index2].DialList.IndexOf(this.UsersList[index2].DialList.Where<ItemCombBoolGv17User>((Func<ItemCombBoolGv17User, bool>) (X => X.Id == 5)).FirstOrDefault<ItemCombBoolGv17User>());
-            if (num3 >= 0)
-              this.UsersList[index2].DialList[num3].IsChecked = bitArray2[0];
-            if (num4 >= 0)
-              this.UsersList[index2].DialList[num4].IsChecked = bitArray2[1];
-            if (num5 >= 0)
-              this.UsersList[index2].DialList[num5].IsChecked = bitArray2[2];
+            int dIx3 = this.UsersList[index2].DialList.IndexOf(this.UsersList[index2].DialList.Where<ItemCombBoolGv17User>((Func<ItemCombBoolGv17User, bool>) (X => X.Id == 3)).FirstOrDefault<ItemCombBoolGv17User>());
+            int dIx4 = this.UsersList[index2].DialList.IndexOf(this.UsersList[index2].DialList.Where<ItemCombBoolGv17User>((Func<ItemCombBoolGv17User, bool>) (X => X.Id == 4)).FirstOrDefault<ItemCombBoolGv17User>());
+            int dIx5 = this.UsersList[index2].DialList.IndexOf(this.UsersList[index2].DialList.Where<ItemCombBoolGv17User>((Func<ItemCombBoolGv17User, bool>) (X => X.Id == 5)).FirstOrDefault<ItemCombBoolGv17User>());
+            if (dIx3 >= 0)
+              this.UsersList[index2].DialList[dIx3].IsChecked = bitArray2[0];
+            if (dIx4 >= 0)
+              this.UsersList[index2].DialList[dIx4].IsChecked = bitArray2[1];
+            if (dIx5 >= 0)
+              this.UsersList[index2].DialList[dIx5].IsChecked = bitArray2[2];
           }
         }
         num1 += 128;
@@ -982,15 +982,15 @@ namespace SPConfig.Gv17.Data
             {
               data[index1 + 18]
             });
-            int num3 = this.UsersList[index3].DialList.IndexOf(this.UsersList[index3].DialList.Where<ItemCombBoolGv17User>((Func<ItemCombBoolGv17User, bool>) (X => X.Id == 3)).FirstOrDefault<ItemCombBoolGv17User>());
-            int num4 = this.UsersList[index3].DialList.IndexOf(this.UsersList[index3].DialList.Where<ItemCombBoolGv17User>((Func<ItemCombBoolGv17User, bool>) (X => X.Id == 4)).FirstOrDefault<ItemCombBoolGv17User>());
-            int num5 = this.UsersList[index3].DialList.IndexOf(this.UsersList[index3].DialList.Where<ItemCombBoolGv17User>((Func<ItemCombBoolGv17User, bool>) (X => X.Id == 5)).FirstOrDefault<ItemCombBoolGv17User>());
-            if (num3 >= 0)
-              this.UsersList[index3].DialList[num3].IsChecked = bitArray2[0];
-            if (num4 >= 0)
-              this.UsersList[index3].DialList[num4].IsChecked = bitArray2[1];
-            if (num5 >= 0)
-              this.UsersList[index3].DialList[num5].IsChecked = bitArray2[2];
+            int dIx3 = this.UsersList[index3].DialList.IndexOf(this.UsersList[index3].DialList.Where<ItemCombBoolGv17User>((Func<ItemCombBoolGv17User, bool>) (X => X.Id == 3)).FirstOrDefault<ItemCombBoolGv17User>());
+            int dIx4 = this.UsersList[index3].DialList.IndexOf(this.UsersList[index3].DialList.Where<ItemCombBoolGv17User>((Func<ItemCombBoolGv17User, bool>) (X => X.Id == 4)).FirstOrDefault<ItemCombBoolGv17User>());
+            int dIx5 = this.UsersList[index3].DialList.IndexOf(this.UsersList[index3].DialList.Where<ItemCombBoolGv17User>((Func<ItemCombBoolGv17User, bool>) (X => X.Id == 5)).FirstOrDefault<ItemCombBoolGv17User>());
+            if (dIx3 >= 0)
+              this.UsersList[index3].DialList[dIx3].IsChecked = bitArray2[0];
+            if (dIx4 >= 0)
+              this.UsersList[index3].DialList[dIx4].IsChecked = bitArray2[1];
+            if (dIx5 >= 0)
+              this.UsersList[index3].DialList[dIx5].IsChecked = bitArray2[2];
           }
         }
         num1 += 48 + num2 + index2;

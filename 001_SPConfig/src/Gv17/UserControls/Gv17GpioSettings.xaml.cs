@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using Xceed.Wpf.Toolkit;
 using static SPConfig.Gv17.Data.Gv17GpioSettingsData;
 using System.Text.RegularExpressions;
 using SPConfig;
@@ -67,7 +66,7 @@ namespace SPConfig.Gv17.UserControls
 
                     e.Handled = e.Key == Key.Space;
                 }
-                else if ((cellColumn == 10) || (cellColumn == 6))
+                if ((cellColumn == 10) || (cellColumn == 6))
                 {
                     TextBox t = (TextBox)e.OriginalSource;
                     if (t.Text == "") t.Text = "0";

@@ -1,4 +1,3 @@
-using SPConfig.Gv17.Data;
 using System.Windows;
 using System.Windows.Controls;
 

@@ -1,9 +1,5 @@
 using SPConfig.Gv17.Data;
-using SPConfig.Language;
-using SPConfig.SP231.Constructor;
-using SPConfig.SP231.Data;
 using SPConfig.SP231.Validations;
-using SPConfig.XSerializer.Encryption;
 using System;
 using System.Text.RegularExpressions;
 using System.Windows;

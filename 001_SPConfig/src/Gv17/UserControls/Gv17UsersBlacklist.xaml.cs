@@ -263,7 +263,7 @@ namespace SPConfig.Gv17.UserControls
                             throw new FormatException(string.Format("value: {0} had a format exception", value));
                         }
 
-                        for (char quoteChar = value[i]; quoteChar != '"' && i < value.Length; i++)
+                        for (char quoteChar = value[i]; quoteChar != '"' && i < value.Length; quoteChar = ++i < value.Length ? value[i] : quoteChar)
                         {
                         }
 

@@ -7,7 +7,6 @@ namespace SPConfig.Gv17.UserControls
 
     using Data;
     using System.Text.RegularExpressions;
-    using SP231.Validations;
     /// <summary>
     /// Interaction logic for Gv17ModulesParameters.xaml
     /// </summary>

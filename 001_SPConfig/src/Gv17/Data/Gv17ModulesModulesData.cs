@@ -1,0 +1,53 @@
+using System.Collections.Generic;
+using System.ComponentModel;
+
+namespace SPConfig.Gv17.Data
+{
+    /// <summary>
+    /// The modules joined to the GV17: type (0 none, 1-3 as ModuleTypeList), 16-hex-digit GUID,
+    /// name and utilities name.
+    /// </summary>
+    public class Gv17ModulesModulesData
+    {
+        public List<RsModule> RsModulesList { get; private set; }
+        public List<Gv17ListItem> ModuleTypeList { get; private set; }
+
+        public Gv17ModulesModulesData()
+        {
+            ModuleTypeList = new List<Gv17ListItem>();
+            for (int i = 0; i < 4; i++)
+            {
+                ModuleTypeList.Add(new Gv17ListItem(i, i == 0 ? "-" : i.ToString()));
+            }
+            RsModulesList = new List<RsModule>();
+            for (int i = 0; i < 8; i++)
+            {
+                RsModulesList.Add(new RsModule { Id = i + 1 });
+            }
+        }
+
+        public class RsModule : INotifyPropertyChanged
+        {
+            public event PropertyChangedEventHandler PropertyChanged;
+
+            public int Id { get; set; }
+            private int moduleTypeId;
+            public int ModuleTypeId { get { return moduleTypeId; } set { moduleTypeId = value; OnPropertyChanged("ModuleTypeId"); } }
+            private string guid = "";
+            public string Guid { get { return guid; } set { guid = value; OnPropertyChanged("Guid"); } }
+            private string name = "";
+            public string Name { get { return name; } set { name = value; OnPropertyChanged("Name"); } }
+            private string utilitiesName = "";
+            public string UtilitiesName { get { return utilitiesName; } set { utilitiesName = value; OnPropertyChanged("UtilitiesName"); } }
+
+            protected void OnPropertyChanged(string name)
+            {
+                PropertyChangedEventHandler handler = PropertyChanged;
+                if (handler != null)
+                {
+                    handler(this, new PropertyChangedEventArgs(name));
+                }
+            }
+        }
+    }
+}
