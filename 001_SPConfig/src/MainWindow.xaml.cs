@@ -91,6 +91,8 @@ namespace SPConfig
         /// </summary>
         public ModuleLink link;
 
+        public SPConfig.TConfig.ChangeConfig.Gv17.Gv17Panel gv17;
+
         private COMPort comPort;
         private SerialPort serialPort;
 
@@ -132,6 +134,15 @@ namespace SPConfig
             }
             ConnectedDevice = type;
             statusLabelStatus.Content = Translator.GetTranslation("lblModuleType", Globals.Language, dt) + " " + type;
+            if (type == "gv17")
+            {
+                // Assigned only once built: the users screen's users look at gv17 while it is made.
+                gv17 = null;
+                SPConfig.TConfig.ChangeConfig.Gv17.Gv17Panel panel = new SPConfig.TConfig.ChangeConfig.Gv17.Gv17Panel(link);
+                gv17 = panel;
+                ccModulePanel.Content = panel;
+                panel.Read();
+            }
         }
 
         #region
