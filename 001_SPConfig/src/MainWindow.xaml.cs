@@ -92,6 +92,7 @@ namespace SPConfig
         public ModuleLink link;
 
         public G16M.G16mPanel g16m;
+        public SPConfig.TConfig.ChangeConfig.Gv17.Gv17Panel gv17;
 
         private COMPort comPort;
         private SerialPort serialPort;
@@ -139,6 +140,15 @@ namespace SPConfig
                 g16m = new G16M.G16mPanel();
                 ccModulePanel.Content = g16m;
                 g16m.Read();
+            }
+            if (type == "gv17")
+            {
+                // Assigned only once built: the users screen's users look at gv17 while it is made.
+                gv17 = null;
+                SPConfig.TConfig.ChangeConfig.Gv17.Gv17Panel panel = new SPConfig.TConfig.ChangeConfig.Gv17.Gv17Panel(link);
+                gv17 = panel;
+                ccModulePanel.Content = panel;
+                panel.Read();
             }
         }
 
