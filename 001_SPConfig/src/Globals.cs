@@ -318,5 +318,39 @@ namespace SPConfig
         /// Set when the serial port receives data; the module link waits on it.
         /// </summary>
         public static System.Threading.AutoResetEvent autoResetForComPort;
+
+        // GV14E10
+        /// <summary>
+        /// True when the module is driven through remote control rather than USB.
+        /// </summary>
+        public static bool ThrouRemoteControl;
+
+        /// <summary>
+        /// The E10 access code last accepted, its role ("Admin" or "Installer") and whether it is
+        /// remembered.
+        /// </summary>
+        public static bool e10RememberPass;
+        public static string e10CurrentRole;
+        public static string e10CurrentPass;
+        public static bool e10PassOk;
+
+        /// <summary>
+        /// Wrong E10 access codes in a row; each locks the password window for 3 s more, up to 12 s.
+        /// waitComplete is false while a lockout runs.
+        /// </summary>
+        public static int countForPasswordTimeout;
+        public static bool waitComplete = true;
+
+        /// <summary>
+        /// The GV14 firmware screen's update button and file box, and whether a file was chosen.
+        /// </summary>
+        public static System.Windows.Controls.Button gv14FirmwareButton;
+        public static System.Windows.Controls.TextBox gv14FirmwareFile;
+        public static bool gv14FirmwareFileOpened;
+
+        /// <summary>
+        /// The link to the connected GV14, set by Read.
+        /// </summary>
+        public static ModuleLink currentDeviceHandle;
     }
 }

@@ -91,6 +91,9 @@ namespace SPConfig
         /// </summary>
         public ModuleLink link;
 
+        public GV14.GV14Menu gv14Menu;
+        public E10.E10UserControls.E10Panel e10;
+
         private COMPort comPort;
         private SerialPort serialPort;
 
@@ -132,6 +135,36 @@ namespace SPConfig
             }
             ConnectedDevice = type;
             statusLabelStatus.Content = Translator.GetTranslation("lblModuleType", Globals.Language, dt) + " " + type;
+            if (type == "gv14")
+            {
+                // Kept between reads, so a firmware file once chosen stays chosen.
+                if (gv14Menu == null)
+                    gv14Menu = new GV14.GV14Menu();
+                Globals.currentDeviceHandle = link;
+                ccModulePanel.Content = gv14Menu;
+            }
+            if (Globals.gv14FirmwareButton != null)
+            {
+                // The firmware update is open only while a GV14 is connected and a file is chosen.
+                Globals.gv14FirmwareButton.IsEnabled = type == "gv14" && Globals.gv14FirmwareFileOpened;
+                mniFirmwareUpdateGV14.IsEnabled = Globals.gv14FirmwareButton.IsEnabled;
+            }
+            if (type == "e10")
+            {
+                e10 = new E10.E10UserControls.E10Panel();
+                ccModulePanel.Content = e10;
+                e10.Read();
+            }
+        }
+
+        /// <summary>
+        /// Shows the GV14 firmware screen and starts its update.
+        /// </summary>
+        private void mniFirmwareUpdateGV14_Click(object sender, RoutedEventArgs e)
+        {
+            ccModulePanel.Content = gv14Menu;
+            gv14Menu.SelectedItem = gv14Menu.Firmware.Parent;
+            Globals.gv14FirmwareButton.RaiseEvent(new RoutedEventArgs(System.Windows.Controls.Primitives.ButtonBase.ClickEvent));
         }
 
         #region

@@ -3,9 +3,6 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using SPConfig.TConfig.ChangeConfig.GV14;
-using SPConfigUserControls.TExtendersAndConverters;
-using SPConfig.TConfig.LoadConfig;
 using System.Text.RegularExpressions;
 
 namespace SPConfig.GV14.ChangePassword

@@ -1,8 +1,3 @@
-using System.Windows;
-using System.Windows.Controls;
-using SPConfig;
-using SPConfig.GV14.Data;
-
 namespace SPConfig.GV14.GV14UserControls
 {
     /// <summary>
