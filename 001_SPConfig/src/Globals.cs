@@ -318,5 +318,85 @@ namespace SPConfig
         /// Set when the serial port receives data; the module link waits on it.
         /// </summary>
         public static System.Threading.AutoResetEvent autoResetForComPort;
+
+        // SP231
+        /// <summary>
+        /// Graded installation: the primary channel is fixed, bell time is 90..900 s and remote
+        /// arming cannot be changed.
+        /// </summary>
+        public static bool grade;
+        /// <summary>
+        /// Grade 3: the GPRS ping checkbox is not enabled by the reporting page.
+        /// </summary>
+        public static bool grade3;
+        /// <summary>
+        /// Partitions may be armed by dialling, where remote arming is on.
+        /// </summary>
+        public static bool dialPartitions;
+
+        /// <summary>
+        /// The partitions grid and the partition checkboxes above it (index 0 is P1), set by the
+        /// partitions tab.
+        /// </summary>
+        public static System.Windows.Controls.DataGrid partitionsGrid;
+        public static List<System.Windows.Controls.CheckBox> partitionsCheckboxs;
+
+        /// <summary>
+        /// Filled by the SP231 screens, translated by the SP231 panel.
+        /// </summary>
+        public static List<System.Windows.Controls.DataGrid> datagridsForTranslateSP231 = new List<System.Windows.Controls.DataGrid>();
+        public static List<System.Windows.Controls.Control> controlsForTranslateSP231 = new List<System.Windows.Controls.Control>();
+
+        /// <summary>
+        /// The partition checkboxes as the last recheck left them.
+        /// </summary>
+        private static bool[] partitionsChecked = new bool[8];
+
+        /// <summary>
+        /// Brings each partition's checkbox and its row's Enable together: the one that changed
+        /// since the last recheck gives its value to the other. Rows are matched by their place in
+        /// the tab's list, so the grid's sort order does not matter.
+        /// </summary>
+        public static void PartitionsRecheck()
+        {
+            var settingsList = ((SP231.Data.SP231SystemPartitionsTabData)partitionsGrid.DataContext).SettingsList;
+            for (int i = 0; i < partitionsCheckboxs.Count; i++)
+            {
+                bool isChecked = partitionsCheckboxs[i].IsChecked == true;
+                if (isChecked != partitionsChecked[i])
+                {
+                    settingsList[i].Enable = isChecked;
+                }
+                else
+                {
+                    partitionsCheckboxs[i].IsChecked = settingsList[i].Enable;
+                }
+                partitionsChecked[i] = settingsList[i].Enable;
+            }
+        }
+
+        /// <summary>
+        /// Cancels a paste whose text matches rejectRegex.
+        /// </summary>
+        public static void CheckPaste(object sender, DataObjectPastingEventArgs e, string rejectRegex)
+        {
+            string text = e.DataObject.GetData(typeof(string)) as string;
+            if (text != null && System.Text.RegularExpressions.Regex.IsMatch(text, rejectRegex))
+            {
+                e.CancelCommand();
+            }
+        }
+
+        /// <summary>
+        /// CheckPaste for a grid, only while its current column is the one at displayIndex.
+        /// </summary>
+        public static void CheckPasteGrid(object sender, DataObjectPastingEventArgs e, string rejectRegex, int displayIndex)
+        {
+            System.Windows.Controls.DataGrid grid = (System.Windows.Controls.DataGrid)sender;
+            if (grid.CurrentColumn != null && grid.CurrentColumn.DisplayIndex == displayIndex)
+            {
+                CheckPaste(sender, e, rejectRegex);
+            }
+        }
     }
 }

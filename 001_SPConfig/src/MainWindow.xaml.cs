@@ -91,6 +91,8 @@ namespace SPConfig
         /// </summary>
         public ModuleLink link;
 
+        public SP231.SP231Panel sp231;
+
         private COMPort comPort;
         private SerialPort serialPort;
 
@@ -132,6 +134,14 @@ namespace SPConfig
             }
             ConnectedDevice = type;
             statusLabelStatus.Content = Translator.GetTranslation("lblModuleType", Globals.Language, dt) + " " + type;
+            if (type == "sp231")
+            {
+                if (sp231 == null)
+                {
+                    sp231 = new SP231.SP231Panel();
+                }
+                ccModulePanel.Content = sp231;
+            }
         }
 
         #region

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 
 namespace SPConfig.SP13.CMSReporting
@@ -79,10 +78,9 @@ namespace SPConfig.SP13.CMSReporting
             string name;
             foreach (string nameFromList in nameList)
             {
-                // Only CRLF, space and tab are removed. A name followed by a bare LF or any other
-                // whitespace would give a different key, and later assignments to the clean name
-                // would then add a second entry instead of updating the first.
-                name = nameFromList.Replace("\r\n", "");
+                // Line breaks (CRLF or LF), spaces and tabs are removed, so each key is the clean
+                // name that the mode methods assign to.
+                name = nameFromList.Replace("\r", "").Replace("\n", "");
                 name = name.Replace(" ", "");
                 name = name.Replace("\t", "");
                 // Add throws on a duplicate key, so every name may appear only once in the list

@@ -284,10 +284,10 @@ namespace SPConfig.SP231.SP231UserControls
 
             DataGridRow row = dep as DataGridRow;
 
-            // rowIndex is taken from the row's current position in the grid. After sorting, the
-            // partition number shown in titles (rowIndex + 1) follows the displayed order.
-            int rowIndex = dtgSystemPartitions.ItemContainerGenerator.IndexFromContainer(dep);
+            // rowIndex is the row's place in the list, so the partition number (rowIndex + 1)
+            // stays right after sorting.
             rowItem = (SP231SystemPartitionsTabData.Settings)row.Item;
+            int rowIndex = systemPartitionsTabData.SettingsList.IndexOf(rowItem);
 
             sp231SystemPartitionsTabPopup = new SP231SystemPartitionsTabPopup();
 

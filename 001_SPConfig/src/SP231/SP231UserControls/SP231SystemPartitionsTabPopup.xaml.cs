@@ -1,11 +1,8 @@
 using System;
-using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
-using System.Collections;
 using System.Text.RegularExpressions;
 using System.Windows.Input;
-using System.Windows.Media;
 
 namespace SPConfig.SP231.SP231UserControls
 {
@@ -179,6 +176,7 @@ namespace SPConfig.SP231.SP231UserControls
                 chbP7.IsEnabled = true;
                 chbP8.IsEnabled = true;
                 cmbOCMode.IsEnabled = true;
+                lblPartEntryTime.IsEnabled = true;
 
                 // Enabling the window turns on every chbP box above, so the box for this window's
                 // own partition is turned off again here.
