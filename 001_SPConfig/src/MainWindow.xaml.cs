@@ -95,6 +95,7 @@ namespace SPConfig
         public SPConfig.TConfig.ChangeConfig.Gv17.Gv17Panel gv17;
         public GV14.GV14Menu gv14Menu;
         public E10.E10UserControls.E10Panel e10;
+        public SP231.SP231Panel sp231;
 
         private COMPort comPort;
         private SerialPort serialPort;
@@ -165,6 +166,14 @@ namespace SPConfig
                 // The firmware update is open only while a GV14 is connected and a file is chosen.
                 Globals.gv14FirmwareButton.IsEnabled = type == "gv14" && Globals.gv14FirmwareFileOpened;
                 mniFirmwareUpdateGV14.IsEnabled = Globals.gv14FirmwareButton.IsEnabled;
+            }
+            if (type == "sp231")
+            {
+                if (sp231 == null)
+                {
+                    sp231 = new SP231.SP231Panel();
+                }
+                ccModulePanel.Content = sp231;
             }
             if (type == "e10")
             {
