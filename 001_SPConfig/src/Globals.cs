@@ -375,6 +375,7 @@ namespace SPConfig
         /// The link to the connected GV14, set by Read.
         /// </summary>
         public static ModuleLink currentDeviceHandle;
+
         // SP231
         /// <summary>
         /// Graded installation: the primary channel is fixed, bell time is 90..900 s and remote

@@ -61,7 +61,7 @@ namespace SPConfig
 
         /// <summary>
         /// Sends one request and gives the reply line, or null when the port cannot be opened or
-        /// no whole line comes back in time.
+        /// the module stays silent for longer than the timeout before the line is whole.
         /// </summary>
         public string Request(string command, string password, int block, byte[] data)
         {
@@ -82,6 +82,8 @@ namespace SPConfig
                         received.WaitOne(20);
                         if (port.BytesToRead > 0)
                         {
+                            // A long reply keeps the exchange alive while it comes in.
+                            end = DateTime.Now.AddMilliseconds(timeout);
                             reply.Append(port.ReadExisting());
                             int newLine = reply.ToString().IndexOf('\n');
                             if (newLine >= 0)
