@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO.Ports;
 using System.Text;
 using System.Threading;
@@ -119,6 +120,79 @@ namespace SPConfig
                 return null;
             }
             return reply.Substring(5);
+        }
+
+        /// <summary>
+        /// Reads length bytes of the configuration image from address 0, block by block; null
+        /// when a block fails.
+        /// </summary>
+        public byte[] ReadImage(string password, int length, int blockLength)
+        {
+            byte[] image = new byte[length];
+            for (int start = 0; start < length; start += blockLength)
+            {
+                int part = Math.Min(blockLength, length - start);
+                byte[] block = RequestData("RD", password, start, new byte[] { (byte)(part >> 8), (byte)part });
+                if (block == null || block.Length != part)
+                {
+                    return null;
+                }
+                Array.Copy(block, 0, image, start, part);
+            }
+            return image;
+        }
+
+        /// <summary>
+        /// Writes the image from address 0, block by block; false when a block is refused.
+        /// </summary>
+        public bool WriteImage(string password, byte[] image, int blockLength)
+        {
+            for (int start = 0; start < image.Length; start += blockLength)
+            {
+                byte[] block = new byte[Math.Min(blockLength, image.Length - start)];
+                Array.Copy(image, start, block, 0, block.Length);
+                if (Request("WR", password, start, block) != "OK:")
+                {
+                    return false;
+                }
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// The module's "key=value" settings by key, or null when the module gives none. A line
+        /// without '=' is skipped; a value keeps any '=' it holds.
+        /// </summary>
+        public Dictionary<string, string> ReadSettings(string password)
+        {
+            byte[] data = RequestData("KR", password, 0, null);
+            if (data == null)
+            {
+                return null;
+            }
+            Dictionary<string, string> settings = new Dictionary<string, string>();
+            foreach (string line in Encoding.ASCII.GetString(data).Split('\n'))
+            {
+                int equals = line.IndexOf('=');
+                if (equals > 0)
+                {
+                    settings[line.Substring(0, equals)] = line.Substring(equals + 1);
+                }
+            }
+            return settings;
+        }
+
+        /// <summary>
+        /// Sends the settings; the module merges them into its own.
+        /// </summary>
+        public bool WriteSettings(Dictionary<string, string> settings, string password)
+        {
+            StringBuilder text = new StringBuilder();
+            foreach (KeyValuePair<string, string> setting in settings)
+            {
+                text.Append(setting.Key + "=" + setting.Value + "\n");
+            }
+            return Request("KW", password, 0, Encoding.ASCII.GetBytes(text.ToString())) == "OK:";
         }
 
         public void Close()

@@ -22,7 +22,7 @@ namespace SPConfig.G16M
         public bool GtWithM_117;
 
         public G16mMenu G16mMenu;
-        public G16mReadWrite readWrite;
+        public ModuleLink readWrite;
 
         /// <summary>
         /// The module's factory password.
@@ -34,7 +34,7 @@ namespace SPConfig.G16M
         public G16mPanel()
         {
             InitializeComponent();
-            readWrite = new G16mReadWrite(Globals.mainWindow.link);
+            readWrite = Globals.mainWindow.link;
             G16mMenu = new G16mMenu();
             ccG16mMenu.Content = G16mMenu;
             foreach (Control c in new Control[] { lblFwG16m, lblHwG16m, btnWriteG16m,

@@ -1,7 +1,4 @@
-using System;
 using System.Collections.Generic;
-using System.Text;
-using SPConfig;
 
 namespace SPConfig.TConfig.ChangeConfig.Gv17
 {
@@ -50,32 +47,12 @@ namespace SPConfig.TConfig.ChangeConfig.Gv17
         /// </summary>
         public byte[] ReadConfiguration(string password)
         {
-            byte[] image = new byte[ConfigurationSize];
-            for (int address = 0; address < ConfigurationSize; address += BlockSize)
-            {
-                int length = Math.Min(BlockSize, ConfigurationSize - address);
-                byte[] block = link.RequestData("RD", password, address, new byte[] { (byte)(length >> 8), (byte)length });
-                if (block == null || block.Length != length)
-                {
-                    return null;
-                }
-                Array.Copy(block, 0, image, address, length);
-            }
-            return image;
+            return link.ReadImage(password, ConfigurationSize, BlockSize);
         }
 
         public bool WriteConfiguration(byte[] image, string password)
         {
-            for (int address = 0; address < image.Length; address += BlockSize)
-            {
-                byte[] block = new byte[Math.Min(BlockSize, image.Length - address)];
-                Array.Copy(image, address, block, 0, block.Length);
-                if (link.RequestData("WR", password, address, block) == null)
-                {
-                    return false;
-                }
-            }
-            return true;
+            return link.WriteImage(password, image, BlockSize);
         }
 
         /// <summary>
@@ -84,21 +61,7 @@ namespace SPConfig.TConfig.ChangeConfig.Gv17
         /// </summary>
         public Dictionary<string, string> ReadSettings(string password)
         {
-            byte[] data = link.RequestData("KR", password, 0, null);
-            if (data == null)
-            {
-                return null;
-            }
-            Dictionary<string, string> settings = new Dictionary<string, string>();
-            foreach (string line in Encoding.ASCII.GetString(data).Split('\n'))
-            {
-                int equals = line.IndexOf('=');
-                if (equals > 0)
-                {
-                    settings[line.Substring(0, equals).Trim()] = line.Substring(equals + 1).Trim();
-                }
-            }
-            return settings;
+            return link.ReadSettings(password);
         }
     }
 }

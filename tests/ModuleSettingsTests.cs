@@ -1,17 +1,17 @@
 using System.Collections.Generic;
-using SPConfig.G16M;
+using SPConfig;
 using Xunit;
 
 namespace Tests
 {
-    public class G16mReadWriteTests
+    public class ModuleSettingsTests
     {
         [Fact]
         public void WrittenSettingsMergeAndReadBack()
         {
             using (ModulePair pair = new ModulePair("g16m"))
             {
-                G16mReadWrite readWrite = new G16mReadWrite(pair.Link);
+                ModuleLink readWrite = pair.Link;
                 Assert.Empty(readWrite.ReadSettings(ModulePair.Password));
                 Assert.True(readWrite.WriteSettings(new Dictionary<string, string> { { "002B", "0101" }, { "00A7", "1.1.1.1,8.8.8.8" } }, ModulePair.Password));
                 Assert.True(readWrite.WriteSettings(new Dictionary<string, string> { { "00A3", "a=b" }, { "0031", "" } }, ModulePair.Password));
@@ -29,7 +29,7 @@ namespace Tests
         {
             using (ModulePair pair = new ModulePair("g16m"))
             {
-                G16mReadWrite readWrite = new G16mReadWrite(pair.Link);
+                ModuleLink readWrite = pair.Link;
                 Assert.Null(readWrite.ReadSettings("000000"));
                 Assert.False(readWrite.WriteSettings(new Dictionary<string, string> { { "002B", "0101" } }, "000000"));
                 Assert.Empty(readWrite.ReadSettings(ModulePair.Password));
