@@ -2,13 +2,11 @@
 // other machines and is not rebuilt). It serves, on http://127.0.0.1:<port>/, the three calls
 // RemoteConfig makes: POST token, GET is_connected?partial_uid=..., POST control_device. One module
 // sits behind it; control_device answers the request line (the USB link's
-// "command;password;block;HEX") from this program's own module memory.
+// "command;password;block;HEX") from its own module memory, kept by the module stand-in's code.
 // Start: CloudStandIn.exe --port 8080 [--uid ID] [--code ACCESS] [--password 123456] [--type gv17]
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
-using System.Linq;
 using System.Net;
 using System.Text;
 using System.Web.Script.Serialization;
@@ -23,7 +21,6 @@ namespace CloudStandIn
         {
             { "--port", "8080" }, { "--uid", "" }, { "--code", "" }, { "--password", "123456" }, { "--type", "gv17" }
         };
-        static readonly Module module = new Module();
 
         public static void Main(string[] args)
         {
@@ -31,6 +28,9 @@ namespace CloudStandIn
             {
                 options[args[i]] = args[i + 1];
             }
+            // The module behind the service keeps its memory as the module stand-in does.
+            ModuleStandIn.Program.type = options["--type"];
+            ModuleStandIn.Program.password = options["--password"];
             HttpListener listener = new HttpListener();
             listener.Prefixes.Add("http://127.0.0.1:" + options["--port"] + "/");
             listener.Start();
@@ -100,103 +100,11 @@ namespace CloudStandIn
                     return 200;
                 }
                 string line = fields.ContainsKey("data") ? (string)fields["data"] : "";
-                answer = new { partial_uid = asked, request_id = requestId, uid = uid, hw_id = options["--type"], data = new[] { module.Answer(line, options["--password"], options["--type"]) } };
+                answer = new { partial_uid = asked, request_id = requestId, uid = uid, hw_id = options["--type"], data = new[] { ModuleStandIn.Program.Answer(line.TrimEnd('\r', '\n')) } };
                 return 200;
             }
             answer = new { error = "path" };
             return 404;
-        }
-    }
-
-    /// <summary>
-    /// The module's memory: configuration image, clock, user list, key/value settings, firmware.
-    /// </summary>
-    class Module
-    {
-        byte[] image = new byte[65536];
-        byte[] users = new byte[0];
-        TimeSpan clockOffset = TimeSpan.Zero;
-        readonly SortedDictionary<string, string> settings = new SortedDictionary<string, string>();
-        readonly Dictionary<int, byte[]> firmware = new Dictionary<int, byte[]>();
-
-        public string Answer(string line, string password, string type)
-        {
-            string[] parts = line.TrimEnd('\r', '\n').Split(';');
-            if (parts.Length != 4)
-            {
-                return "ERR:command";
-            }
-            string command = parts[0];
-            if (command == "TYPE")
-            {
-                return "TYPE:" + type;
-            }
-            if (parts[1] != password)
-            {
-                return "ERR:password";
-            }
-            int block;
-            byte[] data = FromHex(parts[3]);
-            if (!int.TryParse(parts[2], out block) || data == null)
-            {
-                return "ERR:data";
-            }
-            switch (command)
-            {
-                case "RD":
-                    if (data.Length != 2) return "ERR:data";
-                    int length = data[0] << 8 | data[1];
-                    if (block < 0 || block + length > image.Length) return "ERR:range";
-                    return "OK:" + ToHex(image.Skip(block).Take(length).ToArray());
-                case "WR":
-                    if (block < 0 || block + data.Length > image.Length) return "ERR:range";
-                    Array.Copy(data, 0, image, block, data.Length);
-                    return "OK:";
-                case "UR":
-                    return "OK:" + ToHex(users);
-                case "UW":
-                    users = data;
-                    return "OK:";
-                case "UC":
-                    users = new byte[0];
-                    return "OK:";
-                case "TR":
-                    return "TIM:" + (DateTime.Now + clockOffset).ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
-                case "TW":
-                    DateTime time;
-                    if (!DateTime.TryParseExact(Encoding.ASCII.GetString(data), "yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture, DateTimeStyles.None, out time)) return "ERR:data";
-                    clockOffset = time - DateTime.Now;
-                    return "OK:";
-                case "KR":
-                    return "OK:" + ToHex(Encoding.ASCII.GetBytes(string.Concat(settings.Select(s => s.Key + "=" + s.Value + "\n"))));
-                case "KW":
-                    foreach (string pair in Encoding.ASCII.GetString(data).Split('\n'))
-                    {
-                        int equals = pair.IndexOf('=');
-                        if (equals > 0) settings[pair.Substring(0, equals)] = pair.Substring(equals + 1);
-                    }
-                    return "OK:";
-                case "FW":
-                    firmware[block] = data;
-                    return "OK:";
-            }
-            return "ERR:command";
-        }
-
-        static string ToHex(byte[] data)
-        {
-            return BitConverter.ToString(data).Replace("-", "");
-        }
-
-        static byte[] FromHex(string hex)
-        {
-            if (hex.Length % 2 != 0) return null;
-            byte[] data = new byte[hex.Length / 2];
-            for (int i = 0; i < data.Length; i++)
-            {
-                if (!byte.TryParse(hex.Substring(i * 2, 2), NumberStyles.HexNumber, null, out data[i])) return null;
-            }
-            return data;
         }
     }
 }

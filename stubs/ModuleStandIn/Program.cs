@@ -12,8 +12,8 @@ namespace ModuleStandIn
 {
     public static class Program
     {
-        static string type = "gv17";
-        static string password = "123456";
+        public static string type = "gv17";
+        public static string password = "123456";
         static byte[] image = new byte[65536];
         static byte[] users = new byte[0];
         static TimeSpan clockOffset = TimeSpan.Zero;
