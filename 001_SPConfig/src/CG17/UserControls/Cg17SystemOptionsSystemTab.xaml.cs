@@ -1,14 +1,10 @@
 using System;
-using System.Collections.Generic;
-using System.Text;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using SPConfig.CG17.Data;
-using USBClassLibrary;
 using System.Text.RegularExpressions;
 using Xceed.Wpf.Toolkit;
-using Xceed.Wpf.Toolkit.PropertyGrid;
 using SPConfig.Remote;
 
 namespace SPConfig.CG17.UserControls

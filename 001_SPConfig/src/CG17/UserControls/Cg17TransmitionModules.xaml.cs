@@ -1,7 +1,5 @@
 using SPConfig.CG17.Data;
-using SPConfig.CG17.UserControls.Popups;
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;

@@ -1,6 +1,4 @@
-using System;
 using System.Windows;
-using System.Windows.Controls;
 
 namespace SPConfig.CG17.UserControls.WirelessLearning
 {
