@@ -318,5 +318,49 @@ namespace SPConfig
         /// Set when the serial port receives data; the module link waits on it.
         /// </summary>
         public static System.Threading.AutoResetEvent autoResetForComPort;
+    
+
+        // CG17
+        /// <summary>
+        /// The CG17 grids whose headers are translated together; screens add theirs when built.
+        /// </summary>
+        public static List<System.Windows.Controls.DataGrid> datagridsForTranslateCG17 = new List<System.Windows.Controls.DataGrid>();
+
+        /// <summary>
+        /// True when the module is reached through RemoteConfig instead of the USB link.
+        /// </summary>
+        public static bool ThrouRemoteControl;
+
+        /// <summary>
+        /// Code page of the module's texts.
+        /// </summary>
+        public static int CodePage = 1252;
+
+        /// <summary>
+        /// True while read data is put into the CG17 forms.
+        /// </summary>
+        public static bool cg17PutingDataToForms;
+
+        public static IEnumerable<T> FindLogicalChildren<T>(DependencyObject depObj) where T : DependencyObject
+        {
+            if (depObj != null)
+            {
+                foreach (object rawChild in LogicalTreeHelper.GetChildren(depObj))
+                {
+                    if (rawChild is DependencyObject)
+                    {
+                        DependencyObject child = (DependencyObject)rawChild;
+                        if (child is T)
+                        {
+                            yield return (T)child;
+                        }
+                        foreach (T childOfChild in FindLogicalChildren<T>(child))
+                        {
+                            yield return childOfChild;
+                        }
+                    }
+                }
+            }
+        }
     }
 }

@@ -91,6 +91,8 @@ namespace SPConfig
         /// </summary>
         public ModuleLink link;
 
+        public CG17.Cg17Panel cg17;
+
         private COMPort comPort;
         private SerialPort serialPort;
 
@@ -132,6 +134,12 @@ namespace SPConfig
             }
             ConnectedDevice = type;
             statusLabelStatus.Content = Translator.GetTranslation("lblModuleType", Globals.Language, dt) + " " + type;
+            if (type == "cg17" || type == "sp3" || type == "fc")
+            {
+                cg17 = new CG17.Cg17Panel(type);
+                ccModulePanel.Content = cg17;
+                cg17.Read();
+            }
         }
 
         #region

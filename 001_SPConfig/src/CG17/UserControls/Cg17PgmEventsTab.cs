@@ -1,6 +1,5 @@
 using Cg17Type = SPConfig.TConfig.ChangeConfig.CG17.Cg17Type;
 using System;
-using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -62,12 +61,12 @@ namespace SPConfig.CG17.UserControls
                 }
 
                 int columnIndex = dtgPgmEvents.SelectedCells[0].Column.DisplayIndex;
-                // Column 4 holds a number up to 65535, so it needs at most four digits while
+                // Column 4 holds a number up to 65535, so it needs at most five digits while
                 // typing; the space key is suppressed.
                 if (columnIndex == 4)
                 {
                     TextBox tb = (System.Windows.Controls.TextBox)e.OriginalSource;
-                    tb.MaxLength = 4;
+                    tb.MaxLength = 5;
                     e.Handled = (e.Key == Key.Space);
                 }
 

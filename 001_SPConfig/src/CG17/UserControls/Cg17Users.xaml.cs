@@ -5,8 +5,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Text.RegularExpressions;
 
-using System.Collections.Generic;
-
 namespace SPConfig.CG17.UserControls
 {
     public partial class Cg17Users : UserControl
@@ -434,7 +432,7 @@ namespace SPConfig.CG17.UserControls
                     DataGridCheckBoxColumnNamed myColumn = (DataGridCheckBoxColumnNamed)dataGridColumn;
                     if (myColumn.Name != null)
                     {
-                        if (myColumn.Name == "dgcUserPar5" || myColumn.Name == "dgcUserPar5")
+                        if (myColumn.Name == "dgcUserPar5" || myColumn.Name == "dgcUserPar4")
                         {
                             dataGridColumn.Visibility = visibility;
                         }
@@ -513,6 +511,9 @@ namespace SPConfig.CG17.UserControls
         /// </summary>
         private void dtgUsers_PreparingCellForEdit(object sender, DataGridPreparingCellForEditEventArgs e)
         {
+            bool showPass = Globals.mainWindow.cg17.chbShowPassCG17.IsChecked.Value;
+            foreach (BindablePasswordBox box in Functions.FindVisualChildren<BindablePasswordBox>(e.EditingElement)) box.Visibility = showPass ? Visibility.Collapsed : Visibility.Visible;
+            foreach (TextBox box in Functions.FindVisualChildren<TextBox>(e.EditingElement)) box.Visibility = showPass ? Visibility.Visible : Visibility.Collapsed;
             if (!Globals.mainWindow.cg17.chbShowPassCG17.IsChecked.Value)
             {
                 UIElement element = GetVisualChild<BindablePasswordBox>(e.EditingElement);

@@ -1,5 +1,4 @@
 using System;
-using SPConfig;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;

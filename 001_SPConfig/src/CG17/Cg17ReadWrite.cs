@@ -1,0 +1,59 @@
+using System;
+
+namespace SPConfig.CG17
+{
+    /// <summary>
+    /// The CG17 panel's requests over the module link: the configuration image is read with RD
+    /// and written with WR, in blocks.
+    /// </summary>
+    public class Cg17ReadWrite
+    {
+        public const int ConfigurationLength = 8192;
+        public const int BlockLength = 1024;
+
+        private readonly ModuleLink link;
+        public string password;
+
+        public Cg17ReadWrite(ModuleLink link, string password)
+        {
+            this.link = link;
+            this.password = password;
+        }
+
+        /// <summary>
+        /// The configuration image, or null when a block fails.
+        /// </summary>
+        public byte[] ReadConfiguration()
+        {
+            byte[] image = new byte[ConfigurationLength];
+            for (int start = 0; start < image.Length; start += BlockLength)
+            {
+                int length = Math.Min(BlockLength, image.Length - start);
+                byte[] part = link.RequestData("RD", password, start, new byte[] { (byte)(length >> 8), (byte)length });
+                if (part == null || part.Length != length)
+                {
+                    return null;
+                }
+                Array.Copy(part, 0, image, start, length);
+            }
+            return image;
+        }
+
+        /// <summary>
+        /// Writes the image from address 0; false when a block is refused.
+        /// </summary>
+        public bool WriteConfiguration(byte[] image)
+        {
+            for (int start = 0; start < image.Length; start += BlockLength)
+            {
+                byte[] part = new byte[Math.Min(BlockLength, image.Length - start)];
+                Array.Copy(image, start, part, 0, part.Length);
+                if (link.Request("WR", password, start, part) != "OK:")
+                {
+                    return false;
+                }
+            }
+            return true;
+        }
+    }
+}
