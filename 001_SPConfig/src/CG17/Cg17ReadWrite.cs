@@ -4,7 +4,7 @@ namespace SPConfig.CG17
 {
     /// <summary>
     /// The CG17 panel's requests over the module link: the configuration image is read with RD
-    /// and written with WR, in blocks.
+    /// and written with WR, in blocks; the module clock is read with TR and set with TW.
     /// </summary>
     public class Cg17ReadWrite
     {
@@ -54,6 +54,27 @@ namespace SPConfig.CG17
                 }
             }
             return true;
+        }
+
+        /// <summary>
+        /// The module clock as its "TIM:yyyy-MM-dd HH:mm:ss" reply line, or null.
+        /// </summary>
+        public string GetTime()
+        {
+            string reply = link.Request("TR", password, 0, null);
+            if (reply == null || !reply.StartsWith("TIM:"))
+            {
+                return null;
+            }
+            return reply;
+        }
+
+        /// <summary>
+        /// Sets the module clock; time is the ASCII text "yyyy-MM-dd HH:mm:ss".
+        /// </summary>
+        public bool SetTime(byte[] time)
+        {
+            return link.Request("TW", password, 0, time) == "OK:";
         }
     }
 }

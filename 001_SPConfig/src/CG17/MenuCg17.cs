@@ -1,5 +1,6 @@
 using SPConfig.CG17.Data;
 using SPConfig.CG17.UserControls;
+using System.Windows.Controls;
 
 namespace SPConfig.CG17
 {
@@ -25,6 +26,15 @@ namespace SPConfig.CG17
         public Cg17PgmOutput PgmOutput;
         public Cg17Sensors Sensors;
         public Cg17ZoneRestore ZoneRestore;
+
+        public Cg17SystemOptionsSystemTab SysSystem;
+        public Cg17TransmitionModulesMain TransmModulesMain;
+        public Cg17TransmitionModules TransmModulesModules;
+        public Cg17TransmitionParameters TransmModulesParameters;
+        public UserControls.Cg17TransModInternalGprsReciever TransmModulesInternal;
+        public G16FSystemOptions G16FSystemOptions;
+        public G16FBmsEvents G16FBmsEvents;
+        public G16FEventSummury G16FEventSummury;
 
         public MenuCg17()
         {
@@ -52,6 +62,31 @@ namespace SPConfig.CG17
             AddTabItem("tbiPgmTimerCg17", PgmTimer);
             AddTabItem("tbiUsersCg17", Users);
             AddTabItem("tbiUsers2Cg17", Users2);
+
+            SysSystem = new Cg17SystemOptionsSystemTab();
+            TransmModulesMain = new Cg17TransmitionModulesMain();
+            TransmModulesModules = new Cg17TransmitionModules();
+            TransmModulesParameters = new Cg17TransmitionParameters();
+            TransmModulesInternal = new UserControls.Cg17TransModInternalGprsReciever();
+            G16FSystemOptions = new G16FSystemOptions();
+            G16FBmsEvents = new G16FBmsEvents();
+            G16FEventSummury = new G16FEventSummury();
+            AddTabItem("tbiSysSystemCg17", SysSystem);
+            AddTabItem("tbiTransmModulesCg17", TransmModulesMain);
+            TransmModulesMain.grdTrasnModKeyPadTab.Children.Add(TransmKeypads);
+            TransmModulesMain.grdTrasnModTab.Children.Add(TransmModulesModules);
+            TransmModulesMain.grdTrasnModParametersTab.Children.Add(TransmModulesParameters);
+            TransmModulesMain.grdTrasnModInternalTab.Children.Add(TransmModulesInternal);
+            foreach (TabItem tab in TransmModulesMain.tabTrasnModTab.Items)
+            {
+                Translator.SetControlTranslation(tab, Globals.Language, Globals.mainWindow.dt);
+            }
+            GetTabItems["tbiTrasnModTab"] = TransmModulesModules;
+            GetTabItems["tabTrasnModParametersTab"] = TransmModulesParameters;
+            GetTabItems["tabTrasnModInternalTab"] = TransmModulesInternal;
+            AddTabItem("tbiG16FSystemOptionsCg17", G16FSystemOptions);
+            AddTabItem("tbiG16FBmsEventsCg17", G16FBmsEvents);
+            AddTabItem("tbiG16FEventSummuryCg17", G16FEventSummury);
             RefreshUserListTelValues();
         }
 
