@@ -92,6 +92,7 @@ namespace SPConfig
         public ModuleLink link;
 
         public G16M.G16mPanel g16m;
+        public CG17.Cg17Panel cg17;
         public SPConfig.TConfig.ChangeConfig.Gv17.Gv17Panel gv17;
         public GV14.GV14Menu gv14Menu;
         public E10.E10UserControls.E10Panel e10;
@@ -138,6 +139,12 @@ namespace SPConfig
             }
             ConnectedDevice = type;
             statusLabelStatus.Content = Translator.GetTranslation("lblModuleType", Globals.Language, dt) + " " + type;
+            if (type == "cg17" || type == "sp3" || type == "fc")
+            {
+                cg17 = new CG17.Cg17Panel(type);
+                ccModulePanel.Content = cg17;
+                cg17.Read();
+            }
             if (type == "g16m")
             {
                 g16m = new G16M.G16mPanel();
