@@ -5,6 +5,7 @@ using System.IO.Ports;
 using System.Runtime.InteropServices;
 using System.Windows;
 using System.Threading;
+using UpdateChecker;
 
 namespace SPConfig
 {
