@@ -5,7 +5,7 @@ namespace SPConfig.CG17.Data
 {
     /// <summary>
     /// Data of the G16F event summary tab: one row per system event with its enable flag, its
-    /// 3-character hex code and its text.
+    /// 3-character hex code and its text, in the rows of the BMS events tab.
     /// </summary>
     public class G16FEventSummuryData : INotifyPropertyChanged
     {
@@ -22,10 +22,10 @@ namespace SPConfig.CG17.Data
 
         public G16FEventSummuryData()
         {
-            eventList = new ObservableCollection<Event>();
+            eventList = new ObservableCollection<G16FBmsEventsData.Event>();
             for (int i = 0; i < 10; i++)
             {
-                Event ev = new Event();
+                G16FBmsEventsData.Event ev = new G16FBmsEventsData.Event();
                 ev.IdStr = (i + 1).ToString();
                 ev.Name = Translator.GetTranslation("lblG16FEvSumEvent", Globals.Language, Globals.mainWindow.dt) + " " + (i + 1);
                 ev.Cid = "000";
@@ -34,59 +34,10 @@ namespace SPConfig.CG17.Data
             }
         }
 
-        private ObservableCollection<Event> eventList;
-        public ObservableCollection<Event> EventList
+        private ObservableCollection<G16FBmsEventsData.Event> eventList;
+        public ObservableCollection<G16FBmsEventsData.Event> EventList
         {
             get { return eventList; }
-        }
-
-        public class Event : INotifyPropertyChanged
-        {
-            public event PropertyChangedEventHandler PropertyChanged;
-
-            protected void OnPropertyChanged(string name)
-            {
-                PropertyChangedEventHandler handler = PropertyChanged;
-                if (handler != null)
-                {
-                    handler(this, new PropertyChangedEventArgs(name));
-                }
-            }
-
-            private string idStr;
-            public string IdStr
-            {
-                get { return idStr; }
-                set { idStr = value; OnPropertyChanged("IdStr"); }
-            }
-
-            private string name;
-            public string Name
-            {
-                get { return name; }
-                set { name = value; OnPropertyChanged("Name"); }
-            }
-
-            private bool enable;
-            public bool Enable
-            {
-                get { return enable; }
-                set { enable = value; OnPropertyChanged("Enable"); }
-            }
-
-            private string cid;
-            public string Cid
-            {
-                get { return cid; }
-                set { cid = value; OnPropertyChanged("Cid"); }
-            }
-
-            private string text;
-            public string Text
-            {
-                get { return text; }
-                set { text = value; OnPropertyChanged("Text"); }
-            }
         }
     }
 }
