@@ -29,10 +29,10 @@ namespace SPConfig.CG17.Data
             {
                 rsModulesList.Add(new RsModule(i + 1));
             }
-            moduleTypeList = new ObservableCollection<ModuleType>();
+            moduleTypeList = new ObservableCollection<Cg17ListItem>();
             for (int i = 0; i < 21; i++)
             {
-                moduleTypeList.Add(new ModuleType(i, Translator.GetTranslation("cmiCg17RsModuleType" + i, Globals.Language, Globals.mainWindow.dt)));
+                moduleTypeList.Add(new Cg17ListItem(i, Translator.GetTranslation("cmiCg17RsModuleType" + i, Globals.Language, Globals.mainWindow.dt)));
             }
             areaListTll = new ObservableCollection<ItemCombTrModules>();
             for (int i = 0; i < 8; i++)
@@ -48,8 +48,8 @@ namespace SPConfig.CG17.Data
             get { return rsModulesList; }
         }
 
-        private ObservableCollection<ModuleType> moduleTypeList;
-        public ObservableCollection<ModuleType> ModuleTypeList
+        private ObservableCollection<Cg17ListItem> moduleTypeList;
+        public ObservableCollection<Cg17ListItem> ModuleTypeList
         {
             get { return moduleTypeList; }
         }
@@ -131,40 +131,6 @@ namespace SPConfig.CG17.Data
             {
                 get { return rowEnabled; }
                 set { rowEnabled = value; OnPropertyChanged("RowEnabled"); }
-            }
-        }
-
-        /// <summary>
-        /// A module type choice; IsVisible hides it in the type combo.
-        /// </summary>
-        public class ModuleType : INotifyPropertyChanged
-        {
-            public event PropertyChangedEventHandler PropertyChanged;
-
-            protected void OnPropertyChanged(string name)
-            {
-                PropertyChangedEventHandler handler = PropertyChanged;
-                if (handler != null)
-                {
-                    handler(this, new PropertyChangedEventArgs(name));
-                }
-            }
-
-            public ModuleType(int id, string name)
-            {
-                Id = id;
-                Name = name;
-                isVisible = true;
-            }
-
-            public int Id { get; private set; }
-            public string Name { get; private set; }
-
-            private bool isVisible;
-            public bool IsVisible
-            {
-                get { return isVisible; }
-                set { isVisible = value; OnPropertyChanged("IsVisible"); }
             }
         }
     }
