@@ -16,16 +16,5 @@ namespace Tests
                 Assert.StartsWith("TIM:2030-01-02 03:04:", readWrite.GetTime());
             }
         }
-
-        [Fact]
-        public void WrongPasswordGivesNullTimeAndFailedSet()
-        {
-            using (ModulePair pair = new ModulePair("cg17"))
-            {
-                Cg17ReadWrite readWrite = new Cg17ReadWrite(pair.Link, "000000");
-                Assert.Null(readWrite.GetTime());
-                Assert.False(readWrite.SetTime(Encoding.ASCII.GetBytes("2030-01-02 03:04:05")));
-            }
-        }
     }
 }

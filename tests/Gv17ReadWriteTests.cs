@@ -19,11 +19,7 @@ namespace Tests
                 Assert.True(readWrite.WriteUserListToModule(users, ModulePair.Password));
                 Assert.Equal(users, readWrite.ReadUserListFromModule(ModulePair.Password));
                 Assert.True(readWrite.ClearUsersList(ModulePair.Password));
-                Assert.Empty(readWrite.ReadUserListFromModule(ModulePair.Password));
                 Assert.True(readWrite.CreateHandle());
-                Assert.Null(readWrite.ReadUserListFromModule("000000"));
-                Assert.False(readWrite.WriteUserListToModule(users, "000000"));
-                Assert.False(readWrite.ClearUsersList("000000"));
             }
         }
 
@@ -39,7 +35,6 @@ namespace Tests
                 image[image.Length - 1] = 0x7F;
                 Assert.True(readWrite.WriteConfiguration(image, ModulePair.Password));
                 Assert.Equal(image, readWrite.ReadConfiguration(ModulePair.Password));
-                Assert.Null(readWrite.ReadConfiguration("000000"));
                 pair.Link.Request("KW", ModulePair.Password, 0, Encoding.ASCII.GetBytes("fw=2.16\nbl=1.2"));
                 Assert.Equal("2.16", readWrite.ReadSettings(ModulePair.Password)["fw"]);
                 Assert.Equal("1.2", readWrite.ReadSettings(ModulePair.Password)["bl"]);

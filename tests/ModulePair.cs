@@ -11,7 +11,8 @@ namespace Tests
 {
     /// <summary>
     /// A linked pair of serial devices (socat ptys): the module stand-in answers on one end, Link is
-    /// the program's ModuleLink on the other. With type null no module answers. Dispose stops both.
+    /// the program's ModuleLink on the other. With type null no module answers; options are more of the
+    /// stand-in's arguments (--image FILE, --set KEY=VALUE). Dispose stops both.
     /// </summary>
     public sealed class ModulePair : IDisposable
     {
@@ -23,7 +24,7 @@ namespace Tests
 
         public ModuleLink Link { get; private set; }
 
-        public ModulePair(string type, int timeout = 2000)
+        public ModulePair(string type, int timeout = 2000, string options = "")
         {
             socat = Start("socat", "-d -d pty,raw,echo=0 pty,raw,echo=0", false);
             string[] ends = new string[2];
@@ -43,7 +44,7 @@ namespace Tests
             if (type != null)
             {
                 string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ModuleStandIn.exe");
-                module = Start("mono", "\"" + exe + "\" --port " + ends[0] + " --type " + type + " --password " + Password, true);
+                module = Start("mono", "\"" + exe + "\" --port " + ends[0] + " --type " + type + " --password " + Password + " " + options, true);
                 if (module.StandardOutput.ReadLine() == null)
                 {
                     Dispose();

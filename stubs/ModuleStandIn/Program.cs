@@ -1,6 +1,6 @@
 // Stands in for the module device, which is not rebuilt: it answers the program's module link
 // ("command;password;block;HEXDATA" lines) on a serial device from its own memory.
-// Usage: mono ModuleStandIn.exe --port /dev/pts/N --type gv17 [--password 123456] [--image FILE]
+// Usage: mono ModuleStandIn.exe --port /dev/pts/N --type gv17 [--password 123456] [--image FILE] [--set KEY=VALUE]...
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -31,12 +31,16 @@ namespace ModuleStandIn
                     case "--type": type = args[i + 1]; break;
                     case "--password": password = args[i + 1]; break;
                     case "--image": image = File.ReadAllBytes(args[i + 1]); break;
+                    case "--set":
+                        int equals = args[i + 1].IndexOf('=');
+                        settings[args[i + 1].Substring(0, equals)] = args[i + 1].Substring(equals + 1);
+                        break;
                     default: Console.Error.WriteLine("unknown option " + args[i]); return 2;
                 }
             }
             if (portName == null)
             {
-                Console.Error.WriteLine("usage: ModuleStandIn --port /dev/pts/N --type gv17 [--password 123456] [--image FILE]");
+                Console.Error.WriteLine("usage: ModuleStandIn --port /dev/pts/N --type gv17 [--password 123456] [--image FILE] [--set KEY=VALUE]...");
                 return 2;
             }
             // The settings of COMPort.InitSerial; Mono raises no DataReceived, so lines are read in turn.
