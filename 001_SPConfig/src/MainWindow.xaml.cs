@@ -140,7 +140,7 @@ namespace SPConfig
             }
             ConnectedDevice = type;
             statusLabelStatus.Content = Translator.GetTranslation("lblModuleType", Globals.Language, dt) + " " + type;
-            if (type == "cg17" || type == "sp3" || type == "fc")
+            if (type == "cg17" || type == "cg17_21" || type == "sp3" || type == "fc")
             {
                 cg17 = new CG17.Cg17Panel(type);
                 ccModulePanel.Content = cg17;
@@ -152,11 +152,14 @@ namespace SPConfig
                 ccModulePanel.Content = g16m;
                 g16m.Read();
             }
-            if (type == "gv17")
+            // The GV17 family, in the order of Gv17Type.
+            string[] gv17Types = { "gv17", "cwi", "wp17", "ap114", "pt114" };
+            if (Array.IndexOf(gv17Types, type) >= 0)
             {
                 // Assigned only once built: the users screen's users look at gv17 while it is made.
                 gv17 = null;
                 SPConfig.TConfig.ChangeConfig.Gv17.Gv17Panel panel = new SPConfig.TConfig.ChangeConfig.Gv17.Gv17Panel(link);
+                panel.moduleType = (SPConfig.TConfig.ChangeConfig.Gv17.Gv17Type)Array.IndexOf(gv17Types, type);
                 gv17 = panel;
                 ccModulePanel.Content = panel;
                 panel.Read();

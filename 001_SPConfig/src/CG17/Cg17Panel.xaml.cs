@@ -33,12 +33,12 @@ namespace SPConfig.CG17
         public bool IsSp3Fw118Andxxx4 { get; set; }
 
         /// <summary>
-        /// type is the module's own name for itself: "sp3" is an SP3, "fc" a CG17 FC module.
+        /// type is the module's own name for itself: "sp3" is an SP3, "cg17_21" a CG17_21, "fc" a CG17 FC module.
         /// </summary>
         public Cg17Panel(string type)
         {
             InitializeComponent();
-            moduleType = type == "sp3" ? Cg17Type.Sp3 : Cg17Type.Cg17;
+            moduleType = type == "sp3" ? Cg17Type.Sp3 : type == "cg17_21" ? Cg17Type.Cg17_21 : Cg17Type.Cg17;
             IsFcModule = type == "fc";
             chbShowPassCG17.Content = Translator.GetTranslation("chbShowPassCG17", Globals.Language, Globals.mainWindow.dt);
             menuCg17 = new MenuCg17();

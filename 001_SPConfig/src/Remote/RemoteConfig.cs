@@ -17,7 +17,7 @@ namespace SPConfig.Remote
     /// </summary>
     public static class RemoteConfig
     {
-        public static string ServiceAddress = "http://localhost:8080/";
+        public static string ServiceAddress = "http://127.0.0.1:8080/";
         public static string PartialUid = "";
         public static string CloudAccessCode = "";
         /// <summary>

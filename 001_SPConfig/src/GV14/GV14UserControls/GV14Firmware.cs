@@ -44,6 +44,7 @@ namespace SPConfig.GV14.GV14UserControls
             }
             catch (FileNotFoundException)
             {
+                Globals.mainWindow.IsEnabled = true;
                 MessageBox.Show(Translator.GetTranslation("msgFileNotFound", Globals.Language, Globals.mainWindow.dt));
             }
         }
