@@ -34,8 +34,8 @@ namespace SPConfig
         }
         /// <summary>
         /// Fills the port list before setPortName, so the index it selects lines up with the
-        /// entries in the combo box. The periodic rescan then starts on a new thread, which replaces
-        /// the one a previous call started.
+        /// entries in the combo box. The periodic rescan then starts on a new thread each time this
+        /// is called.
         /// </summary>
         public static COMPort showWindow(string currentLanguage, DataTable dt, string portName)
         {
@@ -56,11 +56,6 @@ namespace SPConfig
             }
             comPort.ScanSerial();
             comPort.setPortName(portName);
-            try
-            {
-                scanThread.Abort();
-            }
-            catch { }
             scanThread = new Thread(comPort.scanAllPorts);
             scanThread.Start();
 
@@ -270,21 +265,20 @@ namespace SPConfig
         }
         /// <summary>
         /// Polls the device list every 3 seconds until a device with the matching VID/PID is found
-        /// or nowSearching is cleared. The WMI query itself runs on the UI thread, so its errors are
-        /// caught there.
+        /// or nowSearching is cleared. The WMI query itself runs on the UI thread.
         /// </summary>
         private void searchedFirstCOMPort()
         {
             Action act = null;
             string portName = "";
-            nowSearching = true;
-            while (nowSearching)
+            try
             {
-                Dispatcher dispatcher = comPort.Dispatcher;
-                if (act == null)
-                    act = new Action(() =>
-                    {
-                        try
+                nowSearching = true;
+                while (nowSearching)
+                {
+                    Dispatcher dispatcher = comPort.Dispatcher;
+                    if (act == null)
+                        act = new Action(() =>
                         {
                             ManagementObjectSearcher objMOS = new ManagementObjectSearcher("SELECT * FROM Win32_PnPEntity");
                             ManagementObjectCollection objMOC = objMOS.Get();
@@ -324,12 +318,12 @@ namespace SPConfig
                                 // empty entry.
                                 this.setPortName("");
                             }
-                        }
-                        catch (ManagementException) { }
-                    });
-                dispatcher.BeginInvoke(act, null);
-                Thread.Sleep(3000);
+                        });
+                    dispatcher.BeginInvoke(act, null);
+                    Thread.Sleep(3000);
+                }
             }
+            catch (ManagementException) { }
         }
 
         private void cmbCOMPort_SelectionChanged(object sender, SelectionChangedEventArgs e)

@@ -1,12 +1,10 @@
 using System;
 using System.Collections.Generic;
-using System.Data;
 using System.IO;
 using System.Text;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using System.Windows.Media;
 using Microsoft.Win32;
 
 namespace SPConfig
@@ -27,22 +25,7 @@ namespace SPConfig
         /// </summary>
         public static IEnumerable<T> FindVisualChildren<T>(DependencyObject depObj) where T : DependencyObject
         {
-            if (depObj != null)
-            {
-                for (int i = 0; i < VisualTreeHelper.GetChildrenCount(depObj); i++)
-                {
-                    DependencyObject child = VisualTreeHelper.GetChild(depObj, i);
-                    if (child != null && child is T)
-                    {
-                        yield return (T)child;
-                    }
-
-                    foreach (T childOfChild in FindVisualChildren<T>(child))
-                    {
-                        yield return childOfChild;
-                    }
-                }
-            }
+            return SP231.SP231UserControls.SP231SystemPartitionsTabPopup.FindVisualChildren<T>(depObj);
         }
 
         /// <summary>
@@ -79,14 +62,6 @@ namespace SPConfig
         }
 
         /// <summary>
-        /// For register images held one byte to an int.
-        /// </summary>
-        public static string GetStringFromBytes(int[] data, int offset, int length, int codePage)
-        {
-            return GetStringFromBytesChangedCharset(Array.ConvertAll(data, x => (byte)x), offset, length, codePage);
-        }
-
-        /// <summary>
         /// Encodes text with the code page into exactly length bytes, cut or padded with NULs.
         /// </summary>
         public static byte[] getBytesFromStringChangedCharset(string text, int length, int codePage)
@@ -119,18 +94,6 @@ namespace SPConfig
         public static string getOnlyPath(string filePath)
         {
             return Path.GetDirectoryName(filePath);
-        }
-
-        /// <summary>
-        /// Appends the exception to the error log in the temporary folder.
-        /// </summary>
-        public static void logError(Exception e, DataTable dt)
-        {
-            try
-            {
-                File.AppendAllText(Path.Combine(Path.GetTempPath(), "SPConfigErrors.log"), DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + " " + e + "\r\n");
-            }
-            catch { }
         }
 
         /// <summary>

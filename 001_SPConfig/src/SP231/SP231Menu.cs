@@ -8,15 +8,10 @@ namespace SPConfig.SP231
     /// </summary>
     public class SP231Menu : ModuleMenu
     {
-        public SP231CMSReporting CMSReporting { get; private set; }
-        public SP231SystemPartitionsTab SystemPartitions { get; private set; }
-
         public SP231Menu()
         {
-            CMSReporting = new SP231CMSReporting();
-            AddTabItem("tbiCMSReportingSP231", CMSReporting);
-            SystemPartitions = new SP231SystemPartitionsTab();
-            AddTabItem("tbiSystemPartitionsTabSP231", SystemPartitions);
+            AddTabItem("tbiCMSReportingSP231", new SP231CMSReporting());
+            AddTabItem("tbiSystemPartitionsTabSP231", new SP231SystemPartitionsTab());
             GetMenuItems["lmiUsersSP231"] = new SP231Users();
             GetTabItems["tbiZonesSettingsTabSP231"] = new SP231ZonesSettingsTab();
             GetTabItems["tbiSystemSchedulerTabSP231"] = new SP231SystemSchedulerTab();

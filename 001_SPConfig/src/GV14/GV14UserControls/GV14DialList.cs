@@ -159,6 +159,43 @@ namespace SPConfig.GV14.GV14UserControls
             catch { }
         }
 
+        /// <summary>
+        /// Method Name:LostFocusTelephoneNumber
+        /// Description: Is called when lost focus for telephone number
+        /// </summary>
+        private void LostFocusTelephoneNumber(string telephone, KeyboardFocusChangedEventArgs e, TextBox textBox)
+        {
+            int leftBorder = 0;
+            int rightBorder = 0;
+            // Allowed lengths: '+' prefix 11–12 characters, "00" prefix 12–13, otherwise 10–11; a
+            // lone "+" is accepted as empty.
+            if (telephone.Length >= 1 && telephone[0] == '+')
+            {
+                leftBorder = 11;
+                rightBorder = 12;
+            }
+            else if (telephone.Length >= 2 && telephone[0] == '0' && telephone[1] == '0')
+            {
+                leftBorder = 12;
+                rightBorder = 13;
+            }
+            else
+            {
+                leftBorder = 10;
+                rightBorder = 11;
+            }
+            if (telephone == "+")
+                return;
+
+            if (telephone.Length < leftBorder || telephone.Length > rightBorder)
+            {
+                e.Handled = true;
+                textBox.Focus();
+                MessageBox.Show(Translator.GetTranslation("msgBadTelephoneNumberFormat", Globals.Language, Globals.mainWindow.dt));
+
+            }
+        }
+
         private void dtgDialList_PreviewKeyUp(object sender, KeyEventArgs e)
         {
             try

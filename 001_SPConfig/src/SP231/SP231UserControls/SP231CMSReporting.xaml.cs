@@ -257,8 +257,7 @@ namespace SPConfig.SP231.SP231UserControls
 			}
 			// The empty box is set to "0" first so the conversion never gets an empty string. Only
 			// an upper limit of 2000 s is applied here.
-			int a;
-			if (Int32.TryParse(txbSMSPing.Text, out a) && a > 2000)
+			if (Convert.ToInt32(txbSMSPing.Text) > 2000)
 			{
 				txbSMSPing.Text = "2000";
 			}
@@ -288,8 +287,7 @@ namespace SPConfig.SP231.SP231UserControls
 			}
 			// Backup reporting attempts are capped at 255. An empty box becomes "0" first so the
 			// conversion has a number to read.
-			int a;
-			if (Int32.TryParse(txbBackupReporting.Text, out a) && a > 255)
+			if (Convert.ToInt32(txbBackupReporting.Text) > 255)
 			{
 				txbBackupReporting.Text = "255";
 			}
@@ -469,7 +467,7 @@ namespace SPConfig.SP231.SP231UserControls
 				{
 					chbGPRSPing1.IsEnabled = true;
 				}
-				txbGPRSPing.IsEnabled = chbGPRSPing1.IsChecked == true;
+				txbGPRSPing.IsEnabled = true;
 
 				grbBackup1.IsEnabled = true;
 				grbGPRSSettings.IsEnabled = true;
@@ -550,7 +548,7 @@ namespace SPConfig.SP231.SP231UserControls
 					{
 						chbGPRSPing1.IsEnabled = true;
 					}
-					txbGPRSPing.IsEnabled = chbGPRSPing1.IsChecked == true;
+					txbGPRSPing.IsEnabled = true;
 
 					grbBackup2.IsEnabled = true;
 					grbGPRSSettings.IsEnabled = true;

@@ -1,8 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using System.Text.RegularExpressions;
 using System.Windows.Input;
+using System.Windows.Media;
 
 namespace SPConfig.SP231.SP231UserControls
 {
@@ -129,6 +131,30 @@ namespace SPConfig.SP231.SP231UserControls
 
         }
 
+        /// <summary>
+        /// Searches depth first and returns a parent before its children. A null root returns
+        /// nothing.
+        /// </summary>
+        public static IEnumerable<T> FindVisualChildren<T>(DependencyObject depObj) where T : DependencyObject
+        {
+            if (depObj != null)
+            {
+                for (int i = 0; i < VisualTreeHelper.GetChildrenCount(depObj); i++)
+                {
+                    DependencyObject child = VisualTreeHelper.GetChild(depObj, i);
+                    if (child != null && child is T)
+                    {
+                        yield return (T)child;
+                    }
+
+                    foreach (T childOfChild in FindVisualChildren<T>(child))
+                    {
+                        yield return childOfChild;
+                    }
+                }
+            }
+        }
+
         //partitions checkboxes "checked" event
         private void chbEnable_Click(object sender, RoutedEventArgs e)
         {
@@ -202,7 +228,7 @@ namespace SPConfig.SP231.SP231UserControls
         /// </summary>
         private void Window_ContentRendered(object sender, EventArgs e)
         {
-            foreach (var chb in Functions.FindVisualChildren<CheckBox>(this))
+            foreach (var chb in FindVisualChildren<CheckBox>(this))
             {
                 // rowIndex must be set before the window is shown. It selects this window's own
                 // partition box, for example 3 finds chbP3. If no name matches, basePart stays
