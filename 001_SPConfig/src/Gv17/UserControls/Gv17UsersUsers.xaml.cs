@@ -633,8 +633,8 @@ namespace SPConfig.Gv17.UserControls
 			btnAddRfidButton.Margin = new Thickness(ch4, 10, 0, 0);
 			lneLine.X2 = width;
 			
-			// The header grid is hidden only when none of the three group headers is visible.
-			if(dtgHeader.Columns[0].Visibility != Visibility.Visible && dtgHeader.Columns[1].Visibility != Visibility.Visible  && dtgHeader.Columns[2].Visibility != Visibility.Visible){
+			// The header grid is hidden only when all three group headers are collapsed.
+			if(dtgHeader.Columns[0].Visibility == Visibility.Collapsed && dtgHeader.Columns[1].Visibility == Visibility.Collapsed  && dtgHeader.Columns[2].Visibility == Visibility.Collapsed){
 				dtgHeader.Visibility = Visibility.Hidden;
 			}else{
 				dtgHeader.Visibility = Visibility.Visible;

@@ -3,8 +3,8 @@ using System.Windows;
 namespace SPConfig.Gv17.UserControls
 {
     /// <summary>
-    /// Shown while the module learns a wireless device; the receive path shows
-    /// lblWirelessLearnUserAddedLabel when a user is added.
+    /// Shown while the module learns a wireless device, until its close button closes it. Nothing
+    /// shows lblWirelessLearnUserAddedLabel, so it stays hidden.
     /// </summary>
     public partial class Gv17UsersUsersWaitingWireless : Window
     {
