@@ -96,6 +96,17 @@ namespace SPConfig.TConfig.ChangeConfig.Gv17
             settings.TryGetValue("bl", out CurrentBl);
             bool fw200 = CheckIfFwOrBlVersionIsBigerOrEqualThan(CurrentFw, 2, 0) && moduleType != Gv17Type.Cwi;
             bool fw208 = (CheckIfFwOrBlVersionIsBigerOrEqualThan(CurrentFw, 2, 8) && moduleType != Gv17Type.Cwi) || (moduleType == Gv17Type.Cwi && CheckIfFwOrBlVersionIsBigerOrEqualThan(CurrentFw, 1, 17));
+            Globals.CodePage = GetCodecFromDataByte(menuGv17.SystemOptions.cmbSmsChar.SelectedIndex);
+            // The GPIO settings come first: the users' and admins' column refreshes look at them.
+            menuGv17.GpioSettings.GetDataContext.SetData(configuration);
+            if (!fw200 && moduleType != Gv17Type.Cwi)
+            {
+                menuGv17.UsersAdmins.GetDataContext.SetDataOld(configuration);
+            }
+            menuGv17.UsersAdmins.GetDataContext.SetData(configuration);
+            menuGv17.UsersSchedule.GetDataContext.SetData(configuration);
+            menuGv17.UsersBlacklist.GetDataContext.SetData(configuration);
+            menuGv17.ModulesModules.GetDataContext.SetData(configuration);
             menuGv17.UsersUsers.GetDataContext.fwMorOrEqual107 = CheckIfFwOrBlVersionIsBigerOrEqualThan(CurrentFw, 1, 7);
             menuGv17.UsersUsers.RemakeUserTableIfNeed(fw200, fw208);
             menuGv17.UsersUsers.GetDataContext.SetData(configuration);
@@ -119,11 +130,21 @@ namespace SPConfig.TConfig.ChangeConfig.Gv17
                 return;
             }
             SetStatusAndEnableThis("msgWritingGv17", false);
+            Globals.CodePage = GetCodecFromDataByte(menuGv17.SystemOptions.cmbSmsChar.SelectedIndex);
+            configuration = menuGv17.GpioSettings.GetDataContext.GetData(configuration);
+            configuration = menuGv17.UsersAdmins.GetDataContext.GetData(configuration);
+            configuration = menuGv17.UsersSchedule.GetDataContext.GetData(configuration);
+            configuration = menuGv17.UsersBlacklist.GetDataContext.GetData(configuration);
+            configuration = menuGv17.ModulesModules.GetDataContext.GetData(configuration);
             configuration = menuGv17.UsersUsers.GetDataContext.GetData(configuration);
             configuration = menuGv17.SystemEvents.GetDataContext.GetData(configuration);
             if (CheckIfFwOrBlVersionIsBigerOrEqualThan(CurrentFw, 2, 0))
             {
                 configuration = menuGv17.UsersUsers.GetDataContext.GetDataOfAdmins(configuration);
+            }
+            else if (moduleType != Gv17Type.Cwi)
+            {
+                configuration = menuGv17.UsersAdmins.GetDataContext.GetDataOld(configuration);
             }
             bool success = readWrite.WriteConfiguration(configuration, defaulPassword)
                 && readWrite.WriteUserListToModule(menuGv17.UsersUsers.GetDataContext.GetDataUserlist(), defaulPassword);

@@ -9,6 +9,23 @@ namespace SPConfig.TConfig.ChangeConfig.Gv17
     /// </summary>
     public class Gv17ReadWrite
     {
+        // The configuration image, by region:
+        //   offset  length  what                                          class
+        //       35       1  top user kept unchanged                       Gv17UsersUsersData
+        //      744     560  admins' settings, 7 x 80                      Gv17UsersUsersData from fw 2.00,
+        //                                                                 Gv17UsersAdminsData before
+        //      744     144  system events of a Cwi, 9 x 16 (no admins)    Gv17SystemEvents
+        //     1344      48  top user                                      Gv17UsersUsersData
+        //     1400       2  GPIO options: Wiegand type, flags             Gv17GpioSettingsData
+        //     1408    2100  GPIO entries, 21 x 100                        Gv17GpioSettingsData
+        //     3520      40  schedule timers, 10 x 4                       Gv17UsersScheduleData
+        //     3584     224  acknowledgement texts, 7 x 32                 Gv17UsersAdminsData
+        //     3840     576  RS modules, 8 x 72                            Gv17ModulesModulesData
+        //     4648     392  admins' names, 7 x 56                         as the admins' settings
+        //     5120    3200  blacklist, 50 x 64                            Gv17UsersBlacklistData
+        //     8816     160  system events, 10 x 16                        Gv17SystemEvents
+        // The GPIO, timer, acknowledgement-text, RS-module and blacklist regions are the program's
+        // own layout.
         public const int ConfigurationSize = 10000;
         public const int BlockSize = 1024;
 

@@ -1,3 +1,5 @@
+using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
@@ -19,6 +21,14 @@ namespace SPConfig.Gv17.Data
         /// output, 6 output, 7 button or LoRa input, 8 output 2 as siren, 9 LoRa output.
         /// </summary>
         private static readonly byte[] contactTypeIo = { 2, 1, 1, 0, 0, 3, 0, 1, 2, 0 };
+
+        /// <summary>
+        /// In the configuration image: the Wiegand type and the flags Wiegand to GlitchGv17 (bits
+        /// 0-7) at OptionsOffset, then the entries, SettingLength bytes each, from SettingsOffset.
+        /// </summary>
+        public const int OptionsOffset = 1400;
+        public const int SettingsOffset = 1408;
+        public const int SettingLength = 100;
 
         public List<Gv17ListItem> ContactTypeList { get; private set; }
         public List<Gv17ListItem> TypeList { get; private set; }
@@ -66,6 +76,35 @@ namespace SPConfig.Gv17.Data
             {
                 GpioSettingsList.Add(new GpioSetting(i, ContactTypeList));
             }
+        }
+
+        public void SetData(byte[] data)
+        {
+            WiegandType = data[OptionsOffset];
+            BitArray flags = new BitArray(new byte[] { data[OptionsOffset + 1] });
+            Wiegand = flags[0];
+            Io3 = flags[1];
+            WorkStatus = flags[2];
+            EntryExit = flags[3];
+            Glitch = flags[4];
+            LowVoltage = flags[5];
+            LowVoltage1 = flags[6];
+            GlitchGv17 = flags[7];
+            for (int i = 0; i < GpioSettingsList.Count; i++)
+            {
+                GpioSettingsList[i].SetData(data, SettingsOffset + i * SettingLength);
+            }
+        }
+
+        public byte[] GetData(byte[] data)
+        {
+            data[OptionsOffset] = (byte)WiegandType;
+            new BitArray(new bool[] { Wiegand, Io3, WorkStatus, EntryExit, Glitch, LowVoltage, LowVoltage1, GlitchGv17 }).CopyTo(data, OptionsOffset + 1);
+            for (int i = 0; i < GpioSettingsList.Count; i++)
+            {
+                GpioSettingsList[i].GetData(data, SettingsOffset + i * SettingLength);
+            }
+            return data;
         }
 
         public void Retranslate()
@@ -141,6 +180,61 @@ namespace SPConfig.Gv17.Data
                 {
                     ShedList.Add(new ItemCombBoolSched(i));
                 }
+            }
+
+            /// <summary>
+            /// ContactType, Type, Assoc, Confirm and Report in bytes 0-4; Delay, Duration, Timeout and
+            /// Level as 16-bit numbers from byte 6; the schedules as bits 0-9 of bytes 14-15; Name,
+            /// OnText and OffText, 28 bytes each, from byte 16. A contact type beyond ContactTypeList
+            /// reads as 0, as the screens index that list with it.
+            /// </summary>
+            public void SetData(byte[] data, int index)
+            {
+                ContactType = data[index] < contactTypes.Count ? data[index] : 0;
+                Type = data[index + 1];
+                Assoc = data[index + 2];
+                Confirm = data[index + 3];
+                Report = data[index + 4] == 1;
+                Delay = BitConverter.ToUInt16(data, index + 6).ToString();
+                Duration = BitConverter.ToUInt16(data, index + 8).ToString();
+                Timeout = BitConverter.ToUInt16(data, index + 10).ToString();
+                Level = BitConverter.ToUInt16(data, index + 12).ToString();
+                BitArray schedules = new BitArray(new byte[] { data[index + 14], data[index + 15] });
+                for (int i = 0; i < ShedList.Count; i++)
+                {
+                    ShedList[i].IsChecked = schedules[i];
+                }
+                Name = Functions.GetStringFromBytesChangedCharset(data, index + 16, 28, Globals.CodePage);
+                OnText = Functions.GetStringFromBytesChangedCharset(data, index + 44, 28, Globals.CodePage);
+                OffText = Functions.GetStringFromBytesChangedCharset(data, index + 72, 28, Globals.CodePage);
+            }
+
+            /// <summary>
+            /// A number that does not parse keeps the stored value.
+            /// </summary>
+            public void GetData(byte[] data, int index)
+            {
+                data[index] = (byte)ContactType;
+                data[index + 1] = (byte)Type;
+                data[index + 2] = (byte)Assoc;
+                data[index + 3] = (byte)Confirm;
+                data[index + 4] = Report ? (byte)1 : (byte)0;
+                string[] numbers = { Delay, Duration, Timeout, Level };
+                for (int i = 0; i < numbers.Length; i++)
+                {
+                    ushort number;
+                    if (ushort.TryParse(numbers[i], out number))
+                        Array.Copy(BitConverter.GetBytes(number), 0, data, index + 6 + i * 2, 2);
+                }
+                BitArray schedules = new BitArray(16);
+                for (int i = 0; i < ShedList.Count; i++)
+                {
+                    schedules[i] = ShedList[i].IsChecked;
+                }
+                schedules.CopyTo(data, index + 14);
+                Array.Copy(Functions.getBytesFromStringChangedCharset(Name, 28, Globals.CodePage), 0, data, index + 16, 28);
+                Array.Copy(Functions.getBytesFromStringChangedCharset(OnText, 28, Globals.CodePage), 0, data, index + 44, 28);
+                Array.Copy(Functions.getBytesFromStringChangedCharset(OffText, 28, Globals.CodePage), 0, data, index + 72, 28);
             }
 
             public bool isOutput()

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 
@@ -12,6 +13,13 @@ namespace SPConfig.Gv17.Data
         public List<RsModule> RsModulesList { get; private set; }
         public List<Gv17ListItem> ModuleTypeList { get; private set; }
 
+        /// <summary>
+        /// The modules in the configuration image, ModuleLength bytes each: type, then GUID (16),
+        /// name (24) and utilities name (28) as text.
+        /// </summary>
+        public const int ModulesOffset = 3840;
+        public const int ModuleLength = 72;
+
         public Gv17ModulesModulesData()
         {
             ModuleTypeList = new List<Gv17ListItem>();
@@ -24,6 +32,31 @@ namespace SPConfig.Gv17.Data
             {
                 RsModulesList.Add(new RsModule { Id = i + 1 });
             }
+        }
+
+        public void SetData(byte[] data)
+        {
+            for (int i = 0; i < RsModulesList.Count; i++)
+            {
+                int index = ModulesOffset + i * ModuleLength;
+                RsModulesList[i].ModuleTypeId = data[index];
+                RsModulesList[i].Guid = Functions.GetStringFromBytesChangedCharset(data, index + 1, 16, Globals.CodePage);
+                RsModulesList[i].Name = Functions.GetStringFromBytesChangedCharset(data, index + 17, 24, Globals.CodePage);
+                RsModulesList[i].UtilitiesName = Functions.GetStringFromBytesChangedCharset(data, index + 41, 28, Globals.CodePage);
+            }
+        }
+
+        public byte[] GetData(byte[] data)
+        {
+            for (int i = 0; i < RsModulesList.Count; i++)
+            {
+                int index = ModulesOffset + i * ModuleLength;
+                data[index] = (byte)RsModulesList[i].ModuleTypeId;
+                Array.Copy(Functions.getBytesFromStringChangedCharset(RsModulesList[i].Guid, 16, Globals.CodePage), 0, data, index + 1, 16);
+                Array.Copy(Functions.getBytesFromStringChangedCharset(RsModulesList[i].Name, 24, Globals.CodePage), 0, data, index + 17, 24);
+                Array.Copy(Functions.getBytesFromStringChangedCharset(RsModulesList[i].UtilitiesName, 28, Globals.CodePage), 0, data, index + 41, 28);
+            }
+            return data;
         }
 
         public class RsModule : INotifyPropertyChanged

@@ -17,6 +17,12 @@ namespace SPConfig.Gv17.Data
         public List<Admin> AdminsList { get; private set; }
         public List<TextAck> TextAckList { get; private set; }
 
+        /// <summary>
+        /// The acknowledgement texts in the configuration image, TextAckLength bytes each.
+        /// </summary>
+        public const int TextAckOffset = 3584;
+        public const int TextAckLength = 32;
+
         public Gv17UsersAdminsData()
         {
             AdminsList = new List<Admin>();
@@ -37,6 +43,49 @@ namespace SPConfig.Gv17.Data
             {
                 if (admin.Tel == "+")
                     admin.Tel = "";
+            }
+        }
+
+        public void SetData(byte[] data)
+        {
+            for (int i = 0; i < TextAckList.Count; i++)
+            {
+                TextAckList[i].Name = Functions.GetStringFromBytesChangedCharset(data, TextAckOffset + i * TextAckLength, TextAckLength, Globals.CodePage);
+            }
+        }
+
+        public byte[] GetData(byte[] data)
+        {
+            for (int i = 0; i < TextAckList.Count; i++)
+            {
+                Array.Copy(Functions.getBytesFromStringChangedCharset(TextAckList[i].Name, TextAckLength, Globals.CodePage), 0, data, TextAckOffset + i * TextAckLength, TextAckLength);
+            }
+            return data;
+        }
+
+        /// <summary>
+        /// Reads the admins from the layout GetDataOld writes; the name from the names block.
+        /// </summary>
+        public void SetDataOld(byte[] data)
+        {
+            int index1 = 744;
+            int index2 = 4648;
+            foreach (Admin admin in AdminsList)
+            {
+                BitArray reports = new BitArray(new byte[] { data[index1 + 2] });
+                admin.RepIn1 = reports[2];
+                admin.RepIn2 = reports[3];
+                admin.RepOut1 = reports[4];
+                admin.RepOut2 = reports[5];
+                admin.RepButton = reports[6];
+                BitArray controls = new BitArray(new byte[] { data[index1 + 4] });
+                admin.CtrlOut1 = controls[0];
+                admin.CtrlOut2 = controls[1];
+                admin.CtrlButton = controls[2];
+                admin.Name = Functions.GetStringFromBytesChangedCharset(data, index2, 55, Globals.CodePage);
+                admin.Tel = Functions.GetStringFromBytesChangedCharset(data, index1 + 60, 20, Globals.CodePage);
+                index1 += 80;
+                index2 += 56;
             }
         }
 

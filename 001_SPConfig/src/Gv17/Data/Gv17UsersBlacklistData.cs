@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 
 namespace SPConfig.Gv17.Data
@@ -10,6 +11,12 @@ namespace SPConfig.Gv17.Data
     {
         public List<Gv17UsersAdminsData.TextAck> BlackListLst { get; private set; }
 
+        /// <summary>
+        /// The rows in the configuration image, EntryLength bytes each.
+        /// </summary>
+        public const int BlackListOffset = 5120;
+        public const int EntryLength = 64;
+
         public Gv17UsersBlacklistData()
         {
             BlackListLst = new List<Gv17UsersAdminsData.TextAck>();
@@ -17,6 +24,23 @@ namespace SPConfig.Gv17.Data
             {
                 BlackListLst.Add(new Gv17UsersAdminsData.TextAck { Id = i + 1 });
             }
+        }
+
+        public void SetData(byte[] data)
+        {
+            for (int i = 0; i < BlackListLst.Count; i++)
+            {
+                BlackListLst[i].Name = Functions.GetStringFromBytesChangedCharset(data, BlackListOffset + i * EntryLength, EntryLength, Globals.CodePage);
+            }
+        }
+
+        public byte[] GetData(byte[] data)
+        {
+            for (int i = 0; i < BlackListLst.Count; i++)
+            {
+                Array.Copy(Functions.getBytesFromStringChangedCharset(BlackListLst[i].Name, EntryLength, Globals.CodePage), 0, data, BlackListOffset + i * EntryLength, EntryLength);
+            }
+            return data;
         }
     }
 }

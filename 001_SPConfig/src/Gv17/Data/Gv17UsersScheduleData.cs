@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 
@@ -10,6 +11,13 @@ namespace SPConfig.Gv17.Data
     {
         public List<Timer> TimersList { get; private set; }
 
+        /// <summary>
+        /// The timers in the configuration image, TimerLength bytes each: from hour, from minute,
+        /// to hour, to minute.
+        /// </summary>
+        public const int TimersOffset = 3520;
+        public const int TimerLength = 4;
+
         public Gv17UsersScheduleData()
         {
             TimersList = new List<Timer>();
@@ -17,6 +25,29 @@ namespace SPConfig.Gv17.Data
             {
                 TimersList.Add(new Timer { Id = i + 1 });
             }
+        }
+
+        public void SetData(byte[] data)
+        {
+            for (int i = 0; i < TimersList.Count; i++)
+            {
+                int index = TimersOffset + i * TimerLength;
+                TimersList[i].From = data[index].ToString("00") + ":" + data[index + 1].ToString("00");
+                TimersList[i].To = data[index + 2].ToString("00") + ":" + data[index + 3].ToString("00");
+            }
+        }
+
+        public byte[] GetData(byte[] data)
+        {
+            for (int i = 0; i < TimersList.Count; i++)
+            {
+                string[] times = (Globals.CheckTimeFormat(TimersList[i].From) + ":" + Globals.CheckTimeFormat(TimersList[i].To)).Split(':');
+                for (int j = 0; j < TimerLength; j++)
+                {
+                    data[TimersOffset + i * TimerLength + j] = Convert.ToByte(times[j]);
+                }
+            }
+            return data;
         }
 
         public class Timer : INotifyPropertyChanged
