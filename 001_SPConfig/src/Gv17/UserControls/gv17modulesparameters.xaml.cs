@@ -19,6 +19,9 @@ namespace SPConfig.Gv17.UserControls
 
             this.dataContext = new Gv17ModulesParametersData();
             this.DataContext = this.dataContext;
+            foreach (Control control in new Control[] { grbModPamIpSet, grbModPamWifiSett, lblModParDhps, lblModParModule1, lblModParSunNet, lblModParGateway, lblModParSsidName, lblModParSsidPass, lblModParWorkMode1, lblModParWorkMode2, lblModParWorkMode3 }) {
+                Translator.SetControlTranslation(control, Globals.Language, Globals.mainWindow.dt);
+            }
         }
 
         public Gv17ModulesParametersData GetDataContext {
