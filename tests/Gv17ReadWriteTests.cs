@@ -1,4 +1,6 @@
-using System.Text;
+using System.IO;
+using SPConfig;
+using SPConfig.Gv17.Data;
 using SPConfig.TConfig.ChangeConfig.Gv17;
 using Xunit;
 
@@ -23,22 +25,31 @@ namespace Tests
             }
         }
 
+        /// <summary>
+        /// The GPIO and blacklist data classes decode their texts with Globals.CodePage and the GPIO
+        /// entries hold a WPF type, so they do not load here: the bytes go through the link at the
+        /// data classes' offsets, encoded as they encode them.
+        /// </summary>
         [Fact]
-        public void ConfigurationImageAndVersionsComeBackFromTheModule()
+        public void ServedImageWithGpioAndBlacklistIsReadChangedAndWrittenBack()
         {
-            using (ModulePair pair = new ModulePair("gv17"))
+            string file = Path.GetTempFileName();
+            byte[] image = new byte[Gv17ReadWrite.ConfigurationSize];
+            image[Gv17GpioSettingsData.OptionsOffset + 1] = 1;
+            image[Gv17GpioSettingsData.SettingsOffset] = 3;
+            Functions.getBytesFromStringChangedCharset("+37060000001", Gv17UsersBlacklistData.EntryLength, 1252).CopyTo(image, Gv17UsersBlacklistData.BlackListOffset);
+            File.WriteAllBytes(file, image);
+            using (ModulePair pair = new ModulePair("gv17", options: "--image " + file + " --set fw=2.16"))
             {
                 Gv17ReadWrite readWrite = new Gv17ReadWrite(pair.Link);
-                byte[] image = new byte[Gv17ReadWrite.ConfigurationSize];
-                image[35] = 1;
-                image[8816] = 0x21;
-                image[image.Length - 1] = 0x7F;
-                Assert.True(readWrite.WriteConfiguration(image, ModulePair.Password));
-                Assert.Equal(image, readWrite.ReadConfiguration(ModulePair.Password));
-                pair.Link.Request("KW", ModulePair.Password, 0, Encoding.ASCII.GetBytes("fw=2.16\nbl=1.2"));
                 Assert.Equal("2.16", readWrite.ReadSettings(ModulePair.Password)["fw"]);
-                Assert.Equal("1.2", readWrite.ReadSettings(ModulePair.Password)["bl"]);
+                byte[] read = readWrite.ReadConfiguration(ModulePair.Password);
+                Assert.Equal(image, read);
+                Functions.getBytesFromStringChangedCharset("Neighbour", Gv17UsersBlacklistData.EntryLength, 1252).CopyTo(read, Gv17UsersBlacklistData.BlackListOffset + Gv17UsersBlacklistData.EntryLength);
+                Assert.True(readWrite.WriteConfiguration(read, ModulePair.Password));
+                Assert.Equal(read, readWrite.ReadConfiguration(ModulePair.Password));
             }
+            File.Delete(file);
         }
     }
 }
