@@ -11,7 +11,7 @@ namespace SPConfig.TConfig.ChangeConfig.Gv17
     {
         // The configuration image, by region:
         //   offset  length  what                                          class
-        //       35       1  top user kept unchanged                       Gv17UsersUsersData
+        //       35       1  flag: do not change the top user              Gv17UsersUsersData
         //      744     560  admins' settings, 7 x 80                      Gv17UsersUsersData from fw 2.00,
         //                                                                 Gv17UsersAdminsData before
         //      744     144  system events of a Cwi, 9 x 16 (no admins)    Gv17SystemEvents
