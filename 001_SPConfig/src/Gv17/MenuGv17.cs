@@ -51,7 +51,6 @@ namespace SPConfig.TConfig.ChangeConfig.Gv17
             foreach (TabItem tab in new TabItem[] { Users.tbiUserAdmin, Users.tbiUserUsers, Users.tbiUsersSchedule, Users.tbiUsersBlackList, Modules.tbiModulesModulesTab, Modules.tbiModulesParametersTab, Modules.tbiModulesDoorsTab })
             {
                 Translator.SetControlTranslation(tab, Globals.Language, Globals.mainWindow.dt);
-                GetTabItems[tab.Name] = (UserControl)((Grid)tab.Content).Children[0];
             }
         }
     }
