@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Windows;
 using System.Windows.Controls;
 using SPConfig.TConfig.ChangeConfig.CG17;
 
@@ -15,6 +17,8 @@ namespace SPConfig.CG17
         public Cg17ReadWrite readWrite;
         public Cg17Type moduleType;
 
+        private byte[] configuration;
+
         /// <summary>
         /// Firmware version as "major.minor", e.g. "1.16".
         /// </summary>
@@ -26,8 +30,8 @@ namespace SPConfig.CG17
         public string CurrentFwType = "";
 
         public bool IsFcModule { get; set; }
-        public bool IsSp4 { get; set; }
-        public bool IsSp3V2 { get; set; }
+        public bool IsSp4 { get { return IsFcModule && CheckFwTypeFourthSimbol('4'); } }
+        public bool IsSp3V2 { get { return moduleType == Cg17Type.Sp3 && CheckFwTypeFourthSimbol('2'); } }
         public bool IsSp3Andxxx4 { get { return moduleType == Cg17Type.Sp3 && CheckFwTypeFourthSimbol('4'); } }
         public bool IsSp3Fw116Andxxx2 { get; set; }
         public bool IsSp3Fw118Andxxx4 { get; set; }
@@ -41,31 +45,70 @@ namespace SPConfig.CG17
             moduleType = type == "sp3" ? Cg17Type.Sp3 : Cg17Type.Cg17;
             IsFcModule = type == "fc";
             chbShowPassCG17.Content = Translator.GetTranslation("chbShowPassCG17", Globals.Language, Globals.mainWindow.dt);
+            btnWriteCG17.Content = Translator.GetTranslation("btnWriteCG17", Globals.Language, Globals.mainWindow.dt);
             menuCg17 = new MenuCg17();
             grdMenu.Children.Add(menuCg17);
             readWrite = new Cg17ReadWrite(Globals.mainWindow.link, defaulPassword);
         }
 
         /// <summary>
-        /// Reads the configuration image and sets the screens up for this module.
+        /// Reads the module's firmware version and type ("fw", "fwtype") and the configuration
+        /// image, sets the screens up for this module and puts the image into them.
         /// </summary>
         public void Read()
         {
             SetStatusAndEnableThis("msgReadingCG17", false);
+            Dictionary<string, string> settings = readWrite.ReadSettings();
             byte[] data = readWrite.ReadConfiguration();
-            if (data == null)
+            if (settings == null || data == null)
             {
                 SetStatusAndEnableThis("msgReadingFailedCG17", true);
                 return;
             }
+            string value;
+            CurrentFw = settings.TryGetValue("fw", out value) ? value : "";
+            CurrentFwType = settings.TryGetValue("fwtype", out value) ? value : "";
+            configuration = data;
             Globals.cg17PutingDataToForms = true;
             bool isSp3 = moduleType == Cg17Type.Sp3;
             menuCg17.ZoneSettings.ReCreateForSp3(isSp3,
                 isSp3 && CheckIfFwOrBlVersionIsBigerOrEqualThan(CurrentFw, 1, 16, false) && CheckFwTypeFourthSimbol('2'),
                 IsSp3Andxxx4 && CheckIfFwOrBlVersionIsBigerOrEqualThan(CurrentFw, 1, 18, false));
+            menuCg17.ZoneSettings.GetDataContext.SetData(data);
+            menuCg17.ZoneSettings.ReTextZoneArea();
+            menuCg17.PgmEvents.GetDataContext.SetData(data);
+            menuCg17.PgmTimer.GetDataContext.SetData(data);
+            menuCg17.PgmOutput.GetDataContext.SetData(data);
+            menuCg17.Sensors.GetDataContext.SetData(data);
+            menuCg17.TransmKeypads.GetDataContext.SetData(data);
+            menuCg17.ZoneRestore.GetDataContext.SetData(data);
             menuCg17.Users.CheckIfToShowButton(data);
             Globals.cg17PutingDataToForms = false;
             SetStatusAndEnableThis("msgReadingDoneCG17", true);
+        }
+
+        /// <summary>
+        /// Puts the screens' values into the image read last and writes it to the module.
+        /// </summary>
+        public void Write()
+        {
+            if (configuration == null)
+            {
+                return;
+            }
+            SetStatusAndEnableThis("msgWritingCG17", false);
+            configuration = menuCg17.ZoneSettings.GetDataContext.GetData(configuration);
+            configuration = menuCg17.PgmEvents.GetDataContext.GetData(configuration);
+            configuration = menuCg17.PgmTimer.GetDataContext.GetData(configuration);
+            configuration = menuCg17.PgmOutput.GetDataContext.GetData(configuration);
+            configuration = menuCg17.Sensors.GetDataContext.GetData(configuration);
+            configuration = menuCg17.ZoneRestore.GetDataContext.GetData(configuration);
+            SetStatusAndEnableThis(readWrite.WriteConfiguration(configuration) ? "msgWritingDoneCG17" : "msgWritingFailedCG17", true);
+        }
+
+        private void btnWriteCG17_Click(object sender, RoutedEventArgs e)
+        {
+            Write();
         }
 
         public void SetStatusAndEnableThis(string msgKey, bool enable)

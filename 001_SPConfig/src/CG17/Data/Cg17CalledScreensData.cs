@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
@@ -11,6 +12,8 @@ namespace SPConfig.CG17.Data
     /// </summary>
     public class Cg17SensorsData
     {
+        public const int SensorsAt = 3722;
+
         public ObservableCollection<Sensor> SensorList { get; set; }
 
         public Cg17SensorsData()
@@ -20,6 +23,23 @@ namespace SPConfig.CG17.Data
             {
                 SensorList.Add(new Sensor { IdStr = (i + 1).ToString() });
             }
+        }
+
+        public void SetData(byte[] data)
+        {
+            for (int i = 0; i < SensorList.Count; i++)
+            {
+                SensorList[i].HwId = data[SensorsAt + i];
+            }
+        }
+
+        public byte[] GetData(byte[] data)
+        {
+            for (int i = 0; i < SensorList.Count; i++)
+            {
+                data[SensorsAt + i] = (byte)SensorList[i].HwId;
+            }
+            return data;
         }
 
         /// <summary>
@@ -59,6 +79,12 @@ namespace SPConfig.CG17.Data
     /// </summary>
     public class Cg17PgmOutputData
     {
+        /// <summary>
+        /// Per output: +0 OutputId, +1 HwType, +2 Definition.
+        /// </summary>
+        public const int OutputsAt = 3698;
+        public const int OutputLength = 3;
+
         public ObservableCollection<Output> OutputList { get; set; }
 
         public Cg17PgmOutputData()
@@ -68,6 +94,29 @@ namespace SPConfig.CG17.Data
             {
                 OutputList.Add(new Output { IdStr = (i + 1).ToString() });
             }
+        }
+
+        public void SetData(byte[] data)
+        {
+            for (int i = 0; i < OutputList.Count; i++)
+            {
+                int at = OutputsAt + i * OutputLength;
+                OutputList[i].OutputId = data[at];
+                OutputList[i].HwType = data[at + 1];
+                OutputList[i].Definition = data[at + 2];
+            }
+        }
+
+        public byte[] GetData(byte[] data)
+        {
+            for (int i = 0; i < OutputList.Count; i++)
+            {
+                int at = OutputsAt + i * OutputLength;
+                data[at] = (byte)OutputList[i].OutputId;
+                data[at + 1] = (byte)OutputList[i].HwType;
+                data[at + 2] = (byte)OutputList[i].Definition;
+            }
+            return data;
         }
 
         /// <summary>
@@ -113,6 +162,12 @@ namespace SPConfig.CG17.Data
     /// </summary>
     public class Cg17ZoneRestoreData
     {
+        /// <summary>
+        /// Per event: +0 Part, +1 Part2, a character each.
+        /// </summary>
+        public const int EventsAt = 3858;
+        public const int EventLength = 2;
+
         public ObservableCollection<Event> EventList { get; set; }
 
         public Cg17ZoneRestoreData(int zoneCount)
@@ -122,6 +177,27 @@ namespace SPConfig.CG17.Data
             {
                 EventList.Add(new Event { IdStr = (i + 1).ToString(), Part = "", Part2 = "" });
             }
+        }
+
+        public void SetData(byte[] data)
+        {
+            for (int i = 0; i < EventList.Count; i++)
+            {
+                int at = EventsAt + i * EventLength;
+                EventList[i].Part = Functions.GetStringFromBytesChangedCharset(data, at, 1, Globals.CodePage);
+                EventList[i].Part2 = Functions.GetStringFromBytesChangedCharset(data, at + 1, 1, Globals.CodePage);
+            }
+        }
+
+        public byte[] GetData(byte[] data)
+        {
+            for (int i = 0; i < EventList.Count; i++)
+            {
+                int at = EventsAt + i * EventLength;
+                Array.Copy(Functions.getBytesFromStringChangedCharset(EventList[i].Part, 1, Globals.CodePage), 0, data, at, 1);
+                Array.Copy(Functions.getBytesFromStringChangedCharset(EventList[i].Part2, 1, Globals.CodePage), 0, data, at + 1, 1);
+            }
+            return data;
         }
 
         public class Event : INotifyPropertyChanged
@@ -144,8 +220,14 @@ namespace SPConfig.CG17.Data
         }
     }
 
+    /// <summary>
+    /// Keypads; nothing edits their serial numbers, so they are only read.
+    /// </summary>
     public class Cg17TransmKeypadsData
     {
+        public const int SerialsAt = 3730;
+        public const int SerialLength = 16;
+
         public List<Keypad> KeypadList { get; set; }
 
         public Cg17TransmKeypadsData()
@@ -154,6 +236,14 @@ namespace SPConfig.CG17.Data
             for (int i = 0; i < 8; i++)
             {
                 KeypadList.Add(new Keypad { IdStr = (i + 1).ToString(), KeyPadSN = "" });
+            }
+        }
+
+        public void SetData(byte[] data)
+        {
+            for (int i = 0; i < KeypadList.Count; i++)
+            {
+                KeypadList[i].KeyPadSN = Functions.GetStringFromBytesChangedCharset(data, SerialsAt + i * SerialLength, SerialLength, Globals.CodePage);
             }
         }
 

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 
@@ -10,6 +11,14 @@ namespace SPConfig.CG17.Data
     /// </summary>
     public class Cg17PGMEventsData
     {
+        /// <summary>
+        /// Per event: +0 on (bit 0), +1 factor, +2 no., +3 time (UInt16), +5 start, +6 action, +7
+        /// PGM, +8 value (ValueLength characters: a number, or the text of factor 8).
+        /// </summary>
+        public const int EventsAt = 3008;
+        public const int EventLength = 32;
+        public const int ValueLength = 24;
+
         public ObservableCollection<Event> EventList { get; set; }
         public ObservableCollection<Cg17ListItem> FactorList { get; set; }
         public ObservableCollection<Cg17ListItem> NoList { get; set; }
@@ -46,6 +55,43 @@ namespace SPConfig.CG17.Data
             {
                 EventList.Add(new Event { IdStr = (i + 1).ToString() });
             }
+        }
+
+        public void SetData(byte[] data)
+        {
+            for (int i = 0; i < EventList.Count; i++)
+            {
+                Event ev = EventList[i];
+                int at = EventsAt + i * EventLength;
+                ev.En = (data[at] & 1) != 0;
+                ev.Factor = data[at + 1];
+                ev.No = data[at + 2];
+                ev.Time = BitConverter.ToUInt16(data, at + 3).ToString();
+                ev.Start = data[at + 5];
+                ev.Action = data[at + 6];
+                ev.Pgm = data[at + 7];
+                ev.Value = Functions.GetStringFromBytesChangedCharset(data, at + 8, ValueLength, Globals.CodePage);
+            }
+        }
+
+        public byte[] GetData(byte[] data)
+        {
+            for (int i = 0; i < EventList.Count; i++)
+            {
+                Event ev = EventList[i];
+                int at = EventsAt + i * EventLength;
+                data[at] = (byte)(ev.En ? 1 : 0);
+                data[at + 1] = (byte)ev.Factor;
+                data[at + 2] = (byte)ev.No;
+                ushort time;
+                ushort.TryParse(ev.Time, out time);
+                Array.Copy(BitConverter.GetBytes(time), 0, data, at + 3, 2);
+                data[at + 5] = (byte)ev.Start;
+                data[at + 6] = (byte)ev.Action;
+                data[at + 7] = (byte)ev.Pgm;
+                Array.Copy(Functions.getBytesFromStringChangedCharset(ev.Value, ValueLength, Globals.CodePage), 0, data, at + 8, ValueLength);
+            }
+            return data;
         }
 
         private static ObservableCollection<Cg17ListItem> MakeList(string[] names)

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using SPConfig.CG17.UserControls;
@@ -7,6 +8,18 @@ namespace SPConfig.CG17.Data
     public class Cg17ZoneSettingsData
     {
         public const int AreaCount = 8;
+        public const int NamesAt = 0;
+        public const int NameLength = 23;
+        public const int LongNameLength = 48;
+
+        /// <summary>
+        /// Per zone: +0 input, +1 type, +2 definition, +3 areas (a bit each), +4 Chime, Bypass,
+        /// Force, ARC, Protegus and delay (bits 0-5), +5 sequence prefix, +6 HW type (UInt16), +8
+        /// alarm start (UInt16), +10 CID (UInt16), +12 Eil. Nr (Int32), +16 delay time (Int32),
+        /// +20 alarm attempts and +22 restore delay (2 letters each).
+        /// </summary>
+        public const int SettingsAt = 1472;
+        public const int SettingsLength = 24;
 
         public ObservableCollection<Zone> ZoneList { get; set; }
         public ObservableCollection<Cg17ListItem> TypeList { get; set; }
@@ -22,7 +35,14 @@ namespace SPConfig.CG17.Data
             }
 
             InputList = new ObservableCollection<Input>();
-            AddPanelInputs();
+            InputList.Add(new Input(0, "-"));
+            for (int slot = 0; slot <= 8; slot++)
+            {
+                for (int i = 1; i <= 8; i++)
+                {
+                    InputList.Add(new Input(InputList.Count, (slot == 0 ? "" : "M" + slot + " ") + "IN" + i) { HwType = slot, EilesNr = i, IsVisible = slot == 0 });
+                }
+            }
 
             ZoneList = new ObservableCollection<Zone>();
             for (int i = 0; i < 12; i++)
@@ -32,40 +52,103 @@ namespace SPConfig.CG17.Data
         }
 
         /// <summary>
-        /// Input 0 is "no input"; the panel's own inputs follow.
+        /// Input 0 is "no input"; the panel's own inputs follow, then 8 inputs for each RS485 slot
+        /// at fixed places. Shows the inputs of the used slots and releases the zones whose input
+        /// is hidden.
         /// </summary>
-        private void AddPanelInputs()
+        public void RemakeZoneList()
         {
-            InputList.Add(new Input { Id = 0, Name = "-" });
-            for (int i = 1; i <= 8; i++)
+            var modules = Globals.mainWindow.cg17.menuCg17.TransmModulesModules.GetDataContext.RsModulesList;
+            for (int i = 0; i < InputList.Count; i++)
             {
-                InputList.Add(new Input { Id = InputList.Count, Name = "IN" + i, HwType = 0, EilesNr = i });
+                if (InputList[i].HwType > 0)
+                    InputList[i].IsVisible = modules[InputList[i].HwType - 1].ModuleTypeId != 0;
+            }
+            for (int i = 0; i < ZoneList.Count; i++)
+            {
+                if (!InputList[ZoneList[i].InputId].IsVisible)
+                    ZoneList[i].InputId = 0;
             }
         }
 
         /// <summary>
-        /// Rebuilds the inputs from the RS485 modules (8 inputs per used slot) and releases the
-        /// zones whose input is gone.
+        /// Takes the zones from the image: names from NamesAt, the rest from SettingsAt.
         /// </summary>
-        public void RemakeZoneList()
+        public void SetData(byte[] data)
         {
-            InputList.Clear();
-            AddPanelInputs();
-            var modules = Globals.mainWindow.cg17.menuCg17.TransmModulesModules.GetDataContext.RsModulesList;
-            for (int slot = 0; slot < modules.Count; slot++)
-            {
-                if (modules[slot].ModuleTypeId == 0)
-                    continue;
-                for (int i = 1; i <= 8; i++)
-                {
-                    InputList.Add(new Input { Id = InputList.Count, Name = "M" + (slot + 1) + " IN" + i, HwType = slot + 1, EilesNr = i });
-                }
-            }
+            int nameLength = GetNameLength();
             for (int i = 0; i < ZoneList.Count; i++)
             {
-                if (ZoneList[i].InputId >= InputList.Count)
-                    ZoneList[i].InputId = 0;
+                Zone zone = ZoneList[i];
+                int at = SettingsAt + i * SettingsLength;
+                zone.Name = Functions.GetStringFromBytesChangedCharset(data, NamesAt + i * nameLength, nameLength, Globals.CodePage);
+                zone.InputId = data[at];
+                zone.Type = data[at + 1];
+                zone.Definition = data[at + 2];
+                zone.Chime = (data[at + 4] & 1) != 0;
+                zone.Bypass = (data[at + 4] & 2) != 0;
+                zone.Force = (data[at + 4] & 4) != 0;
+                zone.Arc = (data[at + 4] & 8) != 0;
+                zone.Prot = (data[at + 4] & 16) != 0;
+                zone.DelayEnable = (data[at + 4] & 32) != 0;
+                zone.SeqPrefix = data[at + 5];
+                zone.HwType = BitConverter.ToUInt16(data, at + 6);
+                zone.AlarmStart = BitConverter.ToUInt16(data, at + 8);
+                zone.Cid = BitConverter.ToUInt16(data, at + 10).ToString("X3");
+                zone.EilesNr = BitConverter.ToInt32(data, at + 12);
+                zone.DelayTime = BitConverter.ToInt32(data, at + 16);
+                zone.AlarmAttempts = Functions.GetStringFromBytesChangedCharset(data, at + 20, 2, Globals.CodePage);
+                zone.RestoreDelay = Functions.GetStringFromBytesChangedCharset(data, at + 22, 2, Globals.CodePage);
+                // After HwType and EilesNr, which decide whether ticking an area unticks the others.
+                for (int j = 0; j < AreaCount; j++)
+                {
+                    zone.AreaList[j].IsChecked = (data[at + 3] >> j & 1) != 0;
+                }
             }
+        }
+
+        /// <summary>
+        /// Puts the zones back into the image and returns it.
+        /// </summary>
+        public byte[] GetData(byte[] data)
+        {
+            int nameLength = GetNameLength();
+            for (int i = 0; i < ZoneList.Count; i++)
+            {
+                Zone zone = ZoneList[i];
+                int at = SettingsAt + i * SettingsLength;
+                Array.Copy(Functions.getBytesFromStringChangedCharset(zone.Name, nameLength, Globals.CodePage), 0, data, NamesAt + i * nameLength, nameLength);
+                data[at] = (byte)zone.InputId;
+                data[at + 1] = (byte)zone.Type;
+                data[at + 2] = (byte)zone.Definition;
+                data[at + 3] = 0;
+                for (int j = 0; j < AreaCount; j++)
+                {
+                    if (zone.AreaList[j].IsChecked)
+                        data[at + 3] |= (byte)(1 << j);
+                }
+                data[at + 4] = (byte)((zone.Chime ? 1 : 0) | (zone.Bypass ? 2 : 0) | (zone.Force ? 4 : 0) | (zone.Arc ? 8 : 0) | (zone.Prot ? 16 : 0) | (zone.DelayEnable ? 32 : 0));
+                data[at + 5] = (byte)zone.SeqPrefix;
+                Array.Copy(BitConverter.GetBytes((ushort)zone.HwType), 0, data, at + 6, 2);
+                Array.Copy(BitConverter.GetBytes((ushort)zone.AlarmStart), 0, data, at + 8, 2);
+                ushort cid;
+                // A CID that is no hex number leaves the stored one.
+                if (ushort.TryParse(zone.Cid, System.Globalization.NumberStyles.HexNumber, null, out cid))
+                    Array.Copy(BitConverter.GetBytes(cid), 0, data, at + 10, 2);
+                Array.Copy(BitConverter.GetBytes(zone.EilesNr), 0, data, at + 12, 4);
+                Array.Copy(BitConverter.GetBytes(zone.DelayTime), 0, data, at + 16, 4);
+                Array.Copy(Functions.getBytesFromStringChangedCharset(zone.AlarmAttempts, 2, Globals.CodePage), 0, data, at + 20, 2);
+                Array.Copy(Functions.getBytesFromStringChangedCharset(zone.RestoreDelay, 2, Globals.CodePage), 0, data, at + 22, 2);
+            }
+            return data;
+        }
+
+        /// <summary>
+        /// Names take NameLength characters; a module of 12 zones (CG17) takes LongNameLength.
+        /// </summary>
+        private int GetNameLength()
+        {
+            return ZoneList.Count > 12 ? NameLength : LongNameLength;
         }
 
         public void SetProtEnableDisable(bool protegusEnable)
@@ -78,19 +161,16 @@ namespace SPConfig.CG17.Data
             }
         }
 
-        public class Input
+        public class Input : Cg17ListItem
         {
-            public int Id { get; set; }
-            public string Name { get; set; }
+            public Input(int id, string name) : base(id, name)
+            {
+            }
+
             public int HwType { get; set; }
             public int EilesNr { get; set; }
             public bool IsAtzZone { get; set; }
             public bool DoShow3EOL { get; set; }
-
-            public override string ToString()
-            {
-                return Name;
-            }
         }
 
         public class Zone : INotifyPropertyChanged

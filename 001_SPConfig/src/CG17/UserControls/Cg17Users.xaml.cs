@@ -432,7 +432,7 @@ namespace SPConfig.CG17.UserControls
                     DataGridCheckBoxColumnNamed myColumn = (DataGridCheckBoxColumnNamed)dataGridColumn;
                     if (myColumn.Name != null)
                     {
-                        if (myColumn.Name == "dgcUserPar5" || myColumn.Name == "dgcUserPar4")
+                        if (myColumn.Name == "dgcUserPar5" || myColumn.Name == "dgcUserPar5")
                         {
                             dataGridColumn.Visibility = visibility;
                         }
