@@ -74,6 +74,7 @@ namespace SPConfig.CG17
             menuCg17.ZoneSettings.ReCreateForSp3(isSp3,
                 isSp3 && CheckIfFwOrBlVersionIsBigerOrEqualThan(CurrentFw, 1, 16, false) && CheckFwTypeFourthSimbol('2'),
                 IsSp3Andxxx4 && CheckIfFwOrBlVersionIsBigerOrEqualThan(CurrentFw, 1, 18, false));
+            menuCg17.ZoneSettings.GetDataContext.RemakeZoneList();
             menuCg17.ZoneSettings.GetDataContext.SetData(data);
             menuCg17.ZoneSettings.ReTextZoneArea();
             menuCg17.PgmEvents.GetDataContext.SetData(data);

@@ -52,9 +52,9 @@ namespace SPConfig.CG17.Data
         }
 
         /// <summary>
-        /// Input 0 is "no input"; the panel's own inputs follow, then 8 inputs for each RS485 slot
-        /// at fixed places. Shows the inputs of the used slots and releases the zones whose input
-        /// is hidden.
+        /// Input 0 is "no input"; the panel's own inputs follow, then 8 inputs for each RS485 slot,
+        /// each at a fixed place. Shows the inputs of the used slots and releases the zones whose
+        /// input is hidden.
         /// </summary>
         public void RemakeZoneList()
         {
