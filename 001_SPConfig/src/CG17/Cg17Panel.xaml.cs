@@ -7,8 +7,8 @@ using SPConfig.TConfig.ChangeConfig.CG17;
 namespace SPConfig.CG17
 {
     /// <summary>
-    /// The panel of a CG17 family module (CG17, SP3, FC): its screens as tabs, read over the
-    /// module link.
+    /// The panel of a CG17 family module (CG17, SP3, FC): its screens as tabs, read and written
+    /// over the module link.
     /// </summary>
     public partial class Cg17Panel : UserControl
     {

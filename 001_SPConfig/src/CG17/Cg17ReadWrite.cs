@@ -3,15 +3,15 @@ using System.Collections.Generic;
 namespace SPConfig.CG17
 {
     // The configuration image (ConfigurationLength bytes); each data class keeps its offsets
-    // beside it.
+    // beside it; bytes outside these rows are written back as they were read.
     //    0-1471  zone names, 64 x 23 characters (12 x 48 on a module of 12 zones)  Cg17ZoneSettingsData
     // 1472-3007  zone settings, 64 x 24                                            Cg17ZoneSettingsData
     // 3008-3647  PGM events, 20 x 32                                               Cg17PGMEventsData
     // 3648-3697  PGM timers, 10 x 5                                                Cg17PGMTimerData
     // 3698-3721  PGM outputs, 8 x 3                                                Cg17PgmOutputData
     // 3722-3729  sensors, 8 x 1                                                    Cg17SensorsData
-    // 3730-3857  keypad serial numbers, 8 x 16 characters                         Cg17TransmKeypadsData
-    // 3858-3985  zone restore events, 64 x 2 characters                           Cg17ZoneRestoreData
+    // 3730-3857  keypad serial numbers, 8 x 16 characters                          Cg17TransmKeypadsData
+    // 3858-3985  zone restore events, 64 x 2 characters                            Cg17ZoneRestoreData
     // 8120-8149  Protegus host name (28 characters) and settings version (UInt16)  Cg17Users.CheckIfToShowButton
 
     /// <summary>
