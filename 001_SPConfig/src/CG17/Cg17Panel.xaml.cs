@@ -16,6 +16,11 @@ namespace SPConfig.CG17
         public Cg17Type moduleType;
 
         /// <summary>
+        /// The configuration image last read; Write puts the screens' values back into it.
+        /// </summary>
+        private byte[] image;
+
+        /// <summary>
         /// Firmware version as "major.minor", e.g. "1.16".
         /// </summary>
         public string CurrentFw = "";
@@ -44,6 +49,17 @@ namespace SPConfig.CG17
             menuCg17 = new MenuCg17();
             grdMenu.Children.Add(menuCg17);
             readWrite = new Cg17ReadWrite(Globals.mainWindow.link, defaulPassword);
+            foreach (Control c in Globals.FindLogicalChildren<Control>(menuCg17))
+            {
+                Translator.SetControlTranslation(c, Globals.Language, Globals.mainWindow.dt);
+            }
+            foreach (DataGrid grid in Globals.datagridsForTranslateCG17)
+            {
+                foreach (DataGridColumn column in grid.Columns)
+                {
+                    Translator.SetDataGridColumnTranslation(column, Globals.Language, Globals.mainWindow.dt);
+                }
+            }
         }
 
         /// <summary>
@@ -58,14 +74,55 @@ namespace SPConfig.CG17
                 SetStatusAndEnableThis("msgReadingFailedCG17", true);
                 return;
             }
+            image = data;
             Globals.cg17PutingDataToForms = true;
             bool isSp3 = moduleType == Cg17Type.Sp3;
             menuCg17.ZoneSettings.ReCreateForSp3(isSp3,
                 isSp3 && CheckIfFwOrBlVersionIsBigerOrEqualThan(CurrentFw, 1, 16, false) && CheckFwTypeFourthSimbol('2'),
                 IsSp3Andxxx4 && CheckIfFwOrBlVersionIsBigerOrEqualThan(CurrentFw, 1, 18, false));
             menuCg17.Users.CheckIfToShowButton(data);
+            menuCg17.Users.GetDataContext.SetData(data);
+            menuCg17.Users.ReTextArea();
+            menuCg17.RefreshUserListTelValues();
+            menuCg17.Users2.GetDataContext.SetData(data);
+            menuCg17.SysSystem.GetDataContext.SetData(data);
+            menuCg17.SysSystem.ReTextArea();
+            // A module type change rebuilds the lists that follow the modules, as on the screen.
+            menuCg17.TransmModulesModules.GetDataContext.SetData(data);
+            menuCg17.TransmModulesModules.ReTextArea();
+            menuCg17.TransmModulesModules.RecheckToDisableRows();
+            menuCg17.ZoneSettings.GetDataContext.RemakeZoneList();
+            menuCg17.PgmOutput.GetDataContext.RemakeOutputList();
+            menuCg17.Sensors.GetDataContext.RemakeHardwareList();
+            menuCg17.TransmModulesInternal.GetDataContext.SetData(data);
+            menuCg17.TransmModulesInternal.ReTextArea();
+            menuCg17.TransmModulesInternal.ReTextZone();
+            menuCg17.Zones.GetDataContext.SetData(data);
+            menuCg17.G16FSystemOptions.GetDataContext.SetData(data);
+            menuCg17.G16FBmsEvents.GetDataContext.SetData(data);
+            menuCg17.G16FEventSummury.GetDataContext.SetData(data);
             Globals.cg17PutingDataToForms = false;
             SetStatusAndEnableThis("msgReadingDoneCG17", true);
+        }
+
+        /// <summary>
+        /// Puts the screens' values back into the image read and writes it to the module.
+        /// </summary>
+        public void Write()
+        {
+            if (image == null)
+                return;
+            SetStatusAndEnableThis("msgWritingCG17", false);
+            menuCg17.Users.GetDataContext.GetData(image);
+            menuCg17.Users2.GetDataContext.GetData(image);
+            menuCg17.SysSystem.GetDataContext.GetData(image);
+            menuCg17.TransmModulesModules.GetDataContext.GetData(image);
+            menuCg17.TransmModulesInternal.GetDataContext.GetData(image);
+            menuCg17.Zones.GetDataContext.GetData(image);
+            menuCg17.G16FSystemOptions.GetDataContext.GetData(image);
+            menuCg17.G16FBmsEvents.GetDataContext.GetData(image);
+            menuCg17.G16FEventSummury.GetDataContext.GetData(image);
+            SetStatusAndEnableThis(readWrite.WriteConfiguration(image) ? "msgWritingDoneCG17" : "msgWritingFailedCG17", true);
         }
 
         public void SetStatusAndEnableThis(string msgKey, bool enable)

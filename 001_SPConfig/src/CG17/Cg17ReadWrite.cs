@@ -6,6 +6,18 @@ namespace SPConfig.CG17
     /// </summary>
     public class Cg17ReadWrite
     {
+        // Regions of the configuration image (offset-end, bytes):
+        //   4000-5558  users: 8 users, 8 iButtons, flags, Protegus code (Cg17UsersData)
+        //   5600-5855  users 2: SMS acknowledgement texts (Cg17Users2TabData)
+        //   5900-6452  transmission modules: 8 RS485 slots, TLL areas (Cg17TransmitionModulesData)
+        //   6460-6468  internal GPRS receiver: areas, zones (Cg17TransModInternalGprsReciever)
+        //   6470-6669  G16F zones (G16FZonesData)
+        //   6670-6877  G16F system options (G16FSystemOptionsData)
+        //   6880-7489  G16F BMS events (G16FBmsEventsData)
+        //   7490-7839  G16F event summary (G16FEventSummuryData)
+        //   7840-7841  system options: areas in test, number of areas (Cg17SystemOptionSystemTabData)
+        //   8120-8149  host and firmware version (Cg17Users.CheckIfToShowButton)
+
         public const int ConfigurationLength = 8192;
         public const int BlockLength = 1024;
 
@@ -24,6 +36,14 @@ namespace SPConfig.CG17
         public byte[] ReadConfiguration()
         {
             return link.ReadImage(password, ConfigurationLength, BlockLength);
+        }
+
+        /// <summary>
+        /// Writes the configuration image with WR in blocks; false when a block is refused.
+        /// </summary>
+        public bool WriteConfiguration(byte[] data)
+        {
+            return link.WriteImage(password, data, BlockLength);
         }
 
         /// <summary>

@@ -11,6 +11,11 @@ namespace SPConfig.CG17.Data
     {
         public event PropertyChangedEventHandler PropertyChanged;
 
+        /// <summary>
+        /// The areas in test, one bit an area, then the number of areas minus 1.
+        /// </summary>
+        public const int AreasInTestOffset = 7840, AreaOffset = 7841;
+
         protected void OnPropertyChanged(string name)
         {
             PropertyChangedEventHandler handler = PropertyChanged;
@@ -51,6 +56,27 @@ namespace SPConfig.CG17.Data
         {
             get { return area; }
             set { area = value; OnPropertyChanged("Area"); }
+        }
+
+        public void SetData(byte[] data)
+        {
+            for (int i = 0; i < areaList.Count; i++)
+            {
+                areaList[i].IsChecked = (data[AreasInTestOffset] >> i & 1) != 0;
+            }
+            Area = data[AreaOffset];
+        }
+
+        public byte[] GetData(byte[] data)
+        {
+            data[AreasInTestOffset] = 0;
+            for (int i = 0; i < areaList.Count; i++)
+            {
+                if (areaList[i].IsChecked)
+                    data[AreasInTestOffset] |= (byte)(1 << i);
+            }
+            data[AreaOffset] = (byte)Area;
+            return data;
         }
     }
 }

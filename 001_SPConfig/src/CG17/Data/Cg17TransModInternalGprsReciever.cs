@@ -11,6 +11,11 @@ namespace SPConfig.CG17.Data
     {
         public event PropertyChangedEventHandler PropertyChanged;
 
+        /// <summary>
+        /// The checked areas, one bit an area, then the checked zones, one bit a zone.
+        /// </summary>
+        public const int AreasOffset = 6460, ZonesOffset = 6461;
+
         protected void OnPropertyChanged(string name)
         {
             PropertyChangedEventHandler handler = PropertyChanged;
@@ -37,6 +42,36 @@ namespace SPConfig.CG17.Data
             }
             areaText = "";
             zoneText = "";
+        }
+
+        public void SetData(byte[] data)
+        {
+            for (int i = 0; i < areaList.Count; i++)
+            {
+                areaList[i].IsChecked = (data[AreasOffset] >> i & 1) != 0;
+            }
+            for (int i = 0; i < zoneList.Count; i++)
+            {
+                zoneList[i].IsChecked = (data[ZonesOffset + i / 8] >> i % 8 & 1) != 0;
+            }
+        }
+
+        public byte[] GetData(byte[] data)
+        {
+            data[AreasOffset] = 0;
+            for (int i = 0; i < areaList.Count; i++)
+            {
+                if (areaList[i].IsChecked)
+                    data[AreasOffset] |= (byte)(1 << i);
+            }
+            for (int i = 0; i < zoneList.Count; i++)
+            {
+                if (i % 8 == 0)
+                    data[ZonesOffset + i / 8] = 0;
+                if (zoneList[i].IsChecked)
+                    data[ZonesOffset + i / 8] |= (byte)(1 << i % 8);
+            }
+            return data;
         }
 
         private ObservableCollection<ItemCombBoolGprsRec> areaList;

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
@@ -12,6 +13,14 @@ namespace SPConfig.CG17.Data
     public class Cg17TransmitionModulesData : INotifyPropertyChanged
     {
         public event PropertyChangedEventHandler PropertyChanged;
+
+        /// <summary>
+        /// Image layout: one record a slot (module type, serial, name, name 2), then the TLL
+        /// areas, one bit an area.
+        /// </summary>
+        public const int ModuleOffset = 5900, ModuleLength = 69;
+        public const int ModuleSNAt = 1, ModuleSNLength = 16, NameAt = 17, NameLength = 24, Name2At = 41, Name2Length = 28;
+        public const int AreasTllOffset = 6452;
 
         protected void OnPropertyChanged(string name)
         {
@@ -65,6 +74,41 @@ namespace SPConfig.CG17.Data
         {
             get { return areaTextTll; }
             set { areaTextTll = value; OnPropertyChanged("AreaTextTll"); }
+        }
+
+        public void SetData(byte[] data)
+        {
+            for (int i = 0; i < rsModulesList.Count; i++)
+            {
+                int index = ModuleOffset + i * ModuleLength;
+                rsModulesList[i].ModuleTypeId = data[index];
+                rsModulesList[i].ModuleSN = Functions.GetStringFromBytesChangedCharset(data, index + ModuleSNAt, ModuleSNLength, Globals.CodePage);
+                rsModulesList[i].Name = Functions.GetStringFromBytesChangedCharset(data, index + NameAt, NameLength, Globals.CodePage);
+                rsModulesList[i].Name2 = Functions.GetStringFromBytesChangedCharset(data, index + Name2At, Name2Length, Globals.CodePage);
+            }
+            for (int i = 0; i < areaListTll.Count; i++)
+            {
+                areaListTll[i].IsChecked = (data[AreasTllOffset] >> i & 1) != 0;
+            }
+        }
+
+        public byte[] GetData(byte[] data)
+        {
+            for (int i = 0; i < rsModulesList.Count; i++)
+            {
+                int index = ModuleOffset + i * ModuleLength;
+                data[index] = (byte)rsModulesList[i].ModuleTypeId;
+                Array.Copy(Functions.getBytesFromStringChangedCharset(rsModulesList[i].ModuleSN, ModuleSNLength, Globals.CodePage), 0, data, index + ModuleSNAt, ModuleSNLength);
+                Array.Copy(Functions.getBytesFromStringChangedCharset(rsModulesList[i].Name, NameLength, Globals.CodePage), 0, data, index + NameAt, NameLength);
+                Array.Copy(Functions.getBytesFromStringChangedCharset(rsModulesList[i].Name2, Name2Length, Globals.CodePage), 0, data, index + Name2At, Name2Length);
+            }
+            data[AreasTllOffset] = 0;
+            for (int i = 0; i < areaListTll.Count; i++)
+            {
+                if (areaListTll[i].IsChecked)
+                    data[AreasTllOffset] |= (byte)(1 << i);
+            }
+            return data;
         }
 
         /// <summary>

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using SPConfig.CG17.UserControls;
@@ -7,6 +8,18 @@ namespace SPConfig.CG17.Data
     public class Cg17UsersData : INotifyPropertyChanged
     {
         public event PropertyChangedEventHandler PropertyChanged;
+
+        /// <summary>
+        /// Image layout: 8 user records from UserOffset (name, phone, e-mail, code, tag ID, Par1-Par5
+        /// in bits 0-4, areas in bits 0-7), 8 iButton records (name, key ID), a flags byte
+        /// (Protegus, parallel reporting, user 9 arm, user 9 disarm in bits 0-3) and the Protegus
+        /// code.
+        /// </summary>
+        public const int UserOffset = 4000, UserLength = 166, UserCount = 8;
+        public const int NameAt = 0, NameLength = 64, TelAt = 64, TelLength = 20, EmailAt = 84, EmailLength = 64;
+        public const int CodeAt = 148, CodeLength = 4, TagCodeAt = 152, TagCodeLength = 12, ParAt = 164, AreasAt = 165;
+        public const int IButtonOffset = 5328, IButtonLength = 28, IButtonNameLength = 16, IButtonCodeLength = 12;
+        public const int FlagsOffset = 5552, ProtegusCodeOffset = 5553, ProtegusCodeLength = 6;
 
         private User selectedUser;
         private bool protegusEnable;
@@ -38,6 +51,76 @@ namespace SPConfig.CG17.Data
         public string ProtegusCode { get { return protegusCode; } set { protegusCode = value; OnPropertyChanged("ProtegusCode"); } }
         public bool User9Arm { get { return user9Arm; } set { user9Arm = value; OnPropertyChanged("User9Arm"); } }
         public bool User9Disarm { get { return user9Disarm; } set { user9Disarm = value; OnPropertyChanged("User9Disarm"); } }
+
+        public void SetData(byte[] data)
+        {
+            for (int i = 0; i < UserList.Count && i < UserCount; i++)
+            {
+                int index = UserOffset + i * UserLength;
+                User user = UserList[i];
+                user.Name = Functions.GetStringFromBytesChangedCharset(data, index + NameAt, NameLength, Globals.CodePage);
+                user.Tel = Functions.GetStringFromBytesChangedCharset(data, index + TelAt, TelLength, Globals.CodePage);
+                user.Email = Functions.GetStringFromBytesChangedCharset(data, index + EmailAt, EmailLength, Globals.CodePage);
+                user.Code = Functions.GetStringFromBytesChangedCharset(data, index + CodeAt, CodeLength, Globals.CodePage);
+                user.TagCode = Functions.GetStringFromBytesChangedCharset(data, index + TagCodeAt, TagCodeLength, Globals.CodePage);
+                int par = data[index + ParAt];
+                user.Par1 = (par & 1) != 0;
+                user.Par2 = (par & 2) != 0;
+                user.Par3 = (par & 4) != 0;
+                user.Par4 = (par & 8) != 0;
+                user.Par5 = (par & 16) != 0;
+                for (int j = 0; j < user.AreaList.Count; j++)
+                {
+                    user.AreaList[j].IsChecked = (data[index + AreasAt] >> j & 1) != 0;
+                }
+            }
+            // The rows hold plain properties, so each is replaced to show the new values.
+            for (int i = 0; i < IButtonList.Count; i++)
+            {
+                int index = IButtonOffset + i * IButtonLength;
+                IButtonList[i] = new IButton
+                {
+                    IdStr = IButtonList[i].IdStr,
+                    Name = Functions.GetStringFromBytesChangedCharset(data, index, IButtonNameLength, Globals.CodePage),
+                    Code = Functions.GetStringFromBytesChangedCharset(data, index + IButtonNameLength, IButtonCodeLength, Globals.CodePage)
+                };
+            }
+            ProtegusEnable = (data[FlagsOffset] & 1) != 0;
+            ParallelReporting = (data[FlagsOffset] & 2) != 0;
+            User9Arm = (data[FlagsOffset] & 4) != 0;
+            User9Disarm = (data[FlagsOffset] & 8) != 0;
+            ProtegusCode = Functions.GetStringFromBytesChangedCharset(data, ProtegusCodeOffset, ProtegusCodeLength, Globals.CodePage);
+        }
+
+        public byte[] GetData(byte[] data)
+        {
+            for (int i = 0; i < UserList.Count && i < UserCount; i++)
+            {
+                int index = UserOffset + i * UserLength;
+                User user = UserList[i];
+                Array.Copy(Functions.getBytesFromStringChangedCharset(user.Name, NameLength, Globals.CodePage), 0, data, index + NameAt, NameLength);
+                Array.Copy(Functions.getBytesFromStringChangedCharset(user.Tel, TelLength, Globals.CodePage), 0, data, index + TelAt, TelLength);
+                Array.Copy(Functions.getBytesFromStringChangedCharset(user.Email, EmailLength, Globals.CodePage), 0, data, index + EmailAt, EmailLength);
+                Array.Copy(Functions.getBytesFromStringChangedCharset(user.Code, CodeLength, Globals.CodePage), 0, data, index + CodeAt, CodeLength);
+                Array.Copy(Functions.getBytesFromStringChangedCharset(user.TagCode, TagCodeLength, Globals.CodePage), 0, data, index + TagCodeAt, TagCodeLength);
+                data[index + ParAt] = (byte)((user.Par1 ? 1 : 0) | (user.Par2 ? 2 : 0) | (user.Par3 ? 4 : 0) | (user.Par4 ? 8 : 0) | (user.Par5 ? 16 : 0));
+                data[index + AreasAt] = 0;
+                for (int j = 0; j < user.AreaList.Count; j++)
+                {
+                    if (user.AreaList[j].IsChecked)
+                        data[index + AreasAt] |= (byte)(1 << j);
+                }
+            }
+            for (int i = 0; i < IButtonList.Count; i++)
+            {
+                int index = IButtonOffset + i * IButtonLength;
+                Array.Copy(Functions.getBytesFromStringChangedCharset(IButtonList[i].Name, IButtonNameLength, Globals.CodePage), 0, data, index, IButtonNameLength);
+                Array.Copy(Functions.getBytesFromStringChangedCharset(IButtonList[i].Code, IButtonCodeLength, Globals.CodePage), 0, data, index + IButtonNameLength, IButtonCodeLength);
+            }
+            data[FlagsOffset] = (byte)((ProtegusEnable ? 1 : 0) | (ParallelReporting ? 2 : 0) | (User9Arm ? 4 : 0) | (User9Disarm ? 8 : 0));
+            Array.Copy(Functions.getBytesFromStringChangedCharset(ProtegusCode, ProtegusCodeLength, Globals.CodePage), 0, data, ProtegusCodeOffset, ProtegusCodeLength);
+            return data;
+        }
 
         /// <summary>
         /// Shows the edited phone numbers in the lists that repeat them.

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 
@@ -10,6 +11,13 @@ namespace SPConfig.CG17.Data
     public class G16FBmsEventsData : INotifyPropertyChanged
     {
         public event PropertyChangedEventHandler PropertyChanged;
+
+        /// <summary>
+        /// One record an event: name, enable byte, number and code (each a little-endian
+        /// UInt16), text.
+        /// </summary>
+        public const int EventOffset = 6880, EventLength = 61;
+        public const int NameLength = 24, EnableAt = 24, NumberAt = 25, CidAt = 27, TextAt = 29, TextLength = 32;
 
         protected void OnPropertyChanged(string name)
         {
@@ -39,6 +47,39 @@ namespace SPConfig.CG17.Data
         public ObservableCollection<Event> EventList
         {
             get { return eventList; }
+        }
+
+        public void SetData(byte[] data)
+        {
+            for (int i = 0; i < eventList.Count; i++)
+            {
+                int index = EventOffset + i * EventLength;
+                eventList[i].Name = Functions.GetStringFromBytesChangedCharset(data, index, NameLength, Globals.CodePage);
+                eventList[i].Enable = data[index + EnableAt] != 0;
+                eventList[i].Number = BitConverter.ToUInt16(data, index + NumberAt).ToString();
+                eventList[i].Cid = BitConverter.ToUInt16(data, index + CidAt).ToString("X3");
+                eventList[i].Text = Functions.GetStringFromBytesChangedCharset(data, index + TextAt, TextLength, Globals.CodePage);
+            }
+        }
+
+        /// <summary>
+        /// A number or code that does not parse leaves its stored bytes unchanged.
+        /// </summary>
+        public byte[] GetData(byte[] data)
+        {
+            for (int i = 0; i < eventList.Count; i++)
+            {
+                int index = EventOffset + i * EventLength;
+                Array.Copy(Functions.getBytesFromStringChangedCharset(eventList[i].Name, NameLength, Globals.CodePage), 0, data, index, NameLength);
+                data[index + EnableAt] = (byte)(eventList[i].Enable ? 1 : 0);
+                ushort value;
+                if (ushort.TryParse(eventList[i].Number, out value))
+                    Array.Copy(BitConverter.GetBytes(value), 0, data, index + NumberAt, 2);
+                if (ushort.TryParse(eventList[i].Cid, System.Globalization.NumberStyles.HexNumber, null, out value))
+                    Array.Copy(BitConverter.GetBytes(value), 0, data, index + CidAt, 2);
+                Array.Copy(Functions.getBytesFromStringChangedCharset(eventList[i].Text, TextLength, Globals.CodePage), 0, data, index + TextAt, TextLength);
+            }
+            return data;
         }
 
         public class Event : INotifyPropertyChanged
