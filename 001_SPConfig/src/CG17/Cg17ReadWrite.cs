@@ -8,14 +8,14 @@ namespace SPConfig.CG17
     {
         // Regions of the configuration image (offset-end, bytes):
         //   4000-5558  users: 8 users, 8 iButtons, flags, Protegus code (Cg17UsersData)
-        //   5600-5855  users 2: SMS acknowledgement texts (Cg17Users2TabData)
-        //   5900-6452  transmission modules: 8 RS485 slots, TLL areas (Cg17TransmitionModulesData)
-        //   6460-6468  internal GPRS receiver: areas, zones (Cg17TransModInternalGprsReciever)
-        //   6470-6669  G16F zones (G16FZonesData)
-        //   6670-6877  G16F system options (G16FSystemOptionsData)
-        //   6880-7489  G16F BMS events (G16FBmsEventsData)
-        //   7490-7839  G16F event summary (G16FEventSummuryData)
-        //   7840-7841  system options: areas in test, number of areas (Cg17SystemOptionSystemTabData)
+        //   5560-5815  users 2: SMS acknowledgement texts (Cg17Users2TabData)
+        //   5816-6368  transmission modules: 8 RS485 slots, TLL areas (Cg17TransmitionModulesData)
+        //   6370-6378  internal GPRS receiver: areas, zones (Cg17TransModInternalGprsReciever)
+        //   6380-6579  G16F zones (G16FZonesData)
+        //   6580-6787  G16F system options (G16FSystemOptionsData)
+        //   6790-7399  G16F BMS events (G16FBmsEventsData)
+        //   7400-7749  G16F event summary (G16FEventSummuryData)
+        //   7750-8057  system options: areas in test, number of areas, options, 2 SIM cards (Cg17SystemOptionSystemTabData)
         //   8120-8149  host and firmware version (Cg17Users.CheckIfToShowButton)
 
         public const int ConfigurationLength = 8192;

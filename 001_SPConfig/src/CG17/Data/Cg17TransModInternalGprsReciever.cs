@@ -14,7 +14,7 @@ namespace SPConfig.CG17.Data
         /// <summary>
         /// The checked areas, one bit an area, then the checked zones, one bit a zone.
         /// </summary>
-        public const int AreasOffset = 6460, ZonesOffset = 6461;
+        public const int AreasOffset = 6370, ZonesOffset = 6371;
 
         protected void OnPropertyChanged(string name)
         {

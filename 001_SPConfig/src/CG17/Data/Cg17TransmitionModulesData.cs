@@ -18,9 +18,9 @@ namespace SPConfig.CG17.Data
         /// Image layout: one record a slot (module type, serial, name, name 2), then the TLL
         /// areas, one bit an area.
         /// </summary>
-        public const int ModuleOffset = 5900, ModuleLength = 69;
+        public const int ModuleOffset = 5816, ModuleLength = 69;
         public const int ModuleSNAt = 1, ModuleSNLength = 16, NameAt = 17, NameLength = 24, Name2At = 41, Name2Length = 28;
-        public const int AreasTllOffset = 6452;
+        public const int AreasTllOffset = 6368;
 
         protected void OnPropertyChanged(string name)
         {

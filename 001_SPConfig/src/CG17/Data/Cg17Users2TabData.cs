@@ -8,7 +8,7 @@ namespace SPConfig.CG17.Data
         /// <summary>
         /// One SMS acknowledgement text a user, TextLength bytes each.
         /// </summary>
-        public const int TextOffset = 5600, TextLength = 32;
+        public const int TextOffset = 5560, TextLength = 32;
 
         public ObservableCollection<TextAck> TextAckList { get; set; }
 

@@ -14,12 +14,12 @@ namespace SPConfig.CG17.Data
         /// Image layout; the flags byte holds the test period, primary, backup and GPRS ping
         /// enables in bits 0-3. Ports and times are little-endian UInt16.
         /// </summary>
-        public const int ObjectNumberOffset = 6670, ObjectNumberLength = 4, FlagsOffset = 6674, TestTimeDaysOffset = 6675, TestTimeHoursOffset = 6676;
-        public const int AdminCodeOffset = 6677, AdminCodeLength = 6, SimPinOffset = 6683, SimPinLength = 4;
-        public const int ApnOffset = 6687, ApnLength = 32, SimUserOffset = 6719, SimUserLength = 32, SimPasswordOffset = 6751, SimPasswordLength = 28;
-        public const int PrimaryHostOffset = 6779, BackupHostOffset = 6809, HostLength = 28, PrimaryPortOffset = 6807, BackupPortOffset = 6837;
-        public const int ReturnToPrimaryOffset = 6839, GprsPingOffset = 6841, BackupAfterOffset = 6843;
-        public const int Dns1Offset = 6844, Dns2Offset = 6860, DnsLength = 16, SmsCharOffset = 6876, TypeOffset = 6877;
+        public const int ObjectNumberOffset = 6580, ObjectNumberLength = 4, FlagsOffset = 6584, TestTimeDaysOffset = 6585, TestTimeHoursOffset = 6586;
+        public const int AdminCodeOffset = 6587, AdminCodeLength = 6, SimPinOffset = 6593, SimPinLength = 4;
+        public const int ApnOffset = 6597, ApnLength = 32, SimUserOffset = 6629, SimUserLength = 32, SimPasswordOffset = 6661, SimPasswordLength = 28;
+        public const int PrimaryHostOffset = 6689, BackupHostOffset = 6719, HostLength = 28, PrimaryPortOffset = 6717, BackupPortOffset = 6747;
+        public const int ReturnToPrimaryOffset = 6749, GprsPingOffset = 6751, BackupAfterOffset = 6753;
+        public const int Dns1Offset = 6754, Dns2Offset = 6770, DnsLength = 16, SmsCharOffset = 6786, TypeOffset = 6787;
 
         protected void OnPropertyChanged(string name)
         {
