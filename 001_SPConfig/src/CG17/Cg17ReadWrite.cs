@@ -2,20 +2,20 @@ namespace SPConfig.CG17
 {
     /// <summary>
     /// The CG17 panel's requests over the module link: the configuration image is read with RD
-    /// in blocks; the module clock is read with TR and set with TW.
+    /// and written with WR in blocks; the module clock is read with TR and set with TW.
     /// </summary>
     public class Cg17ReadWrite
     {
         // Regions of the configuration image (offset-end, bytes):
         //   4000-5558  users: 8 users, 8 iButtons, flags, Protegus code (Cg17UsersData)
         //   5560-5815  users 2: SMS acknowledgement texts (Cg17Users2TabData)
-        //   5816-6368  transmission modules: 8 RS485 slots, TLL areas (Cg17TransmitionModulesData)
-        //   6370-6378  internal GPRS receiver: areas, zones (Cg17TransModInternalGprsReciever)
-        //   6380-6579  G16F zones (G16FZonesData)
-        //   6580-6787  G16F system options (G16FSystemOptionsData)
-        //   6790-7399  G16F BMS events (G16FBmsEventsData)
-        //   7400-7749  G16F event summary (G16FEventSummuryData)
-        //   7750-8057  system options: areas in test, number of areas, options, 2 SIM cards (Cg17SystemOptionSystemTabData)
+        //   5816-6377  transmission modules: 8 RS485 slots, TLL areas, slave address, FC interface, TLL (Cg17TransmitionModulesData)
+        //   6378-6428  internal GPRS receiver: areas, zones, periods, server (Cg17TransModInternalGprsReciever)
+        //   6430-6629  G16F zones (G16FZonesData)
+        //   6630-6837  G16F system options (G16FSystemOptionsData)
+        //   6840-7449  G16F BMS events (G16FBmsEventsData)
+        //   7450-7799  G16F event summary (G16FEventSummuryData)
+        //   7800-8107  system options: areas in test, number of areas, options, 2 SIM cards (Cg17SystemOptionSystemTabData)
         //   8120-8149  host and firmware version (Cg17Users.CheckIfToShowButton)
 
         public const int ConfigurationLength = 8192;

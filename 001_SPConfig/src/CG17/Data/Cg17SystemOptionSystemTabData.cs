@@ -20,13 +20,13 @@ namespace SPConfig.CG17.Data
         /// minute byte, periods little-endian UInt16. Two SIM records follow (PIN, APN, user,
         /// password, locked ICCID).
         /// </summary>
-        public const int AreasInTestOffset = 7750, AreaOffset = 7751, ObjectNumberOffset = 7752, ObjectNumberLength = 4, ObjectNameOffset = 7756, ObjectNameLength = 32;
-        public const int FlagsOffset = 7788, TestTimeDaysOffset = 7789, TestTimeHoursOffset = 7790, TestTimeStartOffset = 7791, TimeSyncOffset = 7793, SmsCharOffset = 7794;
-        public const int SuspendEventOffset = 7795, SuspendEventPeriodOffset = 7796, RestoreEventOffset = 7798, LowPowerVoltageOffset = 7800, CallTimesOffset = 7801;
-        public const int UseCrowOffset = 7802, EolTypeOffset = 7803, CommunicatingPathOffset = 7804, CommunicatingPathTypeOffset = 7805, AcFailureOffset = 7806;
-        public const int ModemResetOffset = 7808, ModemResetHoursOffset = 7809, ModemResetTimeOffset = 7810, SirenTimeOffset = 7812, EntryTimeOffset = 7814, ExitTimeOffset = 7816;
-        public const int ControlTypeOffset = 7818, TimeSyncSp3Offset = 7819, TimeZoneOffset = 7820, TimeZoneLength = 4, AcFailureRestoreOffset = 7824, TamperModeOffset = 7825;
-        public const int Sim1Offset = 7826, Sim2Offset = 7942, PinAt = 0, PinLength = 4, ApnAt = 4, ApnLength = 32, UserAt = 36, UserLength = 32;
+        public const int AreasInTestOffset = 7800, AreaOffset = 7801, ObjectNumberOffset = 7802, ObjectNumberLength = 4, ObjectNameOffset = 7806, ObjectNameLength = 32;
+        public const int FlagsOffset = 7838, TestTimeDaysOffset = 7839, TestTimeHoursOffset = 7840, TestTimeStartOffset = 7841, TimeSyncOffset = 7843, SmsCharOffset = 7844;
+        public const int SuspendEventOffset = 7845, SuspendEventPeriodOffset = 7846, RestoreEventOffset = 7848, LowPowerVoltageOffset = 7850, CallTimesOffset = 7851;
+        public const int UseCrowOffset = 7852, EolTypeOffset = 7853, CommunicatingPathOffset = 7854, CommunicatingPathTypeOffset = 7855, AcFailureOffset = 7856;
+        public const int ModemResetOffset = 7858, ModemResetHoursOffset = 7859, ModemResetTimeOffset = 7860, SirenTimeOffset = 7862, EntryTimeOffset = 7864, ExitTimeOffset = 7866;
+        public const int ControlTypeOffset = 7868, TimeSyncSp3Offset = 7869, TimeZoneOffset = 7870, TimeZoneLength = 4, AcFailureRestoreOffset = 7874, TamperModeOffset = 7875;
+        public const int Sim1Offset = 7876, Sim2Offset = 7992, PinAt = 0, PinLength = 4, ApnAt = 4, ApnLength = 32, UserAt = 36, UserLength = 32;
         public const int PasswordAt = 68, PasswordLength = 28, IccidAt = 96, IccidLength = 20;
 
         protected void OnPropertyChanged(string name)

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using SPConfig.CG17.UserControls;
@@ -12,9 +13,12 @@ namespace SPConfig.CG17.Data
         public event PropertyChangedEventHandler PropertyChanged;
 
         /// <summary>
-        /// The checked areas, one bit an area, then the checked zones, one bit a zone.
+        /// Image layout: the checked areas (one bit an area), the checked zones (one bit a zone),
+        /// the flags (movement, alarm in bits 0-1), then the periods (little-endian UInt16), the
+        /// server choice, host and port.
         /// </summary>
-        public const int AreasOffset = 6370, ZonesOffset = 6371;
+        public const int AreasOffset = 6378, ZonesOffset = 6379, FlagsOffset = 6387, Reporting1Offset = 6388, Reporting2Offset = 6390;
+        public const int MovementOffset = 6392, AlarmTimeOffset = 6394, ServerOffset = 6396, ServerHostOffset = 6397, ServerHostLength = 28, ServerPortOffset = 6425, StopOffset = 6427;
 
         protected void OnPropertyChanged(string name)
         {
@@ -44,6 +48,76 @@ namespace SPConfig.CG17.Data
             zoneText = "";
         }
 
+        private int reporting1;
+        public int Reporting1
+        {
+            get { return reporting1; }
+            set { reporting1 = value; OnPropertyChanged("Reporting1"); }
+        }
+
+        private int reporting2;
+        public int Reporting2
+        {
+            get { return reporting2; }
+            set { reporting2 = value; OnPropertyChanged("Reporting2"); }
+        }
+
+        private bool movementEnable;
+        public bool MovementEnable
+        {
+            get { return movementEnable; }
+            set { movementEnable = value; OnPropertyChanged("MovementEnable"); }
+        }
+
+        private int movement;
+        public int Movement
+        {
+            get { return movement; }
+            set { movement = value; OnPropertyChanged("Movement"); }
+        }
+
+        private bool alarmEnable;
+        public bool AlarmEnable
+        {
+            get { return alarmEnable; }
+            set { alarmEnable = value; OnPropertyChanged("AlarmEnable"); }
+        }
+
+        private int alarmTime;
+        public int AlarmTime
+        {
+            get { return alarmTime; }
+            set { alarmTime = value; OnPropertyChanged("AlarmTime"); }
+        }
+
+        private int server;
+        public int Server
+        {
+            get { return server; }
+            set { server = value; OnPropertyChanged("Server"); }
+        }
+
+        private string serverHost = "";
+        public string ServerHost
+        {
+            get { return serverHost; }
+            set { serverHost = value; OnPropertyChanged("ServerHost"); }
+        }
+
+        private int serverPort;
+        public int ServerPort
+        {
+            get { return serverPort; }
+            set { serverPort = value; OnPropertyChanged("ServerPort"); }
+        }
+
+        private int stop;
+        public int Stop
+        {
+            get { return stop; }
+            set { stop = value; OnPropertyChanged("Stop"); }
+        }
+
         public void SetData(byte[] data)
         {
             for (int i = 0; i < areaList.Count; i++)
@@ -54,6 +128,16 @@ namespace SPConfig.CG17.Data
             {
                 zoneList[i].IsChecked = (data[ZonesOffset + i / 8] >> i % 8 & 1) != 0;
             }
+            MovementEnable = (data[FlagsOffset] & 1) != 0;
+            AlarmEnable = (data[FlagsOffset] & 2) != 0;
+            Reporting1 = BitConverter.ToUInt16(data, Reporting1Offset);
+            Reporting2 = BitConverter.ToUInt16(data, Reporting2Offset);
+            Movement = BitConverter.ToUInt16(data, MovementOffset);
+            AlarmTime = BitConverter.ToUInt16(data, AlarmTimeOffset);
+            Server = data[ServerOffset];
+            ServerHost = Functions.GetStringFromBytesChangedCharset(data, ServerHostOffset, ServerHostLength, Globals.CodePage);
+            ServerPort = BitConverter.ToUInt16(data, ServerPortOffset);
+            Stop = BitConverter.ToUInt16(data, StopOffset);
         }
 
         public byte[] GetData(byte[] data)
@@ -71,6 +155,15 @@ namespace SPConfig.CG17.Data
                 if (zoneList[i].IsChecked)
                     data[ZonesOffset + i / 8] |= (byte)(1 << i % 8);
             }
+            data[FlagsOffset] = (byte)((MovementEnable ? 1 : 0) | (AlarmEnable ? 2 : 0));
+            Array.Copy(BitConverter.GetBytes((ushort)Math.Min(Reporting1, ushort.MaxValue)), 0, data, Reporting1Offset, 2);
+            Array.Copy(BitConverter.GetBytes((ushort)Math.Min(Reporting2, ushort.MaxValue)), 0, data, Reporting2Offset, 2);
+            Array.Copy(BitConverter.GetBytes((ushort)Math.Min(Movement, ushort.MaxValue)), 0, data, MovementOffset, 2);
+            Array.Copy(BitConverter.GetBytes((ushort)Math.Min(AlarmTime, ushort.MaxValue)), 0, data, AlarmTimeOffset, 2);
+            data[ServerOffset] = (byte)Server;
+            Array.Copy(Functions.getBytesFromStringChangedCharset(ServerHost, ServerHostLength, Globals.CodePage), 0, data, ServerHostOffset, ServerHostLength);
+            Array.Copy(BitConverter.GetBytes((ushort)ServerPort), 0, data, ServerPortOffset, 2);
+            Array.Copy(BitConverter.GetBytes((ushort)Math.Min(Stop, ushort.MaxValue)), 0, data, StopOffset, 2);
             return data;
         }
 

@@ -15,12 +15,15 @@ namespace SPConfig.CG17.Data
         public event PropertyChangedEventHandler PropertyChanged;
 
         /// <summary>
-        /// Image layout: one record a slot (module type, serial, name, name 2), then the TLL
-        /// areas, one bit an area.
+        /// Image layout: one record a slot (module type, serial, name, name 2), the TLL areas
+        /// (one bit an area), the slave address, the FC interface, connection and baud rate, the
+        /// TLL flags (enable, tamper, 24 h, silent, arm in bits 0-4) and the TLL shot time and
+        /// pause (little-endian UInt16).
         /// </summary>
         public const int ModuleOffset = 5816, ModuleLength = 69;
         public const int ModuleSNAt = 1, ModuleSNLength = 16, NameAt = 17, NameLength = 24, Name2At = 41, Name2Length = 28;
-        public const int AreasTllOffset = 6368;
+        public const int AreasTllOffset = 6368, SlaveAddressOffset = 6369, FcInterfaceOffset = 6370, FcConnectionOffset = 6371, FcBaudrateOffset = 6372;
+        public const int TllFlagsOffset = 6373, TllTimeOffset = 6374, TllPauseOffset = 6376;
 
         protected void OnPropertyChanged(string name)
         {
@@ -76,6 +79,83 @@ namespace SPConfig.CG17.Data
             set { areaTextTll = value; OnPropertyChanged("AreaTextTll"); }
         }
 
+        private int slaveAddress;
+        public int SlaveAddress
+        {
+            get { return slaveAddress; }
+            set { slaveAddress = value; OnPropertyChanged("SlaveAddress"); }
+        }
+
+        private int fcInterface;
+        public int FcInterface
+        {
+            get { return fcInterface; }
+            set { fcInterface = value; OnPropertyChanged("FcInterface"); }
+        }
+
+        private int fcConnection;
+        public int FcConnection
+        {
+            get { return fcConnection; }
+            set { fcConnection = value; OnPropertyChanged("FcConnection"); }
+        }
+
+        private int fcBaudrate;
+        public int FcBaudrate
+        {
+            get { return fcBaudrate; }
+            set { fcBaudrate = value; OnPropertyChanged("FcBaudrate"); }
+        }
+
+        private bool tllEnable;
+        public bool TllEnable
+        {
+            get { return tllEnable; }
+            set { tllEnable = value; OnPropertyChanged("TllEnable"); }
+        }
+
+        private int tllTime;
+        public int TllTime
+        {
+            get { return tllTime; }
+            set { tllTime = value; OnPropertyChanged("TllTime"); }
+        }
+
+        private int tllPause;
+        public int TllPause
+        {
+            get { return tllPause; }
+            set { tllPause = value; OnPropertyChanged("TllPause"); }
+        }
+
+        private bool tllTamper;
+        public bool TllTamper
+        {
+            get { return tllTamper; }
+            set { tllTamper = value; OnPropertyChanged("TllTamper"); }
+        }
+
+        private bool tll24h;
+        public bool Tll24h
+        {
+            get { return tll24h; }
+            set { tll24h = value; OnPropertyChanged("Tll24h"); }
+        }
+
+        private bool tllSilent;
+        public bool TllSilent
+        {
+            get { return tllSilent; }
+            set { tllSilent = value; OnPropertyChanged("TllSilent"); }
+        }
+
+        private bool tllArm;
+        public bool TllArm
+        {
+            get { return tllArm; }
+            set { tllArm = value; OnPropertyChanged("TllArm"); }
+        }
+
         public void SetData(byte[] data)
         {
             for (int i = 0; i < rsModulesList.Count; i++)
@@ -90,6 +170,17 @@ namespace SPConfig.CG17.Data
             {
                 areaListTll[i].IsChecked = (data[AreasTllOffset] >> i & 1) != 0;
             }
+            SlaveAddress = data[SlaveAddressOffset];
+            FcInterface = data[FcInterfaceOffset];
+            FcConnection = data[FcConnectionOffset];
+            FcBaudrate = data[FcBaudrateOffset];
+            TllEnable = (data[TllFlagsOffset] & 1) != 0;
+            TllTamper = (data[TllFlagsOffset] & 2) != 0;
+            Tll24h = (data[TllFlagsOffset] & 4) != 0;
+            TllSilent = (data[TllFlagsOffset] & 8) != 0;
+            TllArm = (data[TllFlagsOffset] & 16) != 0;
+            TllTime = BitConverter.ToUInt16(data, TllTimeOffset);
+            TllPause = BitConverter.ToUInt16(data, TllPauseOffset);
         }
 
         public byte[] GetData(byte[] data)
@@ -108,6 +199,13 @@ namespace SPConfig.CG17.Data
                 if (areaListTll[i].IsChecked)
                     data[AreasTllOffset] |= (byte)(1 << i);
             }
+            data[SlaveAddressOffset] = (byte)SlaveAddress;
+            data[FcInterfaceOffset] = (byte)FcInterface;
+            data[FcConnectionOffset] = (byte)FcConnection;
+            data[FcBaudrateOffset] = (byte)FcBaudrate;
+            data[TllFlagsOffset] = (byte)((TllEnable ? 1 : 0) | (TllTamper ? 2 : 0) | (Tll24h ? 4 : 0) | (TllSilent ? 8 : 0) | (TllArm ? 16 : 0));
+            Array.Copy(BitConverter.GetBytes((ushort)Math.Min(TllTime, ushort.MaxValue)), 0, data, TllTimeOffset, 2);
+            Array.Copy(BitConverter.GetBytes((ushort)Math.Min(TllPause, ushort.MaxValue)), 0, data, TllPauseOffset, 2);
             return data;
         }
 

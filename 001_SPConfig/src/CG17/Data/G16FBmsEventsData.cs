@@ -16,7 +16,7 @@ namespace SPConfig.CG17.Data
         /// One record an event: name, enable byte, number and code (each a little-endian
         /// UInt16), text.
         /// </summary>
-        public const int EventOffset = 6790, EventLength = 61;
+        public const int EventOffset = 6840, EventLength = 61;
         public const int NameLength = 24, EnableAt = 24, NumberAt = 25, CidAt = 27, TextAt = 29, TextLength = 32;
 
         protected void OnPropertyChanged(string name)

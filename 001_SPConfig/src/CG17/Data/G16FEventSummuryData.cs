@@ -16,7 +16,7 @@ namespace SPConfig.CG17.Data
         /// One record an event: enable byte, code (a little-endian UInt16), text. The names are
         /// the program's own.
         /// </summary>
-        public const int EventOffset = 7400, EventLength = 35, CidAt = 1, TextAt = 3, TextLength = 32;
+        public const int EventOffset = 7450, EventLength = 35, CidAt = 1, TextAt = 3, TextLength = 32;
 
         protected void OnPropertyChanged(string name)
         {

@@ -14,12 +14,12 @@ namespace SPConfig.CG17.Data
         /// Image layout; the flags byte holds the test period, primary, backup and GPRS ping
         /// enables in bits 0-3. Ports and times are little-endian UInt16.
         /// </summary>
-        public const int ObjectNumberOffset = 6580, ObjectNumberLength = 4, FlagsOffset = 6584, TestTimeDaysOffset = 6585, TestTimeHoursOffset = 6586;
-        public const int AdminCodeOffset = 6587, AdminCodeLength = 6, SimPinOffset = 6593, SimPinLength = 4;
-        public const int ApnOffset = 6597, ApnLength = 32, SimUserOffset = 6629, SimUserLength = 32, SimPasswordOffset = 6661, SimPasswordLength = 28;
-        public const int PrimaryHostOffset = 6689, BackupHostOffset = 6719, HostLength = 28, PrimaryPortOffset = 6717, BackupPortOffset = 6747;
-        public const int ReturnToPrimaryOffset = 6749, GprsPingOffset = 6751, BackupAfterOffset = 6753;
-        public const int Dns1Offset = 6754, Dns2Offset = 6770, DnsLength = 16, SmsCharOffset = 6786, TypeOffset = 6787;
+        public const int ObjectNumberOffset = 6630, ObjectNumberLength = 4, FlagsOffset = 6634, TestTimeDaysOffset = 6635, TestTimeHoursOffset = 6636;
+        public const int AdminCodeOffset = 6637, AdminCodeLength = 6, SimPinOffset = 6643, SimPinLength = 4;
+        public const int ApnOffset = 6647, ApnLength = 32, SimUserOffset = 6679, SimUserLength = 32, SimPasswordOffset = 6711, SimPasswordLength = 28;
+        public const int PrimaryHostOffset = 6739, BackupHostOffset = 6769, HostLength = 28, PrimaryPortOffset = 6767, BackupPortOffset = 6797;
+        public const int ReturnToPrimaryOffset = 6799, GprsPingOffset = 6801, BackupAfterOffset = 6803;
+        public const int Dns1Offset = 6804, Dns2Offset = 6820, DnsLength = 16, SmsCharOffset = 6836, TypeOffset = 6837;
 
         protected void OnPropertyChanged(string name)
         {

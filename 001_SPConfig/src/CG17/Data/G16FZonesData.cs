@@ -8,7 +8,7 @@ namespace SPConfig.CG17.Data
         /// <summary>
         /// One record a zone: its name, then its type.
         /// </summary>
-        public const int ZoneOffset = 6380, ZoneLength = 25, NameLength = 24, TypeAt = 24;
+        public const int ZoneOffset = 6430, ZoneLength = 25, NameLength = 24, TypeAt = 24;
 
         public ObservableCollection<Cg17ZoneSettingsData.Zone> ZoneList { get; set; }
         public ObservableCollection<Cg17ListItem> TypeList { get; set; }
