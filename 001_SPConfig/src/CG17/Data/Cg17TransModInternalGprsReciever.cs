@@ -6,7 +6,8 @@ using SPConfig.CG17.UserControls;
 namespace SPConfig.CG17.Data
 {
     /// <summary>
-    /// Data of the internal GPRS receiver tab: the checked areas and zones and their texts.
+    /// Data of the internal GPRS receiver tab: the checked areas and zones and their texts, the
+    /// periods and the server.
     /// </summary>
     public class Cg17TransModInternalGprsReciever : INotifyPropertyChanged
     {
@@ -15,7 +16,7 @@ namespace SPConfig.CG17.Data
         /// <summary>
         /// Image layout: the checked areas (one bit an area), the checked zones (one bit a zone),
         /// the flags (movement, alarm in bits 0-1), then the periods (little-endian UInt16), the
-        /// server choice, host and port.
+        /// server choice, host and port, the stop time.
         /// </summary>
         public const int AreasOffset = 6378, ZonesOffset = 6379, FlagsOffset = 6387, Reporting1Offset = 6388, Reporting2Offset = 6390;
         public const int MovementOffset = 6392, AlarmTimeOffset = 6394, ServerOffset = 6396, ServerHostOffset = 6397, ServerHostLength = 28, ServerPortOffset = 6425, StopOffset = 6427;

@@ -8,7 +8,7 @@ namespace SPConfig.CG17.Data
 {
     /// <summary>
     /// Data of the RS485 modules tab: eight module slots, the module type choices (index ==
-    /// ModuleTypeId) and the areas of the TLL group.
+    /// ModuleTypeId), the slave address, the FC interface and the TLL group with its areas.
     /// </summary>
     public class Cg17TransmitionModulesData : INotifyPropertyChanged
     {
