@@ -82,6 +82,7 @@ namespace SPConfig.CG17
                 IsSp3Andxxx4 && CheckIfFwOrBlVersionIsBigerOrEqualThan(CurrentFw, 1, 18, false));
             menuCg17.Users.CheckIfToShowButton(data);
             menuCg17.Users.GetDataContext.SetData(data);
+            menuCg17.ZoneSettings.GetDataContext.SetProtEnableDisable(menuCg17.Users.GetDataContext.ProtegusEnable);
             menuCg17.Users.ReTextArea();
             menuCg17.RefreshUserListTelValues();
             menuCg17.Users2.GetDataContext.SetData(data);
