@@ -49,6 +49,17 @@ namespace SPConfig.CG17
             menuCg17 = new MenuCg17();
             grdMenu.Children.Add(menuCg17);
             readWrite = new Cg17ReadWrite(Globals.mainWindow.link, defaulPassword);
+            foreach (Control c in Globals.FindLogicalChildren<Control>(menuCg17))
+            {
+                Translator.SetControlTranslation(c, Globals.Language, Globals.mainWindow.dt);
+            }
+            foreach (DataGrid grid in Globals.datagridsForTranslateCG17)
+            {
+                foreach (DataGridColumn column in grid.Columns)
+                {
+                    Translator.SetDataGridColumnTranslation(column, Globals.Language, Globals.mainWindow.dt);
+                }
+            }
         }
 
         /// <summary>
@@ -74,7 +85,13 @@ namespace SPConfig.CG17
             menuCg17.ZoneSettings.ReCreateForSp3(isSp3,
                 isSp3 && CheckIfFwOrBlVersionIsBigerOrEqualThan(CurrentFw, 1, 16, false) && CheckFwTypeFourthSimbol('2'),
                 IsSp3Andxxx4 && CheckIfFwOrBlVersionIsBigerOrEqualThan(CurrentFw, 1, 18, false));
+            // The modules first: the zones, PGM outputs and sensors point at their inputs and outputs.
+            menuCg17.TransmModulesModules.GetDataContext.SetData(data);
+            menuCg17.TransmModulesModules.ReTextArea();
+            menuCg17.TransmModulesModules.RecheckToDisableRows();
             menuCg17.ZoneSettings.GetDataContext.RemakeZoneList();
+            menuCg17.PgmOutput.GetDataContext.RemakeOutputList();
+            menuCg17.Sensors.GetDataContext.RemakeHardwareList();
             menuCg17.ZoneSettings.GetDataContext.SetData(data);
             menuCg17.ZoneSettings.ReTextZoneArea();
             menuCg17.PgmEvents.GetDataContext.SetData(data);
@@ -84,6 +101,20 @@ namespace SPConfig.CG17
             menuCg17.TransmKeypads.GetDataContext.SetData(data);
             menuCg17.ZoneRestore.GetDataContext.SetData(data);
             menuCg17.Users.CheckIfToShowButton(data);
+            menuCg17.Users.GetDataContext.SetData(data);
+            menuCg17.ZoneSettings.GetDataContext.SetProtEnableDisable(menuCg17.Users.GetDataContext.ProtegusEnable);
+            menuCg17.Users.ReTextArea();
+            menuCg17.RefreshUserListTelValues();
+            menuCg17.Users2.GetDataContext.SetData(data);
+            menuCg17.SysSystem.GetDataContext.SetData(data);
+            menuCg17.SysSystem.ReTextArea();
+            menuCg17.TransmModulesInternal.GetDataContext.SetData(data);
+            menuCg17.TransmModulesInternal.ReTextArea();
+            menuCg17.TransmModulesInternal.ReTextZone();
+            menuCg17.Zones.GetDataContext.SetData(data);
+            menuCg17.G16FSystemOptions.GetDataContext.SetData(data);
+            menuCg17.G16FBmsEvents.GetDataContext.SetData(data);
+            menuCg17.G16FEventSummury.GetDataContext.SetData(data);
             Globals.cg17PutingDataToForms = false;
             SetStatusAndEnableThis("msgReadingDoneCG17", true);
         }
@@ -104,6 +135,15 @@ namespace SPConfig.CG17
             configuration = menuCg17.PgmOutput.GetDataContext.GetData(configuration);
             configuration = menuCg17.Sensors.GetDataContext.GetData(configuration);
             configuration = menuCg17.ZoneRestore.GetDataContext.GetData(configuration);
+            configuration = menuCg17.Users.GetDataContext.GetData(configuration);
+            configuration = menuCg17.Users2.GetDataContext.GetData(configuration);
+            configuration = menuCg17.SysSystem.GetDataContext.GetData(configuration);
+            configuration = menuCg17.TransmModulesModules.GetDataContext.GetData(configuration);
+            configuration = menuCg17.TransmModulesInternal.GetDataContext.GetData(configuration);
+            configuration = menuCg17.Zones.GetDataContext.GetData(configuration);
+            configuration = menuCg17.G16FSystemOptions.GetDataContext.GetData(configuration);
+            configuration = menuCg17.G16FBmsEvents.GetDataContext.GetData(configuration);
+            configuration = menuCg17.G16FEventSummury.GetDataContext.GetData(configuration);
             SetStatusAndEnableThis(readWrite.WriteConfiguration(configuration) ? "msgWritingDoneCG17" : "msgWritingFailedCG17", true);
         }
 

@@ -12,6 +12,16 @@ namespace SPConfig.CG17
     // 3722-3729  sensors, 8 x 1                                                    Cg17SensorsData
     // 3730-3857  keypad serial numbers, 8 x 16 characters                          Cg17TransmKeypadsData
     // 3858-3985  zone restore events, 64 x 2 characters                            Cg17ZoneRestoreData
+    // 4000-5558  users: 8 users, 8 iButtons, flags, Protegus code                  Cg17UsersData
+    // 5560-5815  users 2: SMS acknowledgement texts, 8 x 32                        Cg17Users2TabData
+    // 5816-6377  transmission modules: 8 RS485 slots, TLL areas, slave address,
+    //            FC interface, TLL                                                 Cg17TransmitionModulesData
+    // 6378-6428  internal GPRS receiver: areas, zones, periods, server             Cg17TransModInternalGprsReciever
+    // 6430-6629  G16F zones, 8 x 25                                                G16FZonesData
+    // 6630-6837  G16F system options                                               G16FSystemOptionsData
+    // 6840-7449  G16F BMS events, 10 x 61                                          G16FBmsEventsData
+    // 7450-7799  G16F event summary, 10 x 35                                       G16FEventSummuryData
+    // 7800-8107  system options: areas in test, number of areas, options, 2 SIMs   Cg17SystemOptionSystemTabData
     // 8120-8149  Protegus host name (28 characters) and settings version (UInt16)  Cg17Users.CheckIfToShowButton
 
     /// <summary>
