@@ -81,9 +81,6 @@ namespace SPConfig.CG17
             {
                 Translator.SetControlTranslation(tab, Globals.Language, Globals.mainWindow.dt);
             }
-            GetTabItems["tbiTrasnModTab"] = TransmModulesModules;
-            GetTabItems["tabTrasnModParametersTab"] = TransmModulesParameters;
-            GetTabItems["tabTrasnModInternalTab"] = TransmModulesInternal;
             AddTabItem("tbiG16FSystemOptionsCg17", G16FSystemOptions);
             AddTabItem("tbiG16FBmsEventsCg17", G16FBmsEvents);
             AddTabItem("tbiG16FEventSummuryCg17", G16FEventSummury);
