@@ -23,6 +23,8 @@ namespace SPConfig.CG17
     // 7450-7799  G16F event summary, 10 x 35                                       G16FEventSummuryData
     // 7800-8107  system options: areas in test, number of areas, options, 2 SIMs   Cg17SystemOptionSystemTabData
     // 8120-8149  Protegus host name (28 characters) and settings version (UInt16)  Cg17Users.CheckIfToShowButton
+    // 8192-8703  linked zones, 64 x 8 (a bit each)                                 Cg17ZoneSettingsData
+    // 8704-9215  zones' custom alarm and restore, 64 x 2 x 4 characters            Cg17ZoneSettingsData
 
     /// <summary>
     /// The CG17 panel's requests over the module link: the configuration image is read with RD
@@ -31,7 +33,7 @@ namespace SPConfig.CG17
     /// </summary>
     public class Cg17ReadWrite
     {
-        public const int ConfigurationLength = 8192;
+        public const int ConfigurationLength = 9216;
         public const int BlockLength = 1024;
 
         private readonly ModuleLink link;

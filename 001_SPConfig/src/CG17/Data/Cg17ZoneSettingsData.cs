@@ -21,6 +21,17 @@ namespace SPConfig.CG17.Data
         public const int SettingsAt = 1472;
         public const int SettingsLength = 24;
 
+        /// <summary>
+        /// Per zone: its linked zones, a bit each (UInt64).
+        /// </summary>
+        public const int LinkedAt = 8192;
+
+        /// <summary>
+        /// Per zone: custom alarm and custom restore, CustomLength characters each.
+        /// </summary>
+        public const int CustomAt = 8704;
+        public const int CustomLength = 4;
+
         public ObservableCollection<Zone> ZoneList { get; set; }
         public ObservableCollection<Cg17ListItem> TypeList { get; set; }
         public ObservableCollection<Input> InputList { get; set; }
@@ -99,12 +110,25 @@ namespace SPConfig.CG17.Data
                 zone.DelayTime = BitConverter.ToInt32(data, at + 16);
                 zone.AlarmAttempts = Functions.GetStringFromBytesChangedCharset(data, at + 20, 2, Globals.CodePage);
                 zone.RestoreDelay = Functions.GetStringFromBytesChangedCharset(data, at + 22, 2, Globals.CodePage);
+                zone.CustomAlarm = Functions.GetStringFromBytesChangedCharset(data, CustomAt + i * 2 * CustomLength, CustomLength, Globals.CodePage);
+                zone.CustomRestore = Functions.GetStringFromBytesChangedCharset(data, CustomAt + (i * 2 + 1) * CustomLength, CustomLength, Globals.CodePage);
                 // After HwType and EilesNr, which decide whether ticking an area unticks the others.
                 for (int j = 0; j < AreaCount; j++)
                 {
                     zone.AreaList[j].IsChecked = (data[at + 3] >> j & 1) != 0;
                 }
             }
+            // The linked zones' lists follow the zones' inputs.
+            Globals.mainWindow.cg17.menuCg17.ZoneSettings.ReListZoneShs();
+            for (int i = 0; i < ZoneList.Count; i++)
+            {
+                ulong linked = BitConverter.ToUInt64(data, LinkedAt + i * 8);
+                foreach (ItemCombBoolZoneShs item in ZoneList[i].ZoneShsList)
+                {
+                    item.IsChecked = (linked >> item.Id & 1) != 0;
+                }
+            }
+            Globals.mainWindow.cg17.menuCg17.ZoneSettings.ReTextZoneShs();
         }
 
         /// <summary>
@@ -139,6 +163,15 @@ namespace SPConfig.CG17.Data
                 Array.Copy(BitConverter.GetBytes(zone.DelayTime), 0, data, at + 16, 4);
                 Array.Copy(Functions.getBytesFromStringChangedCharset(zone.AlarmAttempts, 2, Globals.CodePage), 0, data, at + 20, 2);
                 Array.Copy(Functions.getBytesFromStringChangedCharset(zone.RestoreDelay, 2, Globals.CodePage), 0, data, at + 22, 2);
+                Array.Copy(Functions.getBytesFromStringChangedCharset(zone.CustomAlarm, CustomLength, Globals.CodePage), 0, data, CustomAt + i * 2 * CustomLength, CustomLength);
+                Array.Copy(Functions.getBytesFromStringChangedCharset(zone.CustomRestore, CustomLength, Globals.CodePage), 0, data, CustomAt + (i * 2 + 1) * CustomLength, CustomLength);
+                ulong linked = 0;
+                foreach (ItemCombBoolZoneShs item in zone.ZoneShsList)
+                {
+                    if (item.IsChecked)
+                        linked |= 1UL << item.Id;
+                }
+                Array.Copy(BitConverter.GetBytes(linked), 0, data, LinkedAt + i * 8, 8);
             }
             return data;
         }
