@@ -85,19 +85,20 @@ namespace SPConfig.CG17
             menuCg17.ZoneSettings.ReCreateForSp3(isSp3,
                 isSp3 && CheckIfFwOrBlVersionIsBigerOrEqualThan(CurrentFw, 1, 16, false) && CheckFwTypeFourthSimbol('2'),
                 IsSp3Andxxx4 && CheckIfFwOrBlVersionIsBigerOrEqualThan(CurrentFw, 1, 18, false));
-            // The modules first: the zones, PGM outputs and sensors point at their inputs and outputs.
+            // The modules first; the zones, PGM outputs and sensors that point at an empty slot
+            // are released once read.
             menuCg17.TransmModulesModules.GetDataContext.SetData(data);
             menuCg17.TransmModulesModules.ReTextArea();
             menuCg17.TransmModulesModules.RecheckToDisableRows();
-            menuCg17.ZoneSettings.GetDataContext.RemakeZoneList();
-            menuCg17.PgmOutput.GetDataContext.RemakeOutputList();
-            menuCg17.Sensors.GetDataContext.RemakeHardwareList();
             menuCg17.ZoneSettings.GetDataContext.SetData(data);
+            menuCg17.ZoneSettings.GetDataContext.RemakeZoneList();
             menuCg17.ZoneSettings.ReTextZoneArea();
             menuCg17.PgmEvents.GetDataContext.SetData(data);
             menuCg17.PgmTimer.GetDataContext.SetData(data);
             menuCg17.PgmOutput.GetDataContext.SetData(data);
             menuCg17.Sensors.GetDataContext.SetData(data);
+            menuCg17.PgmOutput.GetDataContext.RemakeOutputList();
+            menuCg17.Sensors.GetDataContext.RemakeHardwareList();
             menuCg17.TransmKeypads.GetDataContext.SetData(data);
             menuCg17.ZoneRestore.GetDataContext.SetData(data);
             menuCg17.Users.CheckIfToShowButton(data);
