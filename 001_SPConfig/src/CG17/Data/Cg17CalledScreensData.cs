@@ -228,11 +228,11 @@ namespace SPConfig.CG17.Data
         public const int SerialsAt = 3730;
         public const int SerialLength = 16;
 
-        public List<Keypad> KeypadList { get; set; }
+        public ObservableCollection<Keypad> KeypadList { get; set; }
 
         public Cg17TransmKeypadsData()
         {
-            KeypadList = new List<Keypad>();
+            KeypadList = new ObservableCollection<Keypad>();
             for (int i = 0; i < 8; i++)
             {
                 KeypadList.Add(new Keypad { IdStr = (i + 1).ToString(), KeyPadSN = "" });
@@ -243,7 +243,11 @@ namespace SPConfig.CG17.Data
         {
             for (int i = 0; i < KeypadList.Count; i++)
             {
-                KeypadList[i].KeyPadSN = Functions.GetStringFromBytesChangedCharset(data, SerialsAt + i * SerialLength, SerialLength, Globals.CodePage);
+                KeypadList[i] = new Keypad
+                {
+                    IdStr = KeypadList[i].IdStr,
+                    KeyPadSN = Functions.GetStringFromBytesChangedCharset(data, SerialsAt + i * SerialLength, SerialLength, Globals.CodePage)
+                };
             }
         }
 

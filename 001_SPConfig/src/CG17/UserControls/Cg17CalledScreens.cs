@@ -75,8 +75,24 @@ namespace SPConfig.CG17.UserControls
         }
     }
 
+    /// <summary>
+    /// The keypads: a read-only grid of their numbers and serial numbers.
+    /// </summary>
     public class Cg17TransmKeypads : UserControl
     {
+        public DataGrid dtgKeypads = Cg17Reporting.MakeGrid(2);
+
+        public Cg17TransmKeypads()
+        {
+            dtgKeypads.IsReadOnly = true;
+            dtgKeypads.Columns[0].Header = "Nr.";
+            dtgKeypads.Columns[1].Header = "Serial number";
+            ((DataGridTextColumn)dtgKeypads.Columns[0]).Binding = new Binding("IdStr");
+            ((DataGridTextColumn)dtgKeypads.Columns[1]).Binding = new Binding("KeyPadSN");
+            dtgKeypads.ItemsSource = GetDataContext.KeypadList;
+            Content = dtgKeypads;
+        }
+
         public Cg17TransmKeypadsData GetDataContext { get; set; } = new Cg17TransmKeypadsData();
     }
 
