@@ -118,8 +118,7 @@ namespace SPConfig.CG17.Data
                     zone.AreaList[j].IsChecked = (data[at + 3] >> j & 1) != 0;
                 }
             }
-            // The linked zones' lists follow the zones' inputs.
-            Globals.mainWindow.cg17.menuCg17.ZoneSettings.ReListZoneShs();
+            // The linked zones' lists were re-listed as each zone's input was set.
             for (int i = 0; i < ZoneList.Count; i++)
             {
                 ulong linked = BitConverter.ToUInt64(data, LinkedAt + i * 8);
@@ -257,7 +256,10 @@ namespace SPConfig.CG17.Data
             public int Id { get { return id; } set { id = value; OnPropertyChanged("Id"); OnPropertyChanged("IdStr"); } }
             public string IdStr { get { return (id + 1).ToString(); } }
             public string Name { get { return name; } set { name = value; OnPropertyChanged("Name"); } }
-            public int InputId { get { return inputId; } set { inputId = value; OnPropertyChanged("InputId"); } }
+            /// <summary>
+            /// A change re-lists the linked zones, which follow the zones' inputs.
+            /// </summary>
+            public int InputId { get { return inputId; } set { inputId = value; OnPropertyChanged("InputId"); Globals.mainWindow.cg17.menuCg17.ZoneSettings.ReListZoneShs(); } }
             public int Definition { get { return definition; } set { definition = value; OnPropertyChanged("Definition"); } }
             public int Type { get { return type; } set { type = value; OnPropertyChanged("Type"); } }
             public string Cid { get { return cid; } set { cid = value; OnPropertyChanged("Cid"); } }
