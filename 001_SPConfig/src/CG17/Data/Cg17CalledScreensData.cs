@@ -261,7 +261,8 @@ namespace SPConfig.CG17.Data
     public class Cg17ArcRepData
     {
         /// <summary>
-        /// Set to have the Protegus settings returned to version 1 on the next write.
+        /// Set by the users screen's back-to-version-1 button (shown only while its fwForButtun is
+        /// set); nothing reads it.
         /// </summary>
         public bool ResetProtegus { get; set; }
     }
