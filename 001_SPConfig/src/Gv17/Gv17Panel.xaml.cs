@@ -96,6 +96,7 @@ namespace SPConfig.TConfig.ChangeConfig.Gv17
             settings.TryGetValue("bl", out CurrentBl);
             bool fw200 = CheckIfFwOrBlVersionIsBigerOrEqualThan(CurrentFw, 2, 0) && moduleType != Gv17Type.Cwi;
             bool fw208 = (CheckIfFwOrBlVersionIsBigerOrEqualThan(CurrentFw, 2, 8) && moduleType != Gv17Type.Cwi) || (moduleType == Gv17Type.Cwi && CheckIfFwOrBlVersionIsBigerOrEqualThan(CurrentFw, 1, 17));
+            menuGv17.SystemOptions.cmbSmsChar.SelectedIndex = configuration[Gv17ReadWrite.SmsCharsetOffset];
             Globals.CodePage = GetCodecFromDataByte(menuGv17.SystemOptions.cmbSmsChar.SelectedIndex);
             // The GPIO settings come first: the users' and admins' column refreshes look at them.
             menuGv17.GpioSettings.GetDataContext.SetData(configuration);
@@ -131,6 +132,7 @@ namespace SPConfig.TConfig.ChangeConfig.Gv17
             }
             SetStatusAndEnableThis("msgWritingGv17", false);
             Globals.CodePage = GetCodecFromDataByte(menuGv17.SystemOptions.cmbSmsChar.SelectedIndex);
+            configuration[Gv17ReadWrite.SmsCharsetOffset] = (byte)menuGv17.SystemOptions.cmbSmsChar.SelectedIndex;
             configuration = menuGv17.GpioSettings.GetDataContext.GetData(configuration);
             configuration = menuGv17.UsersAdmins.GetDataContext.GetData(configuration);
             configuration = menuGv17.UsersSchedule.GetDataContext.GetData(configuration);
@@ -138,7 +140,7 @@ namespace SPConfig.TConfig.ChangeConfig.Gv17
             configuration = menuGv17.ModulesModules.GetDataContext.GetData(configuration);
             configuration = menuGv17.UsersUsers.GetDataContext.GetData(configuration);
             configuration = menuGv17.SystemEvents.GetDataContext.GetData(configuration);
-            if (CheckIfFwOrBlVersionIsBigerOrEqualThan(CurrentFw, 2, 0))
+            if (CheckIfFwOrBlVersionIsBigerOrEqualThan(CurrentFw, 2, 0) && moduleType != Gv17Type.Cwi)
             {
                 configuration = menuGv17.UsersUsers.GetDataContext.GetDataOfAdmins(configuration);
             }

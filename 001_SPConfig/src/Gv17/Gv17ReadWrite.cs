@@ -12,6 +12,7 @@ namespace SPConfig.TConfig.ChangeConfig.Gv17
         // The configuration image, by region:
         //   offset  length  what                                          class
         //       35       1  flag: do not change the top user              Gv17UsersUsersData
+        //       36       1  SMS charset, the index in cmbSmsChar          Gv17Panel
         //      744     560  admins' settings, 7 x 80                      Gv17UsersUsersData from fw 2.00,
         //                                                                 Gv17UsersAdminsData before
         //      744     144  system events of a Cwi, 9 x 16 (no admins)    Gv17SystemEvents
@@ -24,9 +25,10 @@ namespace SPConfig.TConfig.ChangeConfig.Gv17
         //     4648     392  admins' names, 7 x 56                         as the admins' settings
         //     5120    3200  blacklist, 50 x 64                            Gv17UsersBlacklistData
         //     8816     160  system events, 10 x 16                        Gv17SystemEvents
-        // The GPIO, timer, acknowledgement-text, RS-module and blacklist regions are the program's
-        // own layout.
+        // The SMS charset, GPIO, timer, acknowledgement-text, RS-module and blacklist regions are
+        // the program's own layout.
         public const int ConfigurationSize = 10000;
+        public const int SmsCharsetOffset = 36;
         public const int BlockSize = 1024;
 
         private readonly ModuleLink link;
