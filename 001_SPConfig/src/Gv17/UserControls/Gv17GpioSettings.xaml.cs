@@ -23,7 +23,7 @@ namespace SPConfig.Gv17.UserControls
             InitializeComponent();
             dataContext = new Data.Gv17GpioSettingsData();
             DataContext = dataContext;
-            foreach (Control control in new Control[] { lblGpioWiegand, cmiGpioWiegand1, cmiGpioWiegand2, cmiGpioWiegand3, chbWiegand, lblGpioIo3, lblGpioWorkStatus, lblGpioEntryExit, lblGpioGlich, lblGpioLowVoltage, lb1GpioLowVoltage, lb1GpioGlich })
+            foreach (Control control in new Control[] { grbGpioGroupBox, grbGpioTagGroupBox, lblGpioWiegand, cmiGpioWiegand1, cmiGpioWiegand2, cmiGpioWiegand3, chbWiegand, lblGpioIo3, lblGpioWorkStatus, lblGpioEntryExit, lblGpioGlich, lblGpioLowVoltage, lb1GpioLowVoltage, lb1GpioGlich })
             {
                 Translator.SetControlTranslation(control, Globals.Language, Globals.mainWindow.dt);
             }
