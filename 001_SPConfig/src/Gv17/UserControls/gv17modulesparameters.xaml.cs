@@ -7,6 +7,7 @@ namespace SPConfig.Gv17.UserControls
 
     using Data;
     using System.Text.RegularExpressions;
+    using SP231.Validations;
     /// <summary>
     /// Interaction logic for Gv17ModulesParameters.xaml
     /// </summary>
@@ -19,9 +20,6 @@ namespace SPConfig.Gv17.UserControls
 
             this.dataContext = new Gv17ModulesParametersData();
             this.DataContext = this.dataContext;
-            foreach (Control control in new Control[] { grbModPamIpSet, grbModPamWifiSett, lblModParDhps, lblModParModule1, lblModParSunNet, lblModParGateway, lblModParSsidName, lblModParSsidPass, lblModParWorkMode1, lblModParWorkMode2, lblModParWorkMode3 }) {
-                Translator.SetControlTranslation(control, Globals.Language, Globals.mainWindow.dt);
-            }
         }
 
         public Gv17ModulesParametersData GetDataContext {
