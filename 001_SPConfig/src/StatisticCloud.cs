@@ -1,4 +1,7 @@
+using SPConfig.Gv17.Data;
+using SPConfig.SP231.Data;
 using System.Collections.Generic;
+using System.Web.Script.Serialization;
 
 namespace SPConfig
 {

@@ -1,6 +1,25 @@
+using System.Runtime.CompilerServices;
+using System.Web.UI;
 using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Media.Animation;
 using System;
+using System.Drawing.Imaging;
+using System.Drawing.Drawing2D;
+using System.Windows.Media.Media3D;
+using System.Windows.Resources;
+using System.Windows.Markup;
+using System.Windows.Media.TextFormatting;
+using System.Windows.Interop;
 using System.Windows.Navigation;
+using System.Windows.Controls.Primitives;
+using System.Windows.Forms;
+using System.Management;
+using System.Data.OleDb;
+using System.Data.SqlClient;
+using System.IO.Ports;
+using System.Security.Cryptography.X509Certificates;
+using Microsoft.Win32;
 using System.Diagnostics;
 
 namespace SPConfig

@@ -1,5 +1,6 @@
 using Cg17Type = SPConfig.TConfig.ChangeConfig.CG17.Cg17Type;
 using System;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;

@@ -1,5 +1,6 @@
 using SPConfig.CG17.Data;
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;

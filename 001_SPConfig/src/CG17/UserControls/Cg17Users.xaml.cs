@@ -5,6 +5,8 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Text.RegularExpressions;
 
+using System.Collections.Generic;
+
 namespace SPConfig.CG17.UserControls
 {
     public partial class Cg17Users : UserControl

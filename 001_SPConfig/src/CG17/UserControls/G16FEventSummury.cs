@@ -1,5 +1,6 @@
 using SPConfig.CG17.Data;
 using SPConfig.SP231.Validations;
+using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 

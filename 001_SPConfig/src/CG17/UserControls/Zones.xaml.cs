@@ -1,6 +1,8 @@
+using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using SPConfig.CG17.Data;
+using Xceed.Wpf.Toolkit;
 
 namespace SPConfig.CG17.UserControls
 {

@@ -2,6 +2,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using SPConfig.CG17.Data;
+using System.Text.RegularExpressions;
 using System.Net;
 
 namespace SPConfig.CG17.UserControls

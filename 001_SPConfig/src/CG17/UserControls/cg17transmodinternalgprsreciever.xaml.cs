@@ -1,6 +1,8 @@
+using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
+using SPConfig.CG17.Data;
 using System.ComponentModel;
 using System.Text.RegularExpressions;
 

@@ -1,6 +1,8 @@
 using System.Windows;
+using System.Windows.Controls;
 using System.Windows.Input;
 using System.Threading;
+using SPConfig.E10.E10UserControls;
 
 namespace SPConfig.E10.E10Functions
 {

@@ -1,5 +1,6 @@
 using System.ComponentModel;
 using System.Collections.Generic;
+using System.Windows.Markup;
 
 namespace SPConfig.G16M.Data
 {

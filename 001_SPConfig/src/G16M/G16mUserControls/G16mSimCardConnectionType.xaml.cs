@@ -1,4 +1,6 @@
+using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Media.Animation;
 using SPConfig.G16M.Data;
 
 

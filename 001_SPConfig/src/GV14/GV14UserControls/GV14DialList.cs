@@ -2,6 +2,7 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
+using System.Windows.Shapes;
 using SPConfig.GV14.Data;
 using SPConfig.GV14.PhonesListCSV;
 using Microsoft.Win32;

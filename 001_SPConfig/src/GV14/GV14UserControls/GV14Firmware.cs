@@ -1,6 +1,8 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Shapes;
+using SPConfig.GV14.Data;
 using SPConfig.GV14.firmware;
 using Microsoft.Win32;
 using System.IO;

@@ -1,3 +1,8 @@
+using System.Windows;
+using System.Windows.Controls;
+using SPConfig;
+using SPConfig.GV14.Data;
+
 namespace SPConfig.GV14.GV14UserControls
 {
     /// <summary>

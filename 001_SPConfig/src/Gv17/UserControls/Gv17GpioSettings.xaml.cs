@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
+using Xceed.Wpf.Toolkit;
 using static SPConfig.Gv17.Data.Gv17GpioSettingsData;
 using System.Text.RegularExpressions;
 using SPConfig;

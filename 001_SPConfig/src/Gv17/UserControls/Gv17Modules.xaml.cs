@@ -1,3 +1,4 @@
+using SPConfig.Gv17.Data;
 using System.Windows;
 using System.Windows.Controls;
 

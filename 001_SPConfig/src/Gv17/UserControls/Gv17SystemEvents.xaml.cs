@@ -1,4 +1,5 @@
 using SPConfig.Gv17.Data;
+using SPConfig.SP231.Data;
 using SPConfig.SP231.Validations;
 using System;
 using System.Text.RegularExpressions;

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 
 namespace SPConfig.SP13.CMSReporting

@@ -1,4 +1,6 @@
+using System;
 using System.Windows;
+using System.Windows.Controls;
 
 namespace SPConfig.CG17.UserControls.WirelessLearning
 {

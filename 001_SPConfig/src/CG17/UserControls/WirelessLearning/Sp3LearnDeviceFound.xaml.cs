@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Documents;
 using System.Collections.ObjectModel;
 
 namespace SPConfig.CG17.UserControls.WirelessLearning

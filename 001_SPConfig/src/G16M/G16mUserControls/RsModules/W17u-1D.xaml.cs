@@ -1,3 +1,5 @@
+using SPConfig.TConfig;
+using SPConfig.TConfig.ChangeConfig;
 using SPConfig.TConfig.ChangeConfig.G16m;
 using System.Windows;
 using System.Windows.Controls;

@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Windows.Controls;
 using System.Windows.Media;
 using SPConfig.TConfig.ChangeConfig.G16m;
 using SPConfig.G16M.G16mUserControls;
