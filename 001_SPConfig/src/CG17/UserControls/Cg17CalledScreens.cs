@@ -80,10 +80,9 @@ namespace SPConfig.CG17.UserControls
     /// </summary>
     public class Cg17TransmKeypads : UserControl
     {
-        public DataGrid dtgKeypads = Cg17Reporting.MakeGrid(2);
-
         public Cg17TransmKeypads()
         {
+            DataGrid dtgKeypads = Cg17Reporting.MakeGrid(2);
             dtgKeypads.IsReadOnly = true;
             dtgKeypads.Columns[0].Header = "Nr.";
             dtgKeypads.Columns[1].Header = "Serial number";
