@@ -63,7 +63,7 @@ namespace SPConfig.CG17.UserControls
 
                 int columnIndex = dtgPgmEvents.SelectedCells[0].Column.DisplayIndex;
                 // Column 4 holds a number up to 65535, so it needs at most five digits while
-                // typing; the space key is suppressed.
+                // typing; the space key is suppressed on key-down.
                 if (columnIndex == 4)
                 {
                     TextBox tb = (System.Windows.Controls.TextBox)e.OriginalSource;
@@ -103,11 +103,18 @@ namespace SPConfig.CG17.UserControls
                     return;
 
                 int columnIndex = dtgPgmEvents.SelectedCells[0].Column.DisplayIndex;
+                // By key-up a space is already in the text, so the numeric columns drop it here.
+                CG17.Data.Cg17PGMEventsData.Event row = dtgPgmEvents.SelectedCells[0].Item as CG17.Data.Cg17PGMEventsData.Event;
+                if (e.Key == Key.Space && (columnIndex == 4 || (columnIndex == 8 && !(row != null && row.Factor == 8))))
+                    e.Handled = true;
                 if (columnIndex == 4)
                 {
                     TextBox tb = (System.Windows.Controls.TextBox)e.OriginalSource;
                     if (tb.Text == "")
+                    {
                         tb.Text = "0";
+                        tb.SelectAll();
+                    }
 
 
                     // Convert.ToInt32 throws on text it cannot parse; the empty catch then leaves

@@ -125,6 +125,7 @@ namespace SPConfig.CG17.UserControls
             else  if (tb.Name == "txbTestTimeDays")
             {
                 if ((tb.Text.Length > 0) && (Convert.ToInt32(tb.Text) >= 10)) tb.Text = "10";
+                if ((tb.Text == "10") && (txbTestTime.Text.Length > 0) && (Convert.ToInt32(txbTestTime.Text) > 15)) txbTestTime.Text = "15";
 
             }
         }

@@ -451,8 +451,9 @@ namespace SPConfig.CG17.UserControls
 
             // Values above 63 are cut to 63 while typing, which keeps the range at 1..63 together
             // with the rule above. The caret is moved to the end so typing continues after the
-            // clamped value.
-            if (txb.Text.Length > 0 && Convert.ToInt32(txb.Text) > 63)
+            // clamped value. Pasted text that is no number is left to the binding.
+            int value;
+            if (int.TryParse(txb.Text, out value) && value > 63)
             {
                 txb.Text = "63";
                 txb.Focus();

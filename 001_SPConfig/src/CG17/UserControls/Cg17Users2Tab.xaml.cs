@@ -21,7 +21,7 @@ namespace SPConfig.CG17.UserControls
         public Data.Cg17Users2TabData GetDataContext
         {
             get { return dataContext; }
-            set { dataContext = value; }
+            set { dataContext = value; this.DataContext = value; }
         }
 
         private void dtgTextAck_PreviewKeyDown_1(object sender, KeyEventArgs e)

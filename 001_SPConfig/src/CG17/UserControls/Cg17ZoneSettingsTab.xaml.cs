@@ -165,13 +165,19 @@ namespace SPConfig.CG17.UserControls
                 {
                     TextBox txb = (TextBox)e.OriginalSource;
                     if (txb.Text == "")
+                    {
                         txb.Text = "0";
+                        txb.SelectAll();
+                    }
                 }
                 else if (colIndex == 14)
                 {
                     TextBox txb = (TextBox)e.OriginalSource;
                     if (txb.Text == "")
+                    {
                         txb.Text = "0";
+                        txb.SelectAll();
+                    }
 
                     // Filtering in PreviewTextInput plus the length limit of 4 keeps this text
                     // numeric here; anything that throws is swallowed by the catch.
@@ -186,7 +192,10 @@ namespace SPConfig.CG17.UserControls
                 {
                     TextBox txb = (TextBox)e.OriginalSource;
                     if (txb.Text == "")
+                    {
                         txb.Text = "0";
+                        txb.SelectAll();
+                    }
 
                     if (Convert.ToInt32(txb.Text) > 999999)
                     {
@@ -268,9 +277,8 @@ namespace SPConfig.CG17.UserControls
                         {
                             serSubStr = serSubStr.Substring(0, 2);
 
-                            // The first two characters of the keypad serial decide 3-EOL; the
-                            // check is case-sensitive exactly as written.
-                            if (serSubStr == "1E" || serSubStr == "1f" || serSubStr == "1D")
+                            // The first two characters of the keypad serial decide 3-EOL.
+                            if (serSubStr == "1E" || serSubStr == "1F" || serSubStr == "1D")
                                 is3EOL = true;
                         }
                     }

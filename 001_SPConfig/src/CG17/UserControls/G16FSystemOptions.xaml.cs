@@ -93,14 +93,13 @@ namespace SPConfig.CG17.UserControls
             var txt = (TextBox)e.OriginalSource;
             if (txt.Name == "txbTestTime")
             {
-                // Convert.ToInt32 throws on a number beyond int range; digit-only input still
-                // allows that, e.g. eleven nines.
+                // The boxes take two digits at most (MaxLength), so Convert.ToInt32 cannot overflow.
                 if (txt.Text.Length > 0 && Convert.ToInt32(txt.Text) > 23)
                 {
                     txt.Text = "23";
                 }
-                // Applies only to the hours box: when the days box holds exactly "10", hours are
-                // capped at 15 instead of 23. Typing 10 days then 20 hours gives 15.
+                // When the days box holds exactly "10", hours are capped at 15 instead of 23.
+                // Typing 10 days then 20 hours gives 15.
                 if (txt.Text.Length > 0 && Convert.ToInt32(txt.Text) > 15 && txbTestTimeDays.Text == "10")
                 {
                     txt.Text = "15";
@@ -113,6 +112,10 @@ namespace SPConfig.CG17.UserControls
                 if (txt.Text.Length > 0 && Convert.ToInt32(txt.Text) >= 10)
                 {
                     txt.Text = "10";
+                }
+                if (txt.Text == "10" && txbTestTime.Text.Length > 0 && Convert.ToInt32(txbTestTime.Text) > 15)
+                {
+                    txbTestTime.Text = "15";
                 }
             }
 
@@ -178,7 +181,8 @@ namespace SPConfig.CG17.UserControls
                 txt.CaretIndex = txt.Text.Length;
 
             }
-            // Ports are clamped to 65535 only when focus leaves, not while typing.
+            // Ports take five digits at most (MaxLength) and are clamped to 65535 only when focus
+            // leaves, not while typing.
             if (txt.Text.Length > 0 && Convert.ToInt32(txt.Text) > 65535)
             {
                 txt.Text = "65535";
