@@ -58,6 +58,12 @@ namespace SPConfig
             }
             comPort.ScanSerial();
             comPort.setPortName(portName);
+            // A window shown again gets a new rescan thread, so the one still running stops.
+            try
+            {
+                scanThread.Abort();
+            }
+            catch { }
             scanThread = new Thread(comPort.scanAllPorts);
             scanThread.Start();
 
@@ -91,9 +97,9 @@ namespace SPConfig
                 }
                 if (oldCOM != null)
                 {
-                    // The old index is restored, not the old item. If a port was added or removed
-                    // before it, a different port name ends up selected.
-                    cmbCOMPort.SelectedIndex = oldSelectedIndex;
+                    // The old port is selected again by its name, wherever it now stands; when it
+                    // is gone, the first entry is selected below.
+                    cmbCOMPort.SelectedIndex = Array.IndexOf(com, (string)((ComboBoxItem)oldCOM).Content);
                 }
                 if ((cmbCOMPort.SelectedIndex == -1) && (cmbCOMPort.HasItems == true))//select first cmb item
                 {
@@ -314,6 +320,8 @@ namespace SPConfig
                                     break;
                                 }
                             }
+                            objMOC.Dispose();
+                            objMOS.Dispose();
                             if (nowSearching == true)
                             {
                                 // Nothing matched on this pass, so the selection is reset to the
