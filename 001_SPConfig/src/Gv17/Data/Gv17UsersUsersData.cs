@@ -366,12 +366,12 @@ namespace SPConfig.Gv17.Data
       // defaults. The admin fill must come after the rebuild, because RemakeUserList clears the
       // list.
       this.RemakeUserList(flag1, flag2);
+      int selectedIndex = Globals.mainWindow.gv17.menuGv17.SystemOptions.cmbSmsChar.SelectedIndex;
+      // The SMS charset combo decides the code page for every string in the admins and the
+      // records, so it is refreshed before any decoding.
+      Globals.CodePage = Globals.mainWindow.gv17.GetCodecFromDataByte(selectedIndex);
       if (flag1 && dataOfConfiguration != null)
         this.SetDataForAdmins(dataOfConfiguration);
-      int selectedIndex = Globals.mainWindow.gv17.menuGv17.SystemOptions.cmbSmsChar.SelectedIndex;
-      // The SMS charset combo decides the code page for every string in the records, so it is
-      // refreshed before any decoding.
-      Globals.CodePage = Globals.mainWindow.gv17.GetCodecFromDataByte(selectedIndex);
       int num1 = 0;
       while (num1 + 128 <= data.Length)
       {
@@ -883,10 +883,10 @@ namespace SPConfig.Gv17.Data
       if (Globals.mainWindow.gv17.CheckIfFwOrBlVersionIsBigerOrEqualThan(Globals.mainWindow.gv17.CurrentFw, 2, 10))
         flag3 = true;
       this.RemakeUserList(flag1, flag2);
-      if (flag1 && dataOfConfiguration != null)
-        this.SetDataForAdmins(dataOfConfiguration);
       int selectedIndex = Globals.mainWindow.gv17.menuGv17.SystemOptions.cmbSmsChar.SelectedIndex;
       Globals.CodePage = Globals.mainWindow.gv17.GetCodecFromDataByte(selectedIndex);
+      if (flag1 && dataOfConfiguration != null)
+        this.SetDataForAdmins(dataOfConfiguration);
       int num1 = 0;
       // The outer loop needs only the fixed 48-byte header to be present. The full record length
       // is checked once byte 1 has been read.
@@ -907,8 +907,9 @@ namespace SPConfig.Gv17.Data
         // record ends parsing, so no read goes past the buffer.
         if (num1 + 48 + num2 + index2 > data.Length)
           break;
-        // The cap applies only to how many name bytes are decoded. The step to the next record
-        // below uses the capped value, so a length byte above 56 shifts the following records.
+        // The cap applies only to how many name bytes are decoded; the step to the next record
+        // uses the full length.
+        int recordLength = 48 + num2 + index2;
         if (index2 > 56 && this.fwMorOrEqual107)
           index2 = 56;
         // Bit 7 of the flags byte marks an unused record. Its fields are ignored, but the offset
@@ -922,7 +923,7 @@ namespace SPConfig.Gv17.Data
           // A slot number of 0 or one beyond the list skips the record instead of throwing.
           if (index3 < 0 || !flag1 && index3 >= this.UsersList.Count || flag1 && index3 + 7 >= this.UsersList.Count)
           {
-            num1 += 48 + num2 + index2;
+            num1 += recordLength;
             continue;
           }
           if (flag1)
@@ -993,7 +994,7 @@ namespace SPConfig.Gv17.Data
               this.UsersList[index3].DialList[dIx5].IsChecked = bitArray2[2];
           }
         }
-        num1 += 48 + num2 + index2;
+        num1 += recordLength;
       }
       // ItemsSource is cleared before being reassigned because the same list instance is set
       // again. Without the null step the grid would not rebind.

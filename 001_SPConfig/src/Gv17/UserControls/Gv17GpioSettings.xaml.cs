@@ -74,7 +74,7 @@ namespace SPConfig.Gv17.UserControls
                 if ((cellColumn == 10) || (cellColumn == 6))
                 {
                     TextBox t = (TextBox)e.OriginalSource;
-                    if (t.Text == "") t.Text = "0";
+                    if (t.Text == "") { t.Text = "0"; t.SelectAll(); }
                     if ((cellColumn == 10) && (System.Convert.ToInt32(t.Text) > 9999))
                     {
                         t.Text = 9999.ToString();
@@ -118,7 +118,7 @@ namespace SPConfig.Gv17.UserControls
                     TextBox t = (TextBox)e.OriginalSource;
                     // An emptied column 7 cell is refilled with "0", so the cell is never left
                     // blank.
-                    if (t.Text == "") t.Text = "0";
+                    if (t.Text == "") { t.Text = "0"; t.SelectAll(); }
                 }
             }
             catch{}

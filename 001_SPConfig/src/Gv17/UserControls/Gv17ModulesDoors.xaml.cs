@@ -88,8 +88,8 @@ namespace SPConfig.Gv17.UserControls
                     TextBox t = (TextBox)e.OriginalSource;
                     t.MaxLength = 4;
                     // An empty cell is set to "0" first, because Convert.ToInt32 would throw on an
-                    // empty string.
-                    if (t.Text == "") t.Text = "0";
+                    // empty string; the "0" is selected, so the digit typed replaces it.
+                    if (t.Text == "") { t.Text = "0"; t.SelectAll(); }
                     // Values above 9999 are clamped, and the caret is moved to the end of the
                     // replaced text so typing continues after it.
                     if (System.Convert.ToInt32(t.Text) > 9999)

@@ -154,10 +154,12 @@ namespace SPConfig.Gv17.UserControls
                     {
                         TextBox tb = (TextBox)e.OriginalSource;
                         // An emptied numeric cell becomes "0" straight away, so the bound value
-                        // never receives an empty string. For example, deleting "5" leaves "0".
+                        // never receives an empty string. For example, deleting "5" leaves "0",
+                        // selected, so the next digit typed replaces it.
                         if (tb.Text == "")
                         {
                             tb.Text = "0";
+                            tb.SelectAll();
                         }
                     }
                 }

@@ -57,7 +57,7 @@ namespace SPConfig.Gv17.UserControls
                 {
                     DataGridCellInfo xxx = dtgBlackList.SelectedCells[0];
                     column = xxx.Column.DisplayIndex;
-                    idx = dtgBlackList.Items.IndexOf(dtgBlackList.SelectedCells[0].Item);
+                    idx = this.GetDataContext.BlackListLst.IndexOf((Gv17UsersAdminsData.TextAck)dtgBlackList.SelectedCells[0].Item);
                 }
 
                 if ((rowData == null) || (rowData.Count == 0))
@@ -81,7 +81,7 @@ namespace SPConfig.Gv17.UserControls
                 {
                     DataGridCellInfo xxx = dtgBlackList.SelectedCells[i];
                     int column = xxx.Column.DisplayIndex;
-                    int row = dtgBlackList.Items.IndexOf(dtgBlackList.SelectedCells[i].Item);
+                    int row = this.GetDataContext.BlackListLst.IndexOf((Gv17UsersAdminsData.TextAck)dtgBlackList.SelectedCells[i].Item);
                     
                     if (column == 0)
                     {

@@ -633,8 +633,8 @@ namespace SPConfig.Gv17.UserControls
 			btnAddRfidButton.Margin = new Thickness(ch4, 10, 0, 0);
 			lneLine.X2 = width;
 			
-			// The header grid is hidden only when all three group headers are collapsed.
-			if(dtgHeader.Columns[0].Visibility == Visibility.Collapsed && dtgHeader.Columns[1].Visibility == Visibility.Collapsed  && dtgHeader.Columns[2].Visibility == Visibility.Collapsed){
+			// The header grid is hidden only when none of the three group headers is visible.
+			if(dtgHeader.Columns[0].Visibility == Visibility.Collapsed && dtgHeader.Columns[1].Visibility != Visibility.Visible  && dtgHeader.Columns[2].Visibility != Visibility.Visible){
 				dtgHeader.Visibility = Visibility.Hidden;
 			}else{
 				dtgHeader.Visibility = Visibility.Visible;
@@ -653,7 +653,7 @@ namespace SPConfig.Gv17.UserControls
 					List<string[]> rowData = ClipboardHelper.ParseClipboardData();
 					var aCell = dtgUsers.SelectedCells[0];
 					int colIndex = aCell.Column.DisplayIndex;
-					int rowIndex = dtgUsers.Items.IndexOf(dtgUsers.SelectedCells[0].Item);
+					int rowIndex = GetDataContext.UsersList.IndexOf((Gv17UsersUsersData.User)dtgUsers.SelectedCells[0].Item);
 
 					if(rowData != null && colIndex != 0 && colIndex <= 3 && rowData.Count != 0){
 						dtgUsers.CancelEdit();
@@ -670,7 +670,7 @@ namespace SPConfig.Gv17.UserControls
 				for(int i = 0; i < dtgUsers.SelectedCells.Count; i++){
 					var aCell = dtgUsers.SelectedCells[i];
 					int colIndex = aCell.Column.DisplayIndex;
-					int rowIndex = dtgUsers.Items.IndexOf(dtgUsers.SelectedCells[i].Item);
+					int rowIndex = GetDataContext.UsersList.IndexOf((Gv17UsersUsersData.User)dtgUsers.SelectedCells[i].Item);
 
 					if(colIndex == 1){
 						GetDataContext.UsersList[rowIndex].Name = "";
@@ -737,7 +737,7 @@ namespace SPConfig.Gv17.UserControls
 				if(rowData[j].Length == 0){
 					if(colIndex == 1)
 						GetDataContext.UsersList[j+rowIndex].Name = "";
-					if(colIndex == 2 || maxColumnsInRowData > 1)
+					if(colIndex == 2 || (colIndex == 1 && maxColumnsInRowData > 1))
 						GetDataContext.UsersList[j+rowIndex].Tel = "";
 					if(colIndex == 3 || (colIndex == 2 && maxColumnsInRowData > 1) || maxColumnsInRowData > 2)
 						GetDataContext.UsersList[j+rowIndex].Name107 = "";
@@ -1109,11 +1109,10 @@ namespace SPConfig.Gv17.UserControls
 			highlightedRow = -1;
 		}
 		/// <summary>
-		/// Highlights the row by list index; this matches dtgUsers.Items only while the grid is
-		/// unsorted.
+		/// Highlights the row by list index, whatever the grid's sort order.
 		/// </summary>
 		private void HighLightRow(int index){
-			object item = dtgUsers.Items[index];
+			object item = GetDataContext.UsersList[index];
 			dtgUsers.ScrollIntoView(item);
 			ClearRowsBackground();
 			GetDataContext.UsersList[index].RowBackground = new SolidColorBrush(Colors.SkyBlue);
