@@ -85,9 +85,10 @@ namespace SPConfig.GV14.GV14UserControls
                     dialListData.PhonesList = import.GetPhonesList;
                     GV14DialList DialList = (GV14DialList)Globals.mainWindow.gv14Menu.GetMenuItems["lmiDialListGV14"];
                     // ItemsSource is cleared first so the grid rebinds even when the new list is
-                    // the same instance.
+                    // the same instance; it is then bound to PhonesList again, so a later
+                    // ClearData or DataContext shows its own list.
                     DialList.dtgDialList.ItemsSource = null;
-                    DialList.dtgDialList.ItemsSource = import.GetPhonesList;
+                    DialList.dtgDialList.SetBinding(DataGrid.ItemsSourceProperty, "PhonesList");
                     MessageBox.Show(Translator.GetTranslation("msgImportingSuccessful", Globals.Language, Globals.mainWindow.dt));
                 }
 

@@ -40,14 +40,19 @@ namespace SPConfig.GV14.GV14UserControls
                 ReadFirmwareFile hexFile = new ReadFirmwareFile(this.txbFirmwareFile.Text);
                 FirmwareData firmwareData = hexFile.GetFirmwareData;
 
-                // Only a missing file is caught here; other errors from reading or uploading pass
-                // to the caller, and the main window then stays disabled.
+                // A missing file shows a message, any other error from reading or uploading the
+                // status "not written"; either way the main window is enabled again.
                 RewriteFirmware FirmwareUpdate = new RewriteFirmware(Globals.currentDeviceHandle, firmwareData.Data, this.firmwareProgress, this);
             }
             catch (FileNotFoundException)
             {
                 Globals.mainWindow.IsEnabled = true;
                 MessageBox.Show(Translator.GetTranslation("msgFileNotFound", Globals.Language, Globals.mainWindow.dt));
+            }
+            catch (Exception)
+            {
+                Globals.mainWindow.IsEnabled = true;
+                Globals.mainWindow.statusLabelStatus.Content = Translator.GetTranslation("msgFirmwareNotWritten", Globals.Language, Globals.mainWindow.dt);
             }
         }
 
