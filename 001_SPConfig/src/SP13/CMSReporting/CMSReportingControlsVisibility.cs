@@ -260,7 +260,7 @@ namespace SPConfig.SP13.CMSReporting
             controlsList["lblGPRSPingTime"] = 2;
             controlsList["chbGPRSPingTime"] = 2;
             controlsList["txbGPRSPingTime"] = 2;
-            controlsList["lblSMSPingTime"] = 2;
+            controlsList["lblSMSPingTime"] = 1;
             controlsList["chbSMSPingTime"] = 1;
             controlsList["txbSMSPingTime"] = 1;
         }
@@ -325,8 +325,8 @@ namespace SPConfig.SP13.CMSReporting
             controlsList["txbRemoteHost"] = 2;
             controlsList["lb1RemotePort"] = 2;
             controlsList["txbRemotePort"] = 2;
-            controlsList["lblSMSTel1"] = 2;
-            controlsList["txbSMSTel1"] = 2;
+            controlsList["lblSMSTel1"] = 1;
+            controlsList["txbSMSTel1"] = 1;
             controlsList["grbGPRSSettings"] = 2;
             controlsList["lblAPN"] = 2;
             controlsList["lblLogin"] = 2;

@@ -228,15 +228,17 @@ namespace SPConfig.SP231.SP231UserControls
 			}
 
 			int a;
-			// The GPRS ping is kept between 30 and 40950 s. An empty box first becomes "0", which
-			// this step then raises to "30". The return after the upper clamp skips the lower
-			// check for that keystroke.
+			// The GPRS ping is kept between 30 and 40950 s: the upper limit is kept while typing,
+			// the lower one when focus leaves, so that 100 can be typed digit by digit.
 			if (Int32.TryParse(txbGPRSPing.Text, out a) && a > 40950)
 			{
 				txbGPRSPing.Text = "40950";
 				return;
 			}
-
+		}
+		private void txbGPRSPing_PreviewLostKeyboardFocus(object sender, KeyboardFocusChangedEventArgs e)
+		{
+			int a;
 			if (Int32.TryParse(txbGPRSPing.Text, out a) && a < 30)
 			{
 				txbGPRSPing.Text = "30";
@@ -255,9 +257,10 @@ namespace SPConfig.SP231.SP231UserControls
 				txbSMSPing.Focus();
 				txbSMSPing.CaretIndex = txbSMSPing.Text.Length;
 			}
-			// The empty box is set to "0" first so the conversion never gets an empty string. Only
-			// an upper limit of 2000 s is applied here.
-			if (Convert.ToInt32(txbSMSPing.Text) > 2000)
+			// The empty box is set to "0" first. Only an upper limit of 2000 s is applied here, to
+			// text that reads as a number.
+			int a;
+			if (Int32.TryParse(txbSMSPing.Text, out a) && a > 2000)
 			{
 				txbSMSPing.Text = "2000";
 			}
@@ -285,9 +288,10 @@ namespace SPConfig.SP231.SP231UserControls
 				txbBackupReporting.Focus();
 				txbBackupReporting.CaretIndex = txbBackupReporting.Text.Length;
 			}
-			// Backup reporting attempts are capped at 255. An empty box becomes "0" first so the
-			// conversion has a number to read.
-			if (Convert.ToInt32(txbBackupReporting.Text) > 255)
+			// Backup reporting attempts are capped at 255, for text that reads as a number. An empty
+			// box becomes "0" first.
+			int a;
+			if (Int32.TryParse(txbBackupReporting.Text, out a) && a > 255)
 			{
 				txbBackupReporting.Text = "255";
 			}
@@ -305,10 +309,11 @@ namespace SPConfig.SP231.SP231UserControls
 		{
 			IPAddress ipAddress = new IPAddress(new byte[] { 8, 8, 8, 8 });
 			TextBox txtbx = (TextBox)e.OriginalSource;
-			// The address that TryParse writes out replaces the initial 8.8.8.8. On a parse
+			// The address that TryParse writes out replaces the initial 8.8.8.8. TryParse also takes
+			// short forms such as "10" or "10.0.1", so four dotted parts are required too. On a
 			// failure, handling the preview lost-focus event cancels the focus change, so the user
 			// stays in the box until it holds a valid address.
-			if (!System.Net.IPAddress.TryParse(txtbx.Text, out ipAddress))
+			if (!System.Net.IPAddress.TryParse(txtbx.Text, out ipAddress) || txtbx.Text.Split('.').Length != 4)
 			{
 				e.Handled = true;
 				txbDNS1.Focus();
@@ -334,7 +339,7 @@ namespace SPConfig.SP231.SP231UserControls
 		{
 			IPAddress ipAddress = new IPAddress(new byte[] { 8, 8, 8, 8 });
 			TextBox txtbx = (TextBox)e.OriginalSource;
-			if (!System.Net.IPAddress.TryParse(txtbx.Text, out ipAddress))
+			if (!System.Net.IPAddress.TryParse(txtbx.Text, out ipAddress) || txtbx.Text.Split('.').Length != 4)
 			{
 				e.Handled = true;
 				txbDNS2.Focus();
@@ -467,7 +472,7 @@ namespace SPConfig.SP231.SP231UserControls
 				{
 					chbGPRSPing1.IsEnabled = true;
 				}
-				txbGPRSPing.IsEnabled = true;
+				txbGPRSPing.IsEnabled = chbGPRSPing1.IsChecked == true;
 
 				grbBackup1.IsEnabled = true;
 				grbGPRSSettings.IsEnabled = true;
@@ -548,7 +553,7 @@ namespace SPConfig.SP231.SP231UserControls
 					{
 						chbGPRSPing1.IsEnabled = true;
 					}
-					txbGPRSPing.IsEnabled = true;
+					txbGPRSPing.IsEnabled = chbGPRSPing1.IsChecked == true;
 
 					grbBackup2.IsEnabled = true;
 					grbGPRSSettings.IsEnabled = true;
