@@ -206,10 +206,9 @@ namespace SPConfig.G16M.Data
             // Tamper events also number their in/out rows from 0, so a tamper event and a normal
             // event can share one InOutId. The FunctionId setter updates both.
             inOutIndex = 0;
-            // Tamper events are read only when the normal loop stopped on a missing key before
-            // event 24. If all eight normal keys were present, eventNr is 24 here and this block
-            // is skipped.
-            if (eventNr < 24)
+            // Tamper events are read after the normal loop, whether it stopped on a missing key
+            // or after all eight normal keys (eventNr is then 24).
+            if (eventNr <= 24)
             {
                 eventNr = 24;
                 // Tamper keys start at "0118" (event 24) and can run up to "0181" (event 129),
@@ -361,9 +360,8 @@ namespace SPConfig.G16M.Data
             // "22000" gives row 1 as availability 3, IN, type 1, and row 2 as OUT only.
             if (tmpList.Length > 2)
             {
-                // The count is parsed as decimal, while GetDataForCommunicator writes it as two
-                // hex digits. The two agree only for counts below 10.
-                int.TryParse(tmpList.Substring(0, 2),out result);
+                // The count is two hex digits, as GetDataForCommunicator writes it.
+                int.TryParse(tmpList.Substring(0, 2), System.Globalization.NumberStyles.HexNumber, null, out result);
                 int count = result;
                 for (int i = 0; i < count; i++)
                 {

@@ -610,8 +610,8 @@ namespace SPConfig.G16M.G16mUserControls.RsModules
 
         public void TranslateEventCodes()
         {
-            // This rebuilds the list in the backing field, not through CodeList, so no change
-            // notification is raised and bound controls keep the old list.
+            // This rebuilds the list in the backing field; the change notification at the end
+            // makes bound controls take the new list.
             codeList = new List<Code>();
 
             Code tempCode = new Code();
@@ -625,6 +625,7 @@ namespace SPConfig.G16M.G16mUserControls.RsModules
             tempCode.Id = 1;
             tempCode.CodeValue = Translator.GetTranslation("lblCode2EvSum", Globals.Language, Globals.mainWindow.dt);
             codeList.Add(tempCode);
+            OnPropertyChanged("CodeList");
         }
 
         public void SetSerial(string str)

@@ -69,6 +69,7 @@ namespace SPConfig.RemoteControl.Modules.SP231.Data
         public void SetData()
         {
             this.partitionsList.Clear();
+            this.partitionsListFull.Clear();
 
             int word = 20081;
             string data = Globals.valueRow.Split(',')[4];
