@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UpdateChecker;
 using Xunit;
 
@@ -79,6 +80,22 @@ namespace Tests
                     {
                     }
                 }
+            }
+        }
+
+        // Each check lists its folder under the given address, however often it runs on one instance.
+        [Fact]
+        public void FirmwareChecks_RepeatedOnOneInstance_ListTheSameFolder()
+        {
+            string name = "Fw" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            FieldInfo path = typeof(CheckAndUpdate).GetField("_fttpPath", BindingFlags.NonPublic | BindingFlags.Instance);
+            using (var ftp = new FtpServer())
+            {
+                ftp.Add("fw/" + name + "_010101.enc", "fw/" + name + "_010101.md5");
+                var checker = new CheckAndUpdate(true, name, "010202", FtpServer.User, FtpServer.Password, ftp.Url);
+                for (int i = 0; i < 2; i++)
+                    Assert.False(checker.CheckForUpdatesFirmware("Download?", "Firmware", "fw/"));
+                Assert.Equal(ftp.Url + "fw/", path.GetValue(checker));
             }
         }
     }

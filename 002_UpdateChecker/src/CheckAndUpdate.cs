@@ -24,6 +24,7 @@ namespace UpdateChecker
         private string _fttpLogin;
         private string _fttpPasword;
         private string _fttpPath;
+        private string _fttpRootPath;
 
         private string _newVersionFile;
         private string _newVersionFileFtpPath;
@@ -68,6 +69,7 @@ namespace UpdateChecker
             _fttpLogin = fttpLogin;
             _fttpPasword = fttpPasword;
             _fttpPath = fttpPath;
+            _fttpRootPath = fttpPath;
         }
 
         public bool AskToUpdate(string messageText, string messageCaption)
@@ -510,6 +512,7 @@ namespace UpdateChecker
                 }
             }
 
+            _fttpPath = _fttpRootPath;
             if (folder != "")
             {
                 _fttpPath += folder;
