@@ -88,14 +88,34 @@ namespace Tests
         public void FirmwareChecks_RepeatedOnOneInstance_ListTheSameFolder()
         {
             string name = "Fw" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            string localFolder = Path.Combine(Path.GetDirectoryName(ExecutablePath()), "Firmwares", name);
             FieldInfo path = typeof(CheckAndUpdate).GetField("_fttpPath", BindingFlags.NonPublic | BindingFlags.Instance);
             using (var ftp = new FtpServer())
             {
-                ftp.Add("fw/" + name + "_010101.enc", "fw/" + name + "_010101.md5");
-                var checker = new CheckAndUpdate(true, name, "010202", FtpServer.User, FtpServer.Password, ftp.Url);
-                for (int i = 0; i < 2; i++)
-                    Assert.False(checker.CheckForUpdatesFirmware("Download?", "Firmware", "fw/"));
-                Assert.Equal(ftp.Url + "fw/", path.GetValue(checker));
+                try
+                {
+                    ftp.Add("fw/" + name + "_010101.enc", "fw/" + name + "_010101.md5", "GV14Fw/" + name + "_0101.prg", "GV14Fw/" + name + "_0101.md5");
+                    var checker = new CheckAndUpdate(true, name, "010202", FtpServer.User, FtpServer.Password, ftp.Url);
+                    for (int i = 0; i < 2; i++)
+                        Assert.False(checker.CheckForUpdatesFirmware("Download?", "Firmware", "fw/"));
+                    Assert.Equal(ftp.Url + "fw/", path.GetValue(checker));
+                    for (int i = 0; i < 2; i++)
+                        Assert.False(checker.CheckForUpdatesFirmwareGV14("Download?", "Firmware", ""));
+                    Assert.Equal(ftp.Url + "GV14Fw/", path.GetValue(checker));
+                }
+                finally
+                {
+                    // The GV14 check makes its local firmware folder.
+                    if (Directory.Exists(localFolder))
+                        Directory.Delete(localFolder, true);
+                    try
+                    {
+                        Directory.Delete(Path.GetDirectoryName(localFolder));
+                    }
+                    catch (IOException)
+                    {
+                    }
+                }
             }
         }
     }

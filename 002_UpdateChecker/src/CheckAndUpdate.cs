@@ -641,6 +641,7 @@ namespace UpdateChecker
                 }
             }
             
+            _fttpPath = _fttpRootPath;
             if (directory == "")
                 _fttpPath += "GV14Fw/";
             else
