@@ -391,7 +391,7 @@ namespace UpdateChecker
             if (_newFWinFtp)
             {
                 if (MessageBox.Show(question, title, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
-                    DownloadFW();
+                    _newestVersionExistsFW = DownloadFW();
                 else
                     _newestVersionExistsFW = false;
             }
@@ -418,7 +418,7 @@ namespace UpdateChecker
             {
                 _fileLocationFw = "";
                 if (MessageBox.Show(question, title, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
-                    DownloadFW();
+                    _newestVersionExistsFW = DownloadFW();
                 else
                     _newestVersionExistsFW = false;
             }
@@ -444,7 +444,7 @@ namespace UpdateChecker
             {
                 DialogResult dialogResult = MessageBox.Show(question, title, MessageBoxButtons.YesNo, MessageBoxIcon.Question);
                 if (dialogResult == DialogResult.Yes)
-                    DownloadFW();
+                    _newestVersionExistsFW = DownloadFW();
                 else
                     _newestVersionExistsFW = false;
             }
@@ -470,7 +470,7 @@ namespace UpdateChecker
             {
                 System.Windows.MessageBoxResult dialogResult = System.Windows.MessageBox.Show(question, title, System.Windows.MessageBoxButton.YesNo, System.Windows.MessageBoxImage.Question, System.Windows.MessageBoxResult.No, System.Windows.MessageBoxOptions.DefaultDesktopOnly);
                 if (dialogResult == System.Windows.MessageBoxResult.Yes)
-                    DownloadFW();
+                    _newestVersionExistsFW = DownloadFW();
                 else
                     _newestVersionExistsFW = false;
             }
