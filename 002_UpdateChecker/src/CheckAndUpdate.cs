@@ -1021,7 +1021,7 @@ namespace UpdateChecker
                 {
                     ftpWebClient.Credentials = new NetworkCredential(_fttpLogin, _fttpPasword);
                     byte[] downloadData = ftpWebClient.DownloadData(_newVersionFileFtpPathMD5);
-                    downloadedMD5String = System.Text.Encoding.UTF8.GetString(downloadData);
+                    downloadedMD5String = System.Text.Encoding.UTF8.GetString(downloadData).Trim().ToLower();
                 }
                 catch
                 {
