@@ -1106,6 +1106,14 @@ namespace UpdateChecker
                 }
                 if(!downloadedFileMD5String.Equals(downloadedMD5String))
                 {
+                    try
+                    {
+                        File.Delete(newVersionLocalPath);
+                    }
+                    catch
+                    {
+                    }
+                    _fileLocationFw = "";
                     if (doLog)
                     {
                         File.AppendAllText(_localPath + _logFilePath, DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.fff") + "   This file's MD5 do not match MD5 from ftp.\r\n");
