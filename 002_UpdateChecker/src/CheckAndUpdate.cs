@@ -982,10 +982,10 @@ namespace UpdateChecker
                 
                 foreach (string file in filePaths)
                 {
-                    if (Path.GetFileName(file).Length == (_firmwareFileName.Length + 9)) //name + 1 "_" + 4(version) + 4 (end);
+                    if (Path.GetFileName(file).Length == (_firmwareFileName.Length + 5 + _fileEndFW.Length)) // name + 1 "_" + 4(version) + end
                     {
                         if (Path.GetFileName(file).Substring(0, _firmwareFileName.Length) != _firmwareFileName) continue;
-                        if (Path.GetFileName(file).Substring(Path.GetFileName(file).Length - 4, 4) != _fileEndFW) continue;
+                        if (Path.GetFileName(file).Substring(Path.GetFileName(file).Length - _fileEndFW.Length, _fileEndFW.Length) != _fileEndFW) continue;
                         {
                             versionNew = Path.GetFileName(file).Substring(_firmwareFileName.Length + 1, 4);
                             if (int.TryParse(versionNew, out i))
