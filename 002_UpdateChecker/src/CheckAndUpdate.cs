@@ -142,6 +142,8 @@ namespace UpdateChecker
             }
             catch
             {
+                if (fileResponse != null)
+                    fileResponse.Close();
                 if (doLog)
                     File.AppendAllText(_localPath + "\\UpdateFtp.log", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.fff") + "   Failed to connect to Update server's FTP\r\n");
                 return false;
