@@ -549,6 +549,8 @@ namespace UpdateChecker
             }
             catch
             {
+                if (fileResponse != null)
+                    fileResponse.Close();
                 if (doLog)
                     File.AppendAllText(_localPath + _logFilePath, DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.fff") + "   Failed to connect to Update server's FTP\r\n");
                 return;
@@ -679,6 +681,8 @@ namespace UpdateChecker
             }
             catch
             {
+                if (fileResponse != null)
+                    fileResponse.Close();
                 if (doLog)
                     File.AppendAllText(_localPath + _logFilePath, DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.fff") + "   Failed to connect to Update server's FTP\r\n");
                 return;
