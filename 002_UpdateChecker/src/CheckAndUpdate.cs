@@ -268,6 +268,7 @@ namespace UpdateChecker
             downloadBar.StartPosition = FormStartPosition.CenterParent;
             downloadBar.ControlBox = false;
             downloadBar.ShowDialog();
+            downloadBar.Dispose();
         }
 
         public void DownloadAndExc1(string errorMessageText, string errorMessageCaption)
