@@ -24,6 +24,7 @@ namespace UpdateChecker
         private string _fttpLogin;
         private string _fttpPasword;
         private string _fttpPath;
+        private string _fttpRootPath;
 
         private string _newVersionFile;
         private string _newVersionFileFtpPath;
@@ -68,6 +69,7 @@ namespace UpdateChecker
             _fttpLogin = fttpLogin;
             _fttpPasword = fttpPasword;
             _fttpPath = fttpPath;
+            _fttpRootPath = fttpPath;
         }
 
         public bool AskToUpdate(string messageText, string messageCaption)
@@ -140,6 +142,8 @@ namespace UpdateChecker
             }
             catch
             {
+                if (fileResponse != null)
+                    fileResponse.Close();
                 if (doLog)
                     File.AppendAllText(_localPath + "\\UpdateFtp.log", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.fff") + "   Failed to connect to Update server's FTP\r\n");
                 return false;
@@ -264,6 +268,7 @@ namespace UpdateChecker
             downloadBar.StartPosition = FormStartPosition.CenterParent;
             downloadBar.ControlBox = false;
             downloadBar.ShowDialog();
+            downloadBar.Dispose();
         }
 
         public void DownloadAndExc1(string errorMessageText, string errorMessageCaption)
@@ -389,7 +394,7 @@ namespace UpdateChecker
             if (_newFWinFtp)
             {
                 if (MessageBox.Show(question, title, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
-                    DownloadFW();
+                    _newestVersionExistsFW = DownloadFW();
                 else
                     _newestVersionExistsFW = false;
             }
@@ -416,7 +421,7 @@ namespace UpdateChecker
             {
                 _fileLocationFw = "";
                 if (MessageBox.Show(question, title, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
-                    DownloadFW();
+                    _newestVersionExistsFW = DownloadFW();
                 else
                     _newestVersionExistsFW = false;
             }
@@ -442,7 +447,7 @@ namespace UpdateChecker
             {
                 DialogResult dialogResult = MessageBox.Show(question, title, MessageBoxButtons.YesNo, MessageBoxIcon.Question);
                 if (dialogResult == DialogResult.Yes)
-                    DownloadFW();
+                    _newestVersionExistsFW = DownloadFW();
                 else
                     _newestVersionExistsFW = false;
             }
@@ -468,7 +473,7 @@ namespace UpdateChecker
             {
                 System.Windows.MessageBoxResult dialogResult = System.Windows.MessageBox.Show(question, title, System.Windows.MessageBoxButton.YesNo, System.Windows.MessageBoxImage.Question, System.Windows.MessageBoxResult.No, System.Windows.MessageBoxOptions.DefaultDesktopOnly);
                 if (dialogResult == System.Windows.MessageBoxResult.Yes)
-                    DownloadFW();
+                    _newestVersionExistsFW = DownloadFW();
                 else
                     _newestVersionExistsFW = false;
             }
@@ -510,6 +515,7 @@ namespace UpdateChecker
                 }
             }
 
+            _fttpPath = _fttpRootPath;
             if (folder != "")
             {
                 _fttpPath += folder;
@@ -544,6 +550,8 @@ namespace UpdateChecker
             }
             catch
             {
+                if (fileResponse != null)
+                    fileResponse.Close();
                 if (doLog)
                     File.AppendAllText(_localPath + _logFilePath, DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.fff") + "   Failed to connect to Update server's FTP\r\n");
                 return;
@@ -638,6 +646,7 @@ namespace UpdateChecker
                 }
             }
             
+            _fttpPath = _fttpRootPath;
             if (directory == "")
                 _fttpPath += "GV14Fw/";
             else
@@ -673,6 +682,8 @@ namespace UpdateChecker
             }
             catch
             {
+                if (fileResponse != null)
+                    fileResponse.Close();
                 if (doLog)
                     File.AppendAllText(_localPath + _logFilePath, DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.fff") + "   Failed to connect to Update server's FTP\r\n");
                 return;
@@ -978,10 +989,10 @@ namespace UpdateChecker
                 
                 foreach (string file in filePaths)
                 {
-                    if (Path.GetFileName(file).Length == (_firmwareFileName.Length + 9)) //name + 1 "_" + 4(version) + 4 (end);
+                    if (Path.GetFileName(file).Length == (_firmwareFileName.Length + 5 + _fileEndFW.Length)) // name + 1 "_" + 4(version) + end
                     {
                         if (Path.GetFileName(file).Substring(0, _firmwareFileName.Length) != _firmwareFileName) continue;
-                        if (Path.GetFileName(file).Substring(Path.GetFileName(file).Length - 4, 4) != _fileEndFW) continue;
+                        if (Path.GetFileName(file).Substring(Path.GetFileName(file).Length - _fileEndFW.Length, _fileEndFW.Length) != _fileEndFW) continue;
                         {
                             versionNew = Path.GetFileName(file).Substring(_firmwareFileName.Length + 1, 4);
                             if (int.TryParse(versionNew, out i))
@@ -1017,7 +1028,7 @@ namespace UpdateChecker
                 {
                     ftpWebClient.Credentials = new NetworkCredential(_fttpLogin, _fttpPasword);
                     byte[] downloadData = ftpWebClient.DownloadData(_newVersionFileFtpPathMD5);
-                    downloadedMD5String = System.Text.Encoding.UTF8.GetString(downloadData);
+                    downloadedMD5String = System.Text.Encoding.UTF8.GetString(downloadData).Trim().ToLower();
                 }
                 catch
                 {
@@ -1102,6 +1113,14 @@ namespace UpdateChecker
                 }
                 if(!downloadedFileMD5String.Equals(downloadedMD5String))
                 {
+                    try
+                    {
+                        File.Delete(newVersionLocalPath);
+                    }
+                    catch
+                    {
+                    }
+                    _fileLocationFw = "";
                     if (doLog)
                     {
                         File.AppendAllText(_localPath + _logFilePath, DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.fff") + "   This file's MD5 do not match MD5 from ftp.\r\n");
