@@ -37,6 +37,7 @@ namespace Tests
         }
 
         // The FTP folder never holds anything newer than the local state, so no question is asked.
+        // Checks repeated on one instance list the same folders under the given address.
         [Theory]
         [InlineData(true)]
         [InlineData(false)]
@@ -48,7 +49,7 @@ namespace Tests
             {
                 try
                 {
-                    ftp.Add("fw/" + name + "_010101.enc", "fw/" + name + "_010101.md5", "fw/" + name + "_010202.enc", "fw/" + name + "_010202.md5");
+                    ftp.Add("fw/" + name + "_010101.enc", "fw/" + name + "_010101.md5", "fw/" + name + "_010202.enc", "fw/" + name + "_010202.md5", "GV14Fw/" + name + "_0101.prg", "GV14Fw/" + name + "_0101.md5");
                     if (localNewer)
                     {
                         Directory.CreateDirectory(localFolder);
@@ -67,37 +68,8 @@ namespace Tests
                     {
                         Assert.Null(location);
                     }
-                }
-                finally
-                {
-                    if (Directory.Exists(localFolder))
-                        Directory.Delete(localFolder, true);
-                    try
-                    {
-                        Directory.Delete(Path.GetDirectoryName(localFolder));
-                    }
-                    catch (IOException)
-                    {
-                    }
-                }
-            }
-        }
-
-        // Each check lists its folder under the given address, however often it runs on one instance.
-        [Fact]
-        public void FirmwareChecks_RepeatedOnOneInstance_ListTheSameFolder()
-        {
-            string name = "Fw" + Guid.NewGuid().ToString("N").Substring(0, 8);
-            string localFolder = Path.Combine(Path.GetDirectoryName(ExecutablePath()), "Firmwares", name);
-            FieldInfo path = typeof(CheckAndUpdate).GetField("_fttpPath", BindingFlags.NonPublic | BindingFlags.Instance);
-            using (var ftp = new FtpServer())
-            {
-                try
-                {
-                    ftp.Add("fw/" + name + "_010101.enc", "fw/" + name + "_010101.md5", "GV14Fw/" + name + "_0101.prg", "GV14Fw/" + name + "_0101.md5");
-                    var checker = new CheckAndUpdate(true, name, "010202", FtpServer.User, FtpServer.Password, ftp.Url);
-                    for (int i = 0; i < 2; i++)
-                        Assert.False(checker.CheckForUpdatesFirmware("Download?", "Firmware", "fw/"));
+                    FieldInfo path = typeof(CheckAndUpdate).GetField("_fttpPath", BindingFlags.NonPublic | BindingFlags.Instance);
+                    Assert.Equal(localNewer, checker.CheckForUpdatesFirmware("Download?", "Firmware", "fw/"));
                     Assert.Equal(ftp.Url + "fw/", path.GetValue(checker));
                     for (int i = 0; i < 2; i++)
                         Assert.False(checker.CheckForUpdatesFirmwareGV14("Download?", "Firmware", ""));
@@ -105,7 +77,6 @@ namespace Tests
                 }
                 finally
                 {
-                    // The GV14 check makes its local firmware folder.
                     if (Directory.Exists(localFolder))
                         Directory.Delete(localFolder, true);
                     try
