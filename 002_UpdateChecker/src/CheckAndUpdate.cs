@@ -576,36 +576,35 @@ namespace UpdateChecker
             {
                 if (allMD5Names.Contains(fileVersion))
                 {
-                    string fileVersionString = fileVersion;
-                    if (Convert.ToInt32(_versionOldFW.Substring(0, 2)) < Convert.ToInt32(fileVersionString.Substring(0, 2)))
+                    if (Convert.ToInt32(_versionOldFW.Substring(0, 2)) < Convert.ToInt32(fileVersion.Substring(0, 2)))
                     {
                         _newestVersionExistsFW = true;
                         _newFWinFtp = true;
-                        _versionOldFW = fileVersionString;
-                        _newVersionFileFtpPath = _fttpPath + _fileStartFW + fileVersionString + _fileEndFW;
-                        _newVersionFile = _fileStartFW + fileVersionString + _fileEndFW;
-                        _newVersionFileFtpPathMD5 = _fttpPath + _fileStartFW + fileVersionString + _fileEndMD5FW;
-                        _newVersionFileMD5 = _fileStartFW + fileVersionString + _fileEndMD5FW;
+                        _versionOldFW = fileVersion;
+                        _newVersionFileFtpPath = _fttpPath + _fileStartFW + fileVersion + _fileEndFW;
+                        _newVersionFile = _fileStartFW + fileVersion + _fileEndFW;
+                        _newVersionFileFtpPathMD5 = _fttpPath + _fileStartFW + fileVersion + _fileEndMD5FW;
+                        _newVersionFileMD5 = _fileStartFW + fileVersion + _fileEndMD5FW;
                     }
-                    else if (Convert.ToInt32(_versionOldFW.Substring(0, 2)) == Convert.ToInt32(fileVersionString.Substring(0, 2)) && Convert.ToInt32(_versionOldFW.Substring(2, 2)) < Convert.ToInt32(fileVersionString.Substring(2, 2)))
+                    else if (Convert.ToInt32(_versionOldFW.Substring(0, 2)) == Convert.ToInt32(fileVersion.Substring(0, 2)) && Convert.ToInt32(_versionOldFW.Substring(2, 2)) < Convert.ToInt32(fileVersion.Substring(2, 2)))
                     {
                         _newestVersionExistsFW = true;
                         _newFWinFtp = true;
-                        _versionOldFW = fileVersionString;
-                        _newVersionFileFtpPath = _fttpPath + _fileStartFW + fileVersionString + _fileEndFW;
-                        _newVersionFile = _fileStartFW + fileVersionString + _fileEndFW;
-                        _newVersionFileFtpPathMD5 = _fttpPath + _fileStartFW + fileVersionString + _fileEndMD5FW;
-                        _newVersionFileMD5 = _fileStartFW + fileVersionString + _fileEndMD5FW;
+                        _versionOldFW = fileVersion;
+                        _newVersionFileFtpPath = _fttpPath + _fileStartFW + fileVersion + _fileEndFW;
+                        _newVersionFile = _fileStartFW + fileVersion + _fileEndFW;
+                        _newVersionFileFtpPathMD5 = _fttpPath + _fileStartFW + fileVersion + _fileEndMD5FW;
+                        _newVersionFileMD5 = _fileStartFW + fileVersion + _fileEndMD5FW;
                     }
-                    else if (Convert.ToInt32(_versionOldFW.Substring(0, 2)) == Convert.ToInt32(fileVersionString.Substring(0, 2)) && Convert.ToInt32(_versionOldFW.Substring(2, 2)) == Convert.ToInt32(fileVersionString.Substring(2, 2)) && Convert.ToInt32(_versionOldFW.Substring(4, 2)) < Convert.ToInt32(fileVersionString.Substring(4, 2)))
+                    else if (Convert.ToInt32(_versionOldFW.Substring(0, 2)) == Convert.ToInt32(fileVersion.Substring(0, 2)) && Convert.ToInt32(_versionOldFW.Substring(2, 2)) == Convert.ToInt32(fileVersion.Substring(2, 2)) && Convert.ToInt32(_versionOldFW.Substring(4, 2)) < Convert.ToInt32(fileVersion.Substring(4, 2)))
                     {
                         _newestVersionExistsFW = true;
                         _newFWinFtp = true;
-                        _versionOldFW = fileVersionString;
-                        _newVersionFileFtpPath = _fttpPath + _fileStartFW + fileVersionString + _fileEndFW;
-                        _newVersionFile = _fileStartFW + fileVersionString + _fileEndFW;
-                        _newVersionFileFtpPathMD5 = _fttpPath + _fileStartFW + fileVersionString + _fileEndMD5FW;
-                        _newVersionFileMD5 = _fileStartFW + fileVersionString + _fileEndMD5FW;
+                        _versionOldFW = fileVersion;
+                        _newVersionFileFtpPath = _fttpPath + _fileStartFW + fileVersion + _fileEndFW;
+                        _newVersionFile = _fileStartFW + fileVersion + _fileEndFW;
+                        _newVersionFileFtpPathMD5 = _fttpPath + _fileStartFW + fileVersion + _fileEndMD5FW;
+                        _newVersionFileMD5 = _fileStartFW + fileVersion + _fileEndMD5FW;
                     }
                 }
                 else if (doLog)
@@ -708,16 +707,15 @@ namespace UpdateChecker
             {
                 if (allMD5Names.Contains(fileVersion))
                 {
-                    string fileVersionString = fileVersion;
-                    if (_versionOldFW.Length == fileVersionString.Length && Convert.ToInt32(_versionOldFW.Substring(0, 4)) < Convert.ToInt32(fileVersionString.Substring(0, 4)))
+                    if (_versionOldFW.Length == fileVersion.Length && Convert.ToInt32(_versionOldFW.Substring(0, 4)) < Convert.ToInt32(fileVersion.Substring(0, 4)))
                     {
                         _newestVersionExistsFW = true;
                         _newFWinFtp = true;
-                        _versionOldFW = fileVersionString;
-                        _newVersionFileFtpPath = _fttpPath + _fileStartFW + fileVersionString + _fileEndFW;
-                        _newVersionFile = _fileStartFW + fileVersionString + _fileEndFW;
-                        _newVersionFileFtpPathMD5 = _fttpPath + _fileStartFW + fileVersionString + _fileEndMD5FW;
-                        _newVersionFileMD5 = _fileStartFW + fileVersionString + _fileEndMD5FW;
+                        _versionOldFW = fileVersion;
+                        _newVersionFileFtpPath = _fttpPath + _fileStartFW + fileVersion + _fileEndFW;
+                        _newVersionFile = _fileStartFW + fileVersion + _fileEndFW;
+                        _newVersionFileFtpPathMD5 = _fttpPath + _fileStartFW + fileVersion + _fileEndMD5FW;
+                        _newVersionFileMD5 = _fileStartFW + fileVersion + _fileEndMD5FW;
                     }
                 }
                 else if (doLog)
@@ -791,8 +789,7 @@ namespace UpdateChecker
             }
             if (Directory.Exists(_localPath))
             {
-                string[] filePaths = null;
-                filePaths = Directory.GetFiles(_localPath + "\\", "*" + _fileEndFW);
+                string[] filePaths = Directory.GetFiles(_localPath + "\\", "*" + _fileEndFW);
                 
                 foreach (string file in filePaths)
                 {
@@ -896,8 +893,7 @@ namespace UpdateChecker
             }
             if (Directory.Exists(_localPath))
             {
-                string[] filePaths = null;
-                filePaths = Directory.GetFiles(_localPath + "\\", "*" + _fileEndFW);
+                string[] filePaths = Directory.GetFiles(_localPath + "\\", "*" + _fileEndFW);
 
                 foreach (string file in filePaths)
                 {
@@ -984,8 +980,7 @@ namespace UpdateChecker
             }
             if (Directory.Exists(_localPath))
             {
-                string[] filePaths = null;
-                filePaths = Directory.GetFiles(_localPath + "\\", "*" + _fileEndFW);
+                string[] filePaths = Directory.GetFiles(_localPath + "\\", "*" + _fileEndFW);
                 
                 foreach (string file in filePaths)
                 {
