@@ -127,15 +127,15 @@ namespace UpdateChecker
                 {
                     if (fileAndDirectoryName.Contains(startFileName) && fileAndDirectoryName.Contains(endFileName))
                     {
-                        int firstLetter = fileAndDirectoryName.IndexOf(startFileName, 0) + startFileName.Length;
-                        int secondLetter = fileAndDirectoryName.IndexOf(endFileName, firstLetter);
-                        allFileNames.Add(fileAndDirectoryName.Substring(firstLetter, secondLetter - firstLetter));
+                        int versionStart = fileAndDirectoryName.IndexOf(startFileName, 0) + startFileName.Length;
+                        int versionEnd = fileAndDirectoryName.IndexOf(endFileName, versionStart);
+                        allFileNames.Add(fileAndDirectoryName.Substring(versionStart, versionEnd - versionStart));
                     }
                     else if (fileAndDirectoryName.Contains(startFileName) && fileAndDirectoryName.Contains(endMD5))
                     {
-                        int firstLetter = fileAndDirectoryName.IndexOf(startFileName, 0) + startFileName.Length;
-                        int secondLetter = fileAndDirectoryName.IndexOf(endMD5, firstLetter);
-                        allMD5Names.Add(fileAndDirectoryName.Substring(firstLetter, secondLetter - firstLetter));
+                        int versionStart = fileAndDirectoryName.IndexOf(startFileName, 0) + startFileName.Length;
+                        int versionEnd = fileAndDirectoryName.IndexOf(endMD5, versionStart);
+                        allMD5Names.Add(fileAndDirectoryName.Substring(versionStart, versionEnd - versionStart));
                     }
                 }
                 listReader.Dispose();
@@ -535,15 +535,15 @@ namespace UpdateChecker
                 {
                     if (fileAndDirectoryName.Contains(_fileStartFW) && fileAndDirectoryName.Contains(_fileEndFW))
                     {
-                        int firstLetter = fileAndDirectoryName.IndexOf(_fileStartFW, 0) + _fileStartFW.Length;
-                        int secondLetter = fileAndDirectoryName.IndexOf(_fileEndFW, firstLetter);
-                        allFileNames.Add(fileAndDirectoryName.Substring(firstLetter, secondLetter - firstLetter));
+                        int versionStart = fileAndDirectoryName.IndexOf(_fileStartFW, 0) + _fileStartFW.Length;
+                        int versionEnd = fileAndDirectoryName.IndexOf(_fileEndFW, versionStart);
+                        allFileNames.Add(fileAndDirectoryName.Substring(versionStart, versionEnd - versionStart));
                     }
                     else if (fileAndDirectoryName.Contains(_fileStartFW) && fileAndDirectoryName.Contains(_fileEndMD5FW))
                     {
-                        int firstLetter = fileAndDirectoryName.IndexOf(_fileStartFW, 0) + _fileStartFW.Length;
-                        int secondLetter = fileAndDirectoryName.IndexOf(_fileEndMD5FW, firstLetter);
-                        allMD5Names.Add(fileAndDirectoryName.Substring(firstLetter, secondLetter - firstLetter));
+                        int versionStart = fileAndDirectoryName.IndexOf(_fileStartFW, 0) + _fileStartFW.Length;
+                        int versionEnd = fileAndDirectoryName.IndexOf(_fileEndMD5FW, versionStart);
+                        allMD5Names.Add(fileAndDirectoryName.Substring(versionStart, versionEnd - versionStart));
                     }
                 }
                 listReader.Dispose();
@@ -666,15 +666,15 @@ namespace UpdateChecker
                 {
                     if (fileAndDirectoryName.Contains(_fileStartFW) && fileAndDirectoryName.Contains(_fileEndFW))
                     {
-                        int firstLetter = fileAndDirectoryName.IndexOf(_fileStartFW, 0) + _fileStartFW.Length;
-                        int secondLetter = fileAndDirectoryName.IndexOf(_fileEndFW, firstLetter);
-                        allFileNames.Add(fileAndDirectoryName.Substring(firstLetter, secondLetter - firstLetter));
+                        int versionStart = fileAndDirectoryName.IndexOf(_fileStartFW, 0) + _fileStartFW.Length;
+                        int versionEnd = fileAndDirectoryName.IndexOf(_fileEndFW, versionStart);
+                        allFileNames.Add(fileAndDirectoryName.Substring(versionStart, versionEnd - versionStart));
                     }
                     else if (fileAndDirectoryName.Contains(_fileStartFW) && fileAndDirectoryName.Contains(_fileEndMD5FW))
                     {
-                        int firstLetter = fileAndDirectoryName.IndexOf(_fileStartFW, 0) + _fileStartFW.Length;
-                        int secondLetter = fileAndDirectoryName.IndexOf(_fileEndMD5FW, firstLetter);
-                        allMD5Names.Add(fileAndDirectoryName.Substring(firstLetter, secondLetter - firstLetter));
+                        int versionStart = fileAndDirectoryName.IndexOf(_fileStartFW, 0) + _fileStartFW.Length;
+                        int versionEnd = fileAndDirectoryName.IndexOf(_fileEndMD5FW, versionStart);
+                        allMD5Names.Add(fileAndDirectoryName.Substring(versionStart, versionEnd - versionStart));
                     }
                 }
                 listReader.Dispose();
