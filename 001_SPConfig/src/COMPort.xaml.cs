@@ -67,13 +67,13 @@ namespace SPConfig
             scanThread = new Thread(comPort.scanAllPorts);
             scanThread.Start();
 
-            IEnumerable<Control> l = Functions.FindVisualChildren<Control>(comPort);
-            foreach (Control a in l)
+            IEnumerable<Control> controls = Functions.FindVisualChildren<Control>(comPort);
+            foreach (Control control in controls)
             {
                 // Only named controls are translated.
-                if (a.Name != "")
+                if (control.Name != "")
                 {
-                    Translator.SetControlTranslation(a, currentLanguage, dt);
+                    Translator.SetControlTranslation(control, currentLanguage, dt);
                 }
             }
             return comPort;
@@ -132,11 +132,11 @@ namespace SPConfig
         /// </summary>
         public void setPortName(string portName)
         {
-            string[] s = this.getPortNames();
+            string[] portNames = this.getPortNames();
             int index = 0;
-            for (int i = 0; i < s.Length; i++)
+            for (int i = 0; i < portNames.Length; i++)
             {
-                if (s[i] == portName)
+                if (portNames[i] == portName)
                 {
                     index = i;
                     break;
@@ -150,11 +150,11 @@ namespace SPConfig
         /// <returns></returns>
         private string[] getPortNames()
         {
-            string[] s = SerialPort.GetPortNames();
-            List<string> list = new List<string>(s);
+            string[] portNames = SerialPort.GetPortNames();
+            List<string> list = new List<string>(portNames);
             list.Insert(0, "");
-            s = list.ToArray();
-            return s;
+            portNames = list.ToArray();
+            return portNames;
         }
 
         private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e)
@@ -251,8 +251,8 @@ namespace SPConfig
         /// </summary>
         public void scanAllPorts()
         {
-            bool f = true;
-            while (f)
+            bool scanning = true;
+            while (scanning)
             {
                 Dispatcher.BeginInvoke(new Action(() =>
                 {

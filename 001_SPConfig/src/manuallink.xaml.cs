@@ -51,24 +51,24 @@ namespace SPConfig
             var run = new System.Windows.Documents.Run(link);
 
             // Create the Hyperlink  
-            System.Windows.Documents.Hyperlink link1;
+            System.Windows.Documents.Hyperlink hyperlink;
             try
             {
                 // Uri accepts only absolute addresses here, so a relative path also lands in the
                 // catch.
-                link1 = new System.Windows.Documents.Hyperlink(run) { NavigateUri = new Uri(link) };
+                hyperlink = new System.Windows.Documents.Hyperlink(run) { NavigateUri = new Uri(link) };
             }
             catch
             {
                 return;
             }
 
-            link1.RequestNavigate += Hyperlink_RequestNavigate_1;
+            hyperlink.RequestNavigate += Hyperlink_RequestNavigate_1;
 
             // Add the Chunks  
             window.txbLink.Inlines.Clear();
             // Clear first so that only this link remains in the text block.
-            window.txbLink.Inlines.Add(link1);
+            window.txbLink.Inlines.Add(hyperlink);
 
             window.Show();
         }
