@@ -203,17 +203,17 @@ namespace SPConfig.CG17.UserControls
 
             try
             {
-                int r1 = Convert.ToInt32(val.Substring(0, 2));
+                int hour = Convert.ToInt32(val.Substring(0, 2));
 
                 // Minutes are read from the last two characters, which relies on the
                 // five-character "00:00" mask.
-                int r2 = Convert.ToInt32(val.Substring(val.Length - 2, 2));
+                int minute = Convert.ToInt32(val.Substring(val.Length - 2, 2));
 
-                if (r1 > 23) box.Text = "23" + box.Text.Substring(2);
+                if (hour > 23) box.Text = "23" + box.Text.Substring(2);
 
                 // Runs after the hour clamp, so "27:75" becomes "23:75" and then Remove(3) keeps
                 // "23:" to give "23:59".
-                if (r2 > 59)
+                if (minute > 59)
                 {
                     box.Text = box.Text.Remove(3) + "59";
                 }
