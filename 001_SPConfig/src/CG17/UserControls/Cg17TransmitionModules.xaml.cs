@@ -52,12 +52,12 @@ namespace SPConfig.CG17.UserControls
                 // Only key presses inside the cell's editing TextBox are handled. An empty
                 // selection throws and is swallowed by the catch.
                 if (e.OriginalSource.GetType() != typeof(TextBox)) return;
-                int Indx = dtgRsModules.SelectedCells[0].Column.DisplayIndex;
+                int columnIndex = dtgRsModules.SelectedCells[0].Column.DisplayIndex;
 
 
 
                 TextBox txbNew;
-                if (Indx == 2)// serials
+                if (columnIndex == 2)// serials
                 {
                     txbNew = (TextBox)e.OriginalSource;
                     // Maximum lengths per column: 16 for serials (column 2), 23 for column 4 and
@@ -66,13 +66,13 @@ namespace SPConfig.CG17.UserControls
                     e.Handled = e.Key == Key.Space;
 
                 }
-                else if (Indx == 4)//nrs colums
+                else if (columnIndex == 4)//nrs colums
                 {
                     txbNew = (TextBox)e.OriginalSource;
                     txbNew.MaxLength = 23;
                     e.Handled = e.Key == Key.Space;
                 }
-                else if (Indx == 5)//holst colums
+                else if (columnIndex == 5)//holst colums
                 {
                     txbNew = (TextBox)e.OriginalSource;
                     txbNew.MaxLength = 28;
@@ -87,20 +87,20 @@ namespace SPConfig.CG17.UserControls
         {
             try
             {
-                int Indx = dtgRsModules.SelectedCells[0].Column.DisplayIndex;
-                if (Indx == 2)
+                int columnIndex = dtgRsModules.SelectedCells[0].Column.DisplayIndex;
+                if (columnIndex == 2)
                 {
-                    var arrowKeyOrdelete = true;
+                    var reject = true;
                     try
                     {
                         if (e.OriginalSource.GetType() != typeof(TextBox)) return;
                         var txb = (TextBox)e.OriginalSource;
                         // Only hex digits are allowed in the serial column. A true result rejects
                         // the typed text. If the check throws, the default true also rejects it.
-                        arrowKeyOrdelete = ValidationFunctions.GetColumnValidation(txb.Text, txb.CaretIndex, e.Text, @"[^0-9A-Fa-f]");
+                        reject = ValidationFunctions.GetColumnValidation(txb.Text, txb.CaretIndex, e.Text, @"[^0-9A-Fa-f]");
                     }
                     catch { }
-                    e.Handled = arrowKeyOrdelete;
+                    e.Handled = reject;
                 }
 
             }
@@ -115,8 +115,8 @@ namespace SPConfig.CG17.UserControls
             {
                 if (dtgRsModules.SelectedCells.Count == 0) return;
                 DataGridCellInfo dataGridCellInfo = dtgRsModules.SelectedCells[0];
-                int Indx = dataGridCellInfo.Column.DisplayIndex;
-                if (Indx == 2)
+                int columnIndex = dataGridCellInfo.Column.DisplayIndex;
+                if (columnIndex == 2)
                 {
                     if (e.OriginalSource.GetType() != typeof(TextBox)) return;
                     var modifiedText = (TextBox)e.OriginalSource;
@@ -153,7 +153,7 @@ namespace SPConfig.CG17.UserControls
                 }
                 // Changes in column 3 or 4 affect other pages, so the zone, PGM output and sensor
                 // hardware lists are rebuilt from the current module list.
-                if(Indx == 3 || Indx == 4)
+                if(columnIndex == 3 || columnIndex == 4)
                 {
                     Globals.mainWindow.cg17.menuCg17.ZoneSettings.GetDataContext.RemakeZoneList();
                     Globals.mainWindow.cg17.menuCg17.PgmOutput.GetDataContext.RemakeOutputList();
@@ -506,9 +506,9 @@ namespace SPConfig.CG17.UserControls
             }
 
             
-            int L = GetDataContext.AreaTextTll.Length;
+            int length = GetDataContext.AreaTextTll.Length;
             // Removes the trailing comma left by the loop, for example "1,3," becomes "1,3".
-            if (L > 0) GetDataContext.AreaTextTll = GetDataContext.AreaTextTll.Remove(L - 1);
+            if (length > 0) GetDataContext.AreaTextTll = GetDataContext.AreaTextTll.Remove(length - 1);
         }
     }
 }

@@ -76,28 +76,28 @@ namespace SPConfig.CG17.UserControls
                     return;
                 if (columnIndex == 4)
                 {
-                    bool isValid = true;
+                    bool reject = true;
                     try
                     {
                         TextBox tb = (System.Windows.Controls.TextBox)e.OriginalSource;
                         // Column 4 accepts hex digits and column 3 decimal digits. The result is
                         // assigned to e.Handled, so a true result from GetColumnValidation drops
                         // the character.
-                        isValid = ValidationFunctions.GetColumnValidation(tb.Text, tb.CaretIndex, e.Text, "[^0-9A-Fa-f]+");
+                        reject = ValidationFunctions.GetColumnValidation(tb.Text, tb.CaretIndex, e.Text, "[^0-9A-Fa-f]+");
                     }
                     catch { }
-                    e.Handled = isValid;
+                    e.Handled = reject;
                 }
                 if (columnIndex == 3)
                 {
-                    bool isValid = true;
+                    bool reject = true;
                     try
                     {
                         TextBox tb = (System.Windows.Controls.TextBox)e.OriginalSource;
-                        isValid = ValidationFunctions.GetColumnValidation(tb.Text, tb.CaretIndex, e.Text, "[^0-9]+");
+                        reject = ValidationFunctions.GetColumnValidation(tb.Text, tb.CaretIndex, e.Text, "[^0-9]+");
                     }
                     catch { }
-                    e.Handled = isValid;
+                    e.Handled = reject;
                 }
             }
             catch

@@ -67,23 +67,23 @@ namespace SPConfig.CG17.UserControls
            
                 if (columnIndex == 3)
                 {
-                    bool isValid = true;
+                    bool reject = true;
                     try
                     {
                         TextBox tb = (System.Windows.Controls.TextBox)e.OriginalSource;
                         // Column 3 accepts hex digits. A true result, or an exception, rejects the
                         // character.
-                        isValid = ValidationFunctions.GetColumnValidation(tb.Text, tb.CaretIndex, e.Text, "[^0-9A-Fa-f]+");
+                        reject = ValidationFunctions.GetColumnValidation(tb.Text, tb.CaretIndex, e.Text, "[^0-9A-Fa-f]+");
                     }
                     catch { }
-                    e.Handled = isValid;
+                    e.Handled = reject;
                 }
 
                 // Column 4 takes any text, because e.Handled is always false there.
                 if (columnIndex == 4)
                 {
-                    bool isValid = false;
-                    e.Handled = isValid;
+                    bool reject = false;
+                    e.Handled = reject;
                 }
 
             }
