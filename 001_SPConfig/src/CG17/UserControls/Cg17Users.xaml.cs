@@ -341,11 +341,11 @@ namespace SPConfig.CG17.UserControls
         public void SetVisibilityOfControls(bool _isVisible)
         {
             Visibility visibility = Visibility.Visible;
-            Visibility visibility2 = Visibility.Collapsed;
+            Visibility wideLayoutVisibility = Visibility.Collapsed;
             if (!_isVisible)
             {
                 visibility = Visibility.Collapsed;
-                visibility2 = Visibility.Visible;
+                wideLayoutVisibility = Visibility.Visible;
             }
             dtgIButtons.Visibility = visibility;
 
@@ -362,22 +362,22 @@ namespace SPConfig.CG17.UserControls
             }
 
             int grbUserPhoneNuberWidth = 495;
-            int DataGrid6Width = 465;
+            int usersGridWidth = 465;
             int dataGridMaxRowHeigh = 200;
 
             if (!_isVisible)
             {
                 grbUserPhoneNuberWidth = 770;
-                DataGrid6Width = 748;
+                usersGridWidth = 748;
                 dataGridMaxRowHeigh = 999;
             }
             grbUserPhoneNuberGrb.Width = grbUserPhoneNuberWidth;
-            dtgUsers.Width = DataGrid6Width;
+            dtgUsers.Width = usersGridWidth;
             dtgUsers.MaxHeight = dataGridMaxRowHeigh;
 
-            bool isVisible = !_isVisible;
+            bool isWideLayout = !_isVisible;
             string isV1Text = "";
-            if (isVisible)
+            if (isWideLayout)
             {
                 isV1Text = "A";
                 // New rows are numbered on from the current count. With 8 users, the first one
@@ -402,7 +402,7 @@ namespace SPConfig.CG17.UserControls
 
             for (int i = 0; i < GetDataContext.UserList.Count; i++)
             {
-                GetDataContext.UserList[i].FwdEnable = !isVisible;
+                GetDataContext.UserList[i].FwdEnable = !isWideLayout;
                 GetDataContext.UserList[i].ColorRow = "White";
             }
             // Needs at least 8 users. The first 8 always stay enabled. In the 40-user layout they
@@ -411,7 +411,7 @@ namespace SPConfig.CG17.UserControls
             {
                 GetDataContext.UserList[i].IdStr = (GetDataContext.UserList[i].Id + 1) + isV1Text;
                 GetDataContext.UserList[i].FwdEnable = true;
-                if (isVisible) GetDataContext.UserList[i].ColorRow = "#EBEBED";
+                if (isWideLayout) GetDataContext.UserList[i].ColorRow = "#EBEBED";
             }
 
             foreach (DataGridColumn dataGridColumn in dtgUsers.Columns)
@@ -426,7 +426,7 @@ namespace SPConfig.CG17.UserControls
                     if (myColumn.Name != null)
                         if (myColumn.Name == "dgcTagCodeUsers" ||myColumn.Name == "dgcEmailUsers")
                         {
-                            dataGridColumn.Visibility = visibility2;
+                            dataGridColumn.Visibility = wideLayoutVisibility;
                         }
                 }
                 else if (name == "SPConfig.DataGridCheckBoxColumnNamed")
@@ -442,13 +442,13 @@ namespace SPConfig.CG17.UserControls
                 }
             }
 
-            int dgcUserMaxWidthXX = 200;
+            int phoneColumnMaxWidth = 200;
             // Runs after the generic pass, so on Cg17_21 it overrides visibility set above: it
             // hides the iButton and user-9 panels and the Code and Par1, Par2, Par3 and Par5
             // columns.
             if (Globals.mainWindow.cg17.moduleType == TConfig.ChangeConfig.CG17.Cg17Type.Cg17_21)
             {
-                dgcUserMaxWidthXX = 9999;
+                phoneColumnMaxWidth = 9999;
                 Visibility visibilityForHide = Visibility.Collapsed;
                 grbUserIbuttonGrb.Visibility = visibilityForHide;
                 dtgIButtons.Visibility = visibilityForHide;
@@ -497,7 +497,7 @@ namespace SPConfig.CG17.UserControls
             }
             // Columns[2] is the phone column by position in the XAML. It is unbounded in width on
             // Cg17_21 and at most 200 otherwise.
-            dtgUsers.Columns[2].MaxWidth = dgcUserMaxWidthXX;
+            dtgUsers.Columns[2].MaxWidth = phoneColumnMaxWidth;
             dtgUsers.Columns[2].MinWidth = 120;
         }
 
