@@ -458,12 +458,12 @@ namespace SPConfig.CG17.UserControls
                 {
                     if (i != j)
                     {
-                        bool isNotNull = GetDataContext.ZoneList[i].ZoneShsList.Any(x => x.Id == j);
-                        if (isAdded[j] == true && isNotNull == false)
+                        bool isListed = GetDataContext.ZoneList[i].ZoneShsList.Any(x => x.Id == j);
+                        if (isAdded[j] == true && isListed == false)
                             GetDataContext.ZoneList[i].ZoneShsList.Add(new ItemCombBoolZoneShs(j));
                         else if (isAdded[j] == false)
                         {
-                            if (isNotNull)
+                            if (isListed)
                             {
                                 var itemForDel = GetDataContext.ZoneList[i].ZoneShsList.First(x => x.Id == j);
                                 GetDataContext.ZoneList[i].ZoneShsList.Remove(itemForDel);
@@ -510,17 +510,17 @@ namespace SPConfig.CG17.UserControls
                 while (GetDataContext.ZoneList.Count < maxZones)
                 {
                     int i = GetDataContext.ZoneList.Count;//zone Id
-                    Cg17ZoneReportingData.ZoneRp itemr = new Cg17ZoneReportingData.ZoneRp();
-                    itemr.Id = Globals.mainWindow.cg17.menuCg17.ZoneReporting.GetDataContext.ZoneRepList.Count;
-                    itemr.ZnStr = i.ToString() + Translator.GetTranslation("msgeventSimbol", Globals.mainWindow.currentLanguage, Globals.mainWindow.dt);
-                    itemr.Text = "Zone " + (i + 1).ToString();
-                    Globals.mainWindow.cg17.menuCg17.ZoneReporting.GetDataContext.ZoneRepList.Add(itemr);
+                    Cg17ZoneReportingData.ZoneRp zoneRep = new Cg17ZoneReportingData.ZoneRp();
+                    zoneRep.Id = Globals.mainWindow.cg17.menuCg17.ZoneReporting.GetDataContext.ZoneRepList.Count;
+                    zoneRep.ZnStr = i.ToString() + Translator.GetTranslation("msgeventSimbol", Globals.mainWindow.currentLanguage, Globals.mainWindow.dt);
+                    zoneRep.Text = "Zone " + (i + 1).ToString();
+                    Globals.mainWindow.cg17.menuCg17.ZoneReporting.GetDataContext.ZoneRepList.Add(zoneRep);
 
-                    itemr = new Cg17ZoneReportingData.ZoneRp();
-                    itemr.Id = Globals.mainWindow.cg17.menuCg17.ZoneReporting.GetDataContext.ZoneRepList.Count;
-                    itemr.ZnStr = i.ToString() + Translator.GetTranslation("msgrestoreSimbol", Globals.mainWindow.currentLanguage, Globals.mainWindow.dt);
-                    itemr.Text = "Zone " + (i + 1).ToString() + " restore";
-                    Globals.mainWindow.cg17.menuCg17.ZoneReporting.GetDataContext.ZoneRepList.Add(itemr);
+                    zoneRep = new Cg17ZoneReportingData.ZoneRp();
+                    zoneRep.Id = Globals.mainWindow.cg17.menuCg17.ZoneReporting.GetDataContext.ZoneRepList.Count;
+                    zoneRep.ZnStr = i.ToString() + Translator.GetTranslation("msgrestoreSimbol", Globals.mainWindow.currentLanguage, Globals.mainWindow.dt);
+                    zoneRep.Text = "Zone " + (i + 1).ToString() + " restore";
+                    Globals.mainWindow.cg17.menuCg17.ZoneReporting.GetDataContext.ZoneRepList.Add(zoneRep);
 
 
                     Cg17ZoneSettingsData.Zone item = new Cg17ZoneSettingsData.Zone(i);
