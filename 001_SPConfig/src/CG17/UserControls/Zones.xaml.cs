@@ -35,11 +35,11 @@ namespace SPConfig.CG17.UserControls
             // Only zone rows affect the list; other item types leave it unchanged.
             if (row.Item is Cg17ZoneSettingsData.Zone)
             {
-                var z = row.Item as Cg17ZoneSettingsData.Zone;
+                var zone = row.Item as Cg17ZoneSettingsData.Zone;
                 // Hovering a row hides TypeList entry 2 when the zone's HwType is above zero and
                 // shows it otherwise, so the choices offered follow the last row the mouse
                 // entered. TypeList must hold at least three entries.
-                if (z.HwType > 0)
+                if (zone.HwType > 0)
                 {
                     GetDataContext.TypeList[2].IsVisible = false;
                 }

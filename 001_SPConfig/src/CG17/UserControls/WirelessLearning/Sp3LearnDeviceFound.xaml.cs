@@ -61,11 +61,11 @@ namespace SPConfig.CG17.UserControls.WirelessLearning
                     cmb11.Text += (a + 1).ToString() + ",";
                 }
             }
-            int b = cmb11.Text.Length;
+            int length = cmb11.Text.Length;
             // With nothing checked the text stays empty and there is no trailing comma to remove.
-            if (b > 0)
+            if (length > 0)
             {
-                cmb11.Text = cmb11.Text.Remove(b - 1);
+                cmb11.Text = cmb11.Text.Remove(length - 1);
             }
         }
     }
