@@ -34,7 +34,7 @@ namespace SPConfig.CG17.Data
         public Cg17UsersData()
         {
             UserList = new ObservableCollection<User>();
-            for (int i = 0; i < 8; i++)
+            for (int i = 0; i < UserCount; i++)
             {
                 UserList.Add(new User { Id = i, IdStr = (i + 1).ToString(), Name = "User" + (i + 1), Tel = "+", Code = "" });
             }
