@@ -13,36 +13,7 @@ namespace SPConfig.G16M.Data
     /// </summary>
     public class G16mSimCardSim1Data : INotifyPropertyChanged
     {
-        private  PropertyChangedEventHandler propertyChanged;
-
-        public event PropertyChangedEventHandler PropertyChanged
-        {
-            // The handler list is swapped without a lock. If another thread changes it between the
-            // read and the CompareExchange, the loop retries with the newer list, so no
-            // subscription is lost.
-            add
-            {
-                PropertyChangedEventHandler previous;
-                PropertyChangedEventHandler current = propertyChanged;
-                do
-                {
-                    previous = current;
-                    PropertyChangedEventHandler combined = (PropertyChangedEventHandler)Delegate.Combine(previous, value);
-                    current = System.Threading.Interlocked.CompareExchange(ref propertyChanged, combined, previous);
-                } while (current != previous);
-            }
-            remove
-            {
-                PropertyChangedEventHandler previous;
-                PropertyChangedEventHandler current = propertyChanged;
-                do
-                {
-                    previous = current;
-                    PropertyChangedEventHandler combined = (PropertyChangedEventHandler)Delegate.Remove(previous, value);
-                    current = System.Threading.Interlocked.CompareExchange(ref propertyChanged, combined, previous);
-                } while (current != previous);
-            }
-        }
+        public event PropertyChangedEventHandler PropertyChanged;
 
         /// <summary>
         /// Is Sim card 2
@@ -376,7 +347,7 @@ namespace SPConfig.G16M.Data
         {
             // Copying to a local first means an unsubscribe on another thread cannot null the
             // field between the check and the call.
-            PropertyChangedEventHandler handler = propertyChanged;
+            PropertyChangedEventHandler handler = PropertyChanged;
             if (handler != null)
             {
                 handler(this, new PropertyChangedEventArgs(name));
