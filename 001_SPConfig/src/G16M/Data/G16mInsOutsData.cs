@@ -94,22 +94,22 @@ namespace SPConfig.G16M.Data
                 // Stored value is "Name:first,second". Each action is a fixed-position string:
                 // index 1 is the active flag, index 2 is the code, 3-5 Cid, 6-8 Part and Zone at
                 // 6-7 and 8-10, then optional Sia at 11-12 and FourTwo at 13-14.
-                string[] array = tmpEventString.Split(':');
-                string[] array2 = array[1].Split(',');
+                string[] nameAndActions = tmpEventString.Split(':');
+                string[] actions = nameAndActions[1].Split(',');
 
-                ev.EventName = array[0];
+                ev.EventName = nameAndActions[0];
 
-                string ensa = array2[0];
+                string firstAction = actions[0];
                 // "00" marks a disabled first action. Any other value must hold at least 11
                 // characters, or the Substring calls throw.
-                if (ensa == "00")
+                if (firstAction == "00")
                 {
                     ev.Enable = false;
                 }
                 else
                 {
                     ev.Enable = true;
-                    if (ensa[1] == '1')
+                    if (firstAction[1] == '1')
                     {
                         ev.Active = true;
                     }
@@ -120,7 +120,7 @@ namespace SPConfig.G16M.Data
                     // '1' at index 2 maps to Code 0 ("E"), and anything else maps to Code 1. On
                     // write, Code 0 goes out as '1' and Code 1 as '3', so "0113010200 5"-style
                     // values come back with Code 1.
-                    if (ensa[2] == '1')
+                    if (firstAction[2] == '1')
                     {
                         ev.Code = 0;
                     }
@@ -130,38 +130,38 @@ namespace SPConfig.G16M.Data
                     }
                     // Example: "01130102005" gives Active = true, Code = 0, Cid = "301", Part =
                     // "02", Zone = "005".
-                    ev.Cid = ensa.Substring(3, 3);
-                    ev.Part = ensa.Substring(6, 2);
-                    ev.Zone = ensa.Substring(8, 3);
+                    ev.Cid = firstAction.Substring(3, 3);
+                    ev.Part = firstAction.Substring(6, 2);
+                    ev.Zone = firstAction.Substring(8, 3);
 
                     // For these sub types only Sia is read. FourTwo is read only for other G16T_6
                     // sub types, and only when the action holds 15 or more characters.
                     if ((Globals.mainWindow.g16m.ModuleType == G16mType.G16T_6) && ((Globals.mainWindow.g16m.ModuleSubType == G16mSubType.Ge16) || (Globals.mainWindow.g16m.ModuleSubType == G16mSubType.GT) || (Globals.mainWindow.g16m.ModuleSubType == G16mSubType.GTplus)))
                     {
-                        if (ensa.Length >= 13)
+                        if (firstAction.Length >= 13)
                         {
-                            ev.Sia = ensa.Substring(11, 2);
+                            ev.Sia = firstAction.Substring(11, 2);
                         }
                     }
                     else
                     {
-                        if ((Globals.mainWindow.g16m.ModuleType == G16mType.G16T_6) && (ensa.Length >= 15))
+                        if ((Globals.mainWindow.g16m.ModuleType == G16mType.G16T_6) && (firstAction.Length >= 15))
                             {
-                                ev.Sia = ensa.Substring(11, 2);
-                                ev.FourTwo = ensa.Substring(13, 2);
+                                ev.Sia = firstAction.Substring(11, 2);
+                                ev.FourTwo = firstAction.Substring(13, 2);
                             }
                     }
                 }
 
                 // The second action counts as disabled when it is either "00" or "0".
-                if ((array2[1] == "00") || (array2[1] == "0"))
+                if ((actions[1] == "00") || (actions[1] == "0"))
                 {
                     ev.Enable2 = false;
                 }
                 else
                 {
                     ev.Enable2 = true;
-                    if (array2[1][1] == '1')
+                    if (actions[1][1] == '1')
                     {
                         ev.Active2 = true;
                     }
@@ -169,7 +169,7 @@ namespace SPConfig.G16M.Data
                     {
                         ev.Active2 = false;
                     }
-                    if (array2[1][2] == '1')
+                    if (actions[1][2] == '1')
                     {
                         ev.Code2 = 0;
                     }
@@ -177,23 +177,23 @@ namespace SPConfig.G16M.Data
                     {
                         ev.Code2 = 1;
                     }
-                    ev.Cid2 = array2[1].Substring(3, 3);
-                    ev.Part2 = array2[1].Substring(6, 2);
-                    ev.Zone2 = array2[1].Substring(8, 3);
+                    ev.Cid2 = actions[1].Substring(3, 3);
+                    ev.Part2 = actions[1].Substring(6, 2);
+                    ev.Zone2 = actions[1].Substring(8, 3);
 
                     if ((Globals.mainWindow.g16m.ModuleType == G16mType.G16T_6) && ((Globals.mainWindow.g16m.ModuleSubType == G16mSubType.Ge16) || (Globals.mainWindow.g16m.ModuleSubType == G16mSubType.GT) || (Globals.mainWindow.g16m.ModuleSubType == G16mSubType.GTplus)))
                     {
-                        if (array2[1].Length >= 13)
+                        if (actions[1].Length >= 13)
                         {
-                            ev.Sia2 = array2[1].Substring(11, 2);
+                            ev.Sia2 = actions[1].Substring(11, 2);
                         }
                     }
                     else
                     {
-                        if ((Globals.mainWindow.g16m.ModuleType == G16mType.G16T_6) && (array2[1].Length >= 15))
+                        if ((Globals.mainWindow.g16m.ModuleType == G16mType.G16T_6) && (actions[1].Length >= 15))
                             {
-                                ev.Sia2 = array2[1].Substring(11, 2);
-                                ev.FourTwo2 = array2[1].Substring(13, 2);
+                                ev.Sia2 = actions[1].Substring(11, 2);
+                                ev.FourTwo2 = actions[1].Substring(13, 2);
                             }
                     }
                 }
@@ -220,20 +220,20 @@ namespace SPConfig.G16M.Data
                     ev.IsTamper = true;
                     ev.KeyInData = "01" + eventNr.ToString("X2").PadLeft(2, '0');
 
-                    string[] array = tmpEventString.Split(':');
-                    string[] array2 = array[1].Split(',');
+                    string[] nameAndActions = tmpEventString.Split(':');
+                    string[] actions = nameAndActions[1].Split(',');
 
-                    ev.EventName = array[0];
+                    ev.EventName = nameAndActions[0];
 
-                    string ensa = array2[0];
-                    if (ensa == "00")
+                    string firstAction = actions[0];
+                    if (firstAction == "00")
                     {
                         ev.Enable = false;
                     }
                     else
                     {
                         ev.Enable = true;
-                        if (ensa[1] == '1')
+                        if (firstAction[1] == '1')
                         {
                             ev.Active = true;
                         }
@@ -241,7 +241,7 @@ namespace SPConfig.G16M.Data
                         {
                             ev.Active = false;
                         }
-                        if (ensa[2] == '1')
+                        if (firstAction[2] == '1')
                         {
                             ev.Code = 0;
                         }
@@ -249,37 +249,37 @@ namespace SPConfig.G16M.Data
                         {
                             ev.Code = 1;
                         }
-                        ev.Cid = ensa.Substring(3, 3);
-                        ev.Part = ensa.Substring(6, 2);
-                        ev.Zone = ensa.Substring(8, 3);
+                        ev.Cid = firstAction.Substring(3, 3);
+                        ev.Part = firstAction.Substring(6, 2);
+                        ev.Zone = firstAction.Substring(8, 3);
 
                         // Unlike the normal-event loop, this test checks the sub type without
                         // checking the module type.
                         if ((Globals.mainWindow.g16m.ModuleSubType == G16mSubType.Ge16) || (Globals.mainWindow.g16m.ModuleSubType == G16mSubType.GT) || (Globals.mainWindow.g16m.ModuleSubType == G16mSubType.GTplus))
                         {
-                            if (ensa.Length >= 13)
+                            if (firstAction.Length >= 13)
                             {
-                                ev.Sia = ensa.Substring(11, 2);
+                                ev.Sia = firstAction.Substring(11, 2);
                             }
                         }
                         else
                         {
-                            if ((Globals.mainWindow.g16m.ModuleType == G16mType.G16T_6) && (ensa.Length >= 15))
+                            if ((Globals.mainWindow.g16m.ModuleType == G16mType.G16T_6) && (firstAction.Length >= 15))
                             {
-                                ev.Sia = ensa.Substring(11, 2);
-                                ev.FourTwo = ensa.Substring(13, 2);
+                                ev.Sia = firstAction.Substring(11, 2);
+                                ev.FourTwo = firstAction.Substring(13, 2);
                             }
                         }
                     }
 
-                    if ((array2[1] == "00") || (array2[1] == "0"))
+                    if ((actions[1] == "00") || (actions[1] == "0"))
                     {
                         ev.Enable2 = false;
                     }
                     else
                     {
                         ev.Enable2 = true;
-                        if (array2[1][1] == '1')
+                        if (actions[1][1] == '1')
                         {
                             ev.Active2 = true;
                         }
@@ -287,7 +287,7 @@ namespace SPConfig.G16M.Data
                         {
                             ev.Active2 = false;
                         }
-                        if (array2[1][2] == '1')
+                        if (actions[1][2] == '1')
                         {
                             ev.Code2 = 0;
                         }
@@ -295,23 +295,23 @@ namespace SPConfig.G16M.Data
                         {
                             ev.Code2 = 1;
                         }
-                        ev.Cid2 = array2[1].Substring(3, 3);
-                        ev.Part2 = array2[1].Substring(6, 2);
-                        ev.Zone2 = array2[1].Substring(8, 3);
+                        ev.Cid2 = actions[1].Substring(3, 3);
+                        ev.Part2 = actions[1].Substring(6, 2);
+                        ev.Zone2 = actions[1].Substring(8, 3);
 
                         if ((Globals.mainWindow.g16m.ModuleSubType == G16mSubType.Ge16) || (Globals.mainWindow.g16m.ModuleSubType == G16mSubType.GT) || (Globals.mainWindow.g16m.ModuleSubType == G16mSubType.GTplus))
                         {
-                            if (array2[1].Length >= 13)
+                            if (actions[1].Length >= 13)
                             {
-                                ev.Sia2 = array2[1].Substring(11, 2);
+                                ev.Sia2 = actions[1].Substring(11, 2);
                             }
                         }
                         else
                         {
-                            if ((Globals.mainWindow.g16m.ModuleType == G16mType.G16T_6) && (array2[1].Length >= 15))
+                            if ((Globals.mainWindow.g16m.ModuleType == G16mType.G16T_6) && (actions[1].Length >= 15))
                             {
-                                ev.Sia2 = array2[1].Substring(11, 2);
-                                ev.FourTwo2 = array2[1].Substring(13, 2);
+                                ev.Sia2 = actions[1].Substring(11, 2);
+                                ev.FourTwo2 = actions[1].Substring(13, 2);
                             }
                         }
                     }
