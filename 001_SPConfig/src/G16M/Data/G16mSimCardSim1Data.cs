@@ -209,16 +209,16 @@ namespace SPConfig.G16M.Data
                     _dataFromCommunicatorInDictionary.Add("0072", "00");
 
 
-                char[] array = _dataFromCommunicatorInDictionary["0072"].PadRight(2, '0').ToCharArray();
+                char[] flags = _dataFromCommunicatorInDictionary["0072"].PadRight(2, '0').ToCharArray();
                                 
                 if (!isSimCard2)
                 {
                     if (Roaming)
-                        array[1] = '1';
+                        flags[1] = '1';
                     else
-                        array[1] = '0';
+                        flags[1] = '0';
                 }
-                _dataFromCommunicatorInDictionary["0072"] = new string(array);
+                _dataFromCommunicatorInDictionary["0072"] = new string(flags);
             }
 
             return _dataFromCommunicatorInDictionary;
