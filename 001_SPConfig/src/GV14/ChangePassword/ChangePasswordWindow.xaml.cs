@@ -42,7 +42,7 @@ namespace SPConfig.GV14.ChangePassword
             // This result is discarded. The check that matters is inside the condition below.
             regx.IsMatch(txbPassword.Password);
 
-            bool flag = false;
+            bool agree = false;
 
             // The password must match the repeat entry, contain no character outside 0-9, A-Z and
             // a-z, and be exactly 6 characters long. MaxLength in the XAML only caps the length,
@@ -51,7 +51,7 @@ namespace SPConfig.GV14.ChangePassword
                 && regx.IsMatch(txbPassword.Password) == false
                 && txbPassword.Password.Length == 6)
             {
-                flag = true;
+                agree = true;
             }
             else
             {
@@ -62,10 +62,10 @@ namespace SPConfig.GV14.ChangePassword
                 else
                     MessageBox.Show(Translator.GetTranslation("msgPasswordsMustConsist", Globals.mainWindow.currentLanguage, Globals.mainWindow.dt));
 
-                flag = false;
+                agree = false;
             }
 
-            return flag;
+            return agree;
         }
 
         public void Translate()

@@ -129,7 +129,7 @@ namespace SPConfig.GV14.GV14UserControls
                 Functions.writeToRegistry(selectFile.FileName, "OpenPath");
                 // Export shares the "OpenPath" registry key with import, so both dialogs start in
                 // the same folder.
-                ExportPhones import = new ExportPhones(dialListData.PhonesList, selectFile.FileName);
+                ExportPhones export = new ExportPhones(dialListData.PhonesList, selectFile.FileName);
             }
         }
 
