@@ -155,7 +155,7 @@ namespace SPConfig.GV14.GV14Functions
             List<string> data = new List<string>();
             byte[] tempBytes = bytes.ToArray();
 
-            int returnValue = 0;
+            int languageIndex = 0;
 
             for (int i = 0; i < countOfRows; i++)
             {
@@ -163,14 +163,14 @@ namespace SPConfig.GV14.GV14Functions
                 Array.Copy(tempBytes, i * 65, bytesRow, 0, 65);
                 data.Add(System.Text.Encoding.ASCII.GetString(bytesRow));
             }
-            returnValue = Convert.ToInt32(ParsedData.GetDataRow(data, "0006"));
+            languageIndex = Convert.ToInt32(ParsedData.GetDataRow(data, "0006"));
 
             List<string> languages = GetLanguages(data);
             // Kept so phone rows, which carry no language of their own, decode with the code page
             // from the last settings read.
-            lastReadedCharset = charsetArray[languages[returnValue]];
+            lastReadedCharset = charsetArray[languages[languageIndex]];
 
-            return charsetArray[languages[returnValue]];
+            return charsetArray[languages[languageIndex]];
         }
 
         int lastReadedCharset;
