@@ -54,8 +54,8 @@ namespace SPConfig.E10.E10Functions
 
             if (!Globals.waitComplete)
             {
-                Thread newThreadTest = new Thread(this.Sleep);
-                newThreadTest.Start();
+                Thread lockoutThread = new Thread(this.Sleep);
+                lockoutThread.Start();
             }
         }
 
@@ -114,8 +114,8 @@ namespace SPConfig.E10.E10Functions
                 // it.
                 Globals.waitComplete = false;
                 Globals.countForPasswordTimeout++;
-                Thread newThreadTest = new Thread(this.Sleep);
-                newThreadTest.Start();
+                Thread lockoutThread = new Thread(this.Sleep);
+                lockoutThread.Start();
             }
         }
 
@@ -173,8 +173,8 @@ namespace SPConfig.E10.E10Functions
                 Globals.countForPasswordTimeout++;
                 // Each wrong try starts a new lockout thread, and these threads can overlap. The
                 // first thread to finish enables the window again.
-                Thread newThreadTest = new Thread(this.Sleep);
-                newThreadTest.Start();
+                Thread lockoutThread = new Thread(this.Sleep);
+                lockoutThread.Start();
             }
         }
 
@@ -191,10 +191,10 @@ namespace SPConfig.E10.E10Functions
             // The lockout grows by 3 s for each wrong try and is capped at 12 s. For example, 1
             // try gives 3 s and 5 tries give 12 s. The count is read after the window has been
             // disabled.
-            int sleepTimeS = Globals.countForPasswordTimeout * 3000;
-            if (sleepTimeS > 12000)
-                sleepTimeS = 12000;
-            Thread.Sleep(sleepTimeS);
+            int sleepTimeMs = Globals.countForPasswordTimeout * 3000;
+            if (sleepTimeMs > 12000)
+                sleepTimeMs = 12000;
+            Thread.Sleep(sleepTimeMs);
 
             inputPasswordClass.Dispatcher.Invoke((System.Windows.Forms.MethodInvoker)delegate()
             {
