@@ -114,14 +114,14 @@ namespace SPConfig.E10.E10Data
             // 2-Eventsum
             // 1-Ethernal
             // 0-ARCsettings
-            BitArray bitArray1 = new BitArray(new byte[] { data[1028] });
+            BitArray flagBits = new BitArray(new byte[] { data[1028] });
             // Bit 0 is the account-name flag, so the bit list in the comment above is shifted by
             // one against the code. Bits 4 to 7 of the old byte are kept.
-            bitArray1[0] = AccountNameAllow;
-            bitArray1[1] = ArcSettingsAllow;
-            bitArray1[2] = EthernalAllow;
-            bitArray1[3] = EventSummuryAllow;
-            bitArray1.CopyTo(data, 1028);
+            flagBits[0] = AccountNameAllow;
+            flagBits[1] = ArcSettingsAllow;
+            flagBits[2] = EthernalAllow;
+            flagBits[3] = EventSummuryAllow;
+            flagBits.CopyTo(data, 1028);
 
             //OutType
             data[80] = (byte)OutType;
@@ -292,11 +292,11 @@ namespace SPConfig.E10.E10Data
             AdminCode = Functions.GetStringFromBytes(data, PartCounter + 12, 7, 1251);
             UserCode = Functions.GetStringFromBytes(data, PartCounter + 19, 7, 1251);
 
-            BitArray bitArray1 = new BitArray(new byte[] { data[PartCounter + 4] });
-            AccountNameAllow = bitArray1[0];
-            ArcSettingsAllow = bitArray1[1];
-            EthernalAllow = bitArray1[2];
-            EventSummuryAllow = bitArray1[3];
+            BitArray flagBits = new BitArray(new byte[] { data[PartCounter + 4] });
+            AccountNameAllow = flagBits[0];
+            ArcSettingsAllow = flagBits[1];
+            EthernalAllow = flagBits[2];
+            EventSummuryAllow = flagBits[3];
 
             //OutType
             OutType = data[80];
