@@ -227,10 +227,10 @@ namespace SPConfig.SP231.SP231UserControls
 				txbGPRSPing.CaretIndex = txbGPRSPing.Text.Length;
 			}
 
-			int a;
+			int seconds;
 			// The GPRS ping is kept between 30 and 40950 s: the upper limit is kept while typing,
 			// the lower one when focus leaves, so that 100 can be typed digit by digit.
-			if (Int32.TryParse(txbGPRSPing.Text, out a) && a > 40950)
+			if (Int32.TryParse(txbGPRSPing.Text, out seconds) && seconds > 40950)
 			{
 				txbGPRSPing.Text = "40950";
 				return;
@@ -238,8 +238,8 @@ namespace SPConfig.SP231.SP231UserControls
 		}
 		private void txbGPRSPing_PreviewLostKeyboardFocus(object sender, KeyboardFocusChangedEventArgs e)
 		{
-			int a;
-			if (Int32.TryParse(txbGPRSPing.Text, out a) && a < 30)
+			int seconds;
+			if (Int32.TryParse(txbGPRSPing.Text, out seconds) && seconds < 30)
 			{
 				txbGPRSPing.Text = "30";
 			}
@@ -259,8 +259,8 @@ namespace SPConfig.SP231.SP231UserControls
 			}
 			// The empty box is set to "0" first. Only an upper limit of 2000 s is applied here, to
 			// text that reads as a number.
-			int a;
-			if (Int32.TryParse(txbSMSPing.Text, out a) && a > 2000)
+			int seconds;
+			if (Int32.TryParse(txbSMSPing.Text, out seconds) && seconds > 2000)
 			{
 				txbSMSPing.Text = "2000";
 			}
@@ -290,8 +290,8 @@ namespace SPConfig.SP231.SP231UserControls
 			}
 			// Backup reporting attempts are capped at 255, for text that reads as a number. An empty
 			// box becomes "0" first.
-			int a;
-			if (Int32.TryParse(txbBackupReporting.Text, out a) && a > 255)
+			int attempts;
+			if (Int32.TryParse(txbBackupReporting.Text, out attempts) && attempts > 255)
 			{
 				txbBackupReporting.Text = "255";
 			}
