@@ -1508,7 +1508,7 @@ namespace SPConfig.Gv17.Data
     {
       if (this.PropertyChanged == null)
         return;
-      this.PropertyChanged((object) this, new PropertyChangedEventArgs(name));
+      this.PropertyChanged(this, new PropertyChangedEventArgs(name));
     }
 
     public class Schedule : INotifyPropertyChanged
@@ -1523,7 +1523,7 @@ namespace SPConfig.Gv17.Data
       {
         if (this.PropertyChanged == null)
           return;
-        this.PropertyChanged((object) this, new PropertyChangedEventArgs(name));
+        this.PropertyChanged(this, new PropertyChangedEventArgs(name));
       }
     }
 
@@ -2307,7 +2307,7 @@ namespace SPConfig.Gv17.Data
       {
         if (this.PropertyChanged == null)
           return;
-        this.PropertyChanged((object) this, new PropertyChangedEventArgs(name));
+        this.PropertyChanged(this, new PropertyChangedEventArgs(name));
       }
     }
   }
