@@ -75,17 +75,17 @@ namespace SPConfig.Gv17.Data
     /// </summary>
     public void SetData(byte[] data)
     {
-      bool flag1 = false;
+      bool fwEqOrMore107 = false;
       if (Globals.mainWindow.gv17.CheckIfFwOrBlVersionIsBigerOrEqualThan(Globals.mainWindow.gv17.CurrentFw, 1, 7))
-        flag1 = true;
-      bool flag2 = false;
+        fwEqOrMore107 = true;
+      bool fwEqOrMore210 = false;
       if (Globals.mainWindow.gv17.CheckIfFwOrBlVersionIsBigerOrEqualThan(Globals.mainWindow.gv17.CurrentFw, 2, 10))
-        flag2 = true;
-      bool flag3 = false;
+        fwEqOrMore210 = true;
+      bool outLoraSupported = false;
       if (Globals.mainWindow.gv17.CheckIfFwOrBlVersionIsBigerOrEqualThan(Globals.mainWindow.gv17.CurrentFw, 2, 13))
-        flag3 = true;
+        outLoraSupported = true;
       if (Globals.mainWindow.gv17.IsWp17AndFw(1, 20) || Globals.mainWindow.gv17.IsAP114AndFw(1, 20) || Globals.mainWindow.gv17.IsPt114AndFw(1, 20))
-        flag3 = true;
+        outLoraSupported = true;
       if (data[35] == (byte) 1)
         this.DoNotChangeTopEn = true;
       else
@@ -93,7 +93,7 @@ namespace SPConfig.Gv17.Data
       int num1 = 1344;
       for (int index1 = 0; index1 < this.usersTopList.Count; ++index1)
       {
-        bool flag4 = false;
+        bool unused = false;
         BitArray bitArray = new BitArray(new byte[1]
         {
           data[num1]
@@ -102,8 +102,8 @@ namespace SPConfig.Gv17.Data
         this.UsersTopList[index1].EndEn = bitArray[2];
         this.UsersTopList[index1].CounterEn = bitArray[3];
         // Bit 7 set forces Enable off in the editor, whatever bit 0 holds.
-        flag4 = bitArray[7];
-        if (!flag4)
+        unused = bitArray[7];
+        if (!unused)
           this.UsersTopList[index1].Enable = bitArray[0];
         else
           this.UsersTopList[index1].Enable = false;
@@ -142,13 +142,13 @@ namespace SPConfig.Gv17.Data
         this.UsersTopList[index1].Name = Functions.GetStringFromBytesChangedCharset(data, num1 + 20, 28, Globals.CodePage);
         // On firmware 1.7 and later, the 28-byte field is shown as Name107 and Name is cleared.
         // GetData reverses this order, so the round trip keeps Name107.
-        if (flag1)
+        if (fwEqOrMore107)
         {
           this.UsersTopList[index1].Name107 = this.UsersTopList[index1].Name;
           this.UsersTopList[index1].Name = "";
         }
         // Top-user dial bits are in byte 16, not 18. Ids 3-5 map to bits 0-2.
-        if (flag2)
+        if (fwEqOrMore210)
         {
           BitArray bitArray2 = new BitArray(new byte[1]
           {
@@ -166,7 +166,7 @@ namespace SPConfig.Gv17.Data
         }
         num1 += 48;
       }
-      if (flag2)
+      if (fwEqOrMore210)
         Globals.mainWindow.gv17.menuGv17.UsersUsers.ReTextDialTop();
       Globals.mainWindow.gv17.menuGv17.UsersUsers.RefreshColumnVisibilityUsers();
     }
@@ -177,17 +177,17 @@ namespace SPConfig.Gv17.Data
     /// </summary>
     public byte[] GetData(byte[] data)
     {
-      bool flag1 = false;
+      bool fwEqOrMore107 = false;
       if (Globals.mainWindow.gv17.CheckIfFwOrBlVersionIsBigerOrEqualThan(Globals.mainWindow.gv17.CurrentFw, 1, 7))
-        flag1 = true;
-      bool flag2 = false;
+        fwEqOrMore107 = true;
+      bool fwEqOrMore210 = false;
       if (Globals.mainWindow.gv17.CheckIfFwOrBlVersionIsBigerOrEqualThan(Globals.mainWindow.gv17.CurrentFw, 2, 10))
-        flag2 = true;
-      bool flag3 = false;
+        fwEqOrMore210 = true;
+      bool outLoraSupported = false;
       if (Globals.mainWindow.gv17.CheckIfFwOrBlVersionIsBigerOrEqualThan(Globals.mainWindow.gv17.CurrentFw, 2, 13))
-        flag3 = true;
+        outLoraSupported = true;
       if (Globals.mainWindow.gv17.IsWp17AndFw(1, 20) || Globals.mainWindow.gv17.IsAP114AndFw(1, 20) || Globals.mainWindow.gv17.IsPt114AndFw(1, 20))
-        flag3 = true;
+        outLoraSupported = true;
       data[35] = this.DoNotChangeTopEn ? (byte) 1 : (byte) 0;
       int num1 = 1344;
       for (int index1 = 0; index1 < this.usersTopList.Count; ++index1)
@@ -223,7 +223,7 @@ namespace SPConfig.Gv17.Data
         bitArray2[3] = this.UsersTopList[index1].Out1;
         bitArray2[4] = this.UsersTopList[index1].Out2;
         bitArray2.CopyTo((Array) data, num1 + 6);
-        if (flag3)
+        if (outLoraSupported)
         {
           BitArray bitArray3 = new BitArray(new byte[1]
           {
@@ -264,9 +264,9 @@ namespace SPConfig.Gv17.Data
         // The main name is written first. On firmware 1.7 and later Name107 then overwrites the
         // same 28 bytes, so only one of the two names is kept.
         Array.Copy((Array) Functions.getBytesFromStringChangedCharset(this.UsersTopList[index1].Name.Replace(',', '.').Replace('|', '.'), 28, Globals.CodePage), 0, (Array) data, num1 + 20, 28);
-        if (flag1)
+        if (fwEqOrMore107)
           Array.Copy((Array) Functions.getBytesFromStringChangedCharset(this.UsersTopList[index1].Name107.Replace(',', '.').Replace('|', '.'), 28, Globals.CodePage), 0, (Array) data, num1 + 20, 28);
-        if (flag2)
+        if (fwEqOrMore210)
         {
           BitArray bitArray4 = new BitArray(new byte[1]
           {
@@ -351,53 +351,53 @@ namespace SPConfig.Gv17.Data
     /// </summary>
     public void SetDataUserlist(byte[] data, byte[] dataOfConfiguration)
     {
-      bool flag1 = false;
+      bool fwEqOrMore200 = false;
       if (Globals.mainWindow.gv17.CheckIfFwOrBlVersionIsBigerOrEqualThan(Globals.mainWindow.gv17.CurrentFw, 2, 0))
-        flag1 = true;
-      bool flag2 = false;
+        fwEqOrMore200 = true;
+      bool fwEqOrMore208 = false;
       if (Globals.mainWindow.gv17.CheckIfFwOrBlVersionIsBigerOrEqualThan(Globals.mainWindow.gv17.CurrentFw, 2, 8))
-        flag2 = true;
+        fwEqOrMore208 = true;
       if (Globals.mainWindow.gv17.moduleType == Gv17Type.Cwi && Globals.mainWindow.gv17.CheckIfFwOrBlVersionIsBigerOrEqualThan(Globals.mainWindow.gv17.CurrentFw, 1, 17))
-        flag2 = true;
-      bool flag3 = false;
+        fwEqOrMore208 = true;
+      bool fwEqOrMore210 = false;
       if (Globals.mainWindow.gv17.CheckIfFwOrBlVersionIsBigerOrEqualThan(Globals.mainWindow.gv17.CurrentFw, 2, 10))
-        flag3 = true;
+        fwEqOrMore210 = true;
       // The list is rebuilt before admins and records are filled in, so every slot starts from
       // defaults. The admin fill must come after the rebuild, because RemakeUserList clears the
       // list.
-      this.RemakeUserList(flag1, flag2);
+      this.RemakeUserList(fwEqOrMore200, fwEqOrMore208);
       int selectedIndex = Globals.mainWindow.gv17.menuGv17.SystemOptions.cmbSmsChar.SelectedIndex;
       // The SMS charset combo decides the code page for every string in the admins and the
       // records, so it is refreshed before any decoding.
       Globals.CodePage = Globals.mainWindow.gv17.GetCodecFromDataByte(selectedIndex);
-      if (flag1 && dataOfConfiguration != null)
+      if (fwEqOrMore200 && dataOfConfiguration != null)
         this.SetDataForAdmins(dataOfConfiguration);
       int num1 = 0;
       while (num1 + 128 <= data.Length)
       {
         int index1 = num1;
-        bool flag4 = false;
+        bool unused = false;
         BitArray bitArray = new BitArray(new byte[1]
         {
           data[index1]
         });
-        flag4 = bitArray[7];
+        unused = bitArray[7];
         // Byte 1 is the name length. It is capped at 56 only when the Name107 area follows at
         // offset 104, keeping the name read within its region.
         int num2 = (int) data[index1 + 1];
         if (num2 > 56 && this.fwMorOrEqual107)
           num2 = 56;
-        if (!flag4)
+        if (!unused)
         {
           // Same 1-based slot scheme as the remote parser: out-of-range numbers are skipped, and
           // +7 moves past the admin rows.
           int index2 = (int) BitConverter.ToUInt16(data, index1 + 16) - 1;
-          if (index2 < 0 || !flag1 && index2 >= this.UsersList.Count || flag1 && index2 + 7 >= this.UsersList.Count)
+          if (index2 < 0 || !fwEqOrMore200 && index2 >= this.UsersList.Count || fwEqOrMore200 && index2 + 7 >= this.UsersList.Count)
           {
             num1 += 128;
             continue;
           }
-          if (flag1)
+          if (fwEqOrMore200)
             index2 += 7;
           this.UsersList[index2].Enable = bitArray[0];
           this.UsersList[index2].StartEn = bitArray[1];
@@ -448,7 +448,7 @@ namespace SPConfig.Gv17.Data
             this.UsersList[index2].Name107 = Functions.GetStringFromBytesChangedCharset(data, index1 + 104, 23, Globals.CodePage);
           // The dial bits for firmware 2.10 and later live in byte 18. Bits 0-2 map to dial
           // entries with Id 3, 4 and 5. Entries missing from DialList are skipped when reading.
-          if (flag3)
+          if (fwEqOrMore210)
           {
             BitArray bitArray2 = new BitArray(new byte[1]
             {
@@ -469,7 +469,7 @@ namespace SPConfig.Gv17.Data
       }
       Globals.mainWindow.gv17.menuGv17.UsersUsers.dtgUsers.ItemsSource = (IEnumerable) null;
       Globals.mainWindow.gv17.menuGv17.UsersUsers.dtgUsers.ItemsSource = (IEnumerable) this.UsersList;
-      if (!flag3)
+      if (!fwEqOrMore210)
         return;
       Globals.mainWindow.gv17.menuGv17.UsersUsers.ReTextDial();
     }
@@ -480,17 +480,17 @@ namespace SPConfig.Gv17.Data
     /// </summary>
     public byte[] GetDataUserlist()
     {
-      bool flag1 = false;
+      bool fwEqOrMore200 = false;
       if (Globals.mainWindow.gv17.CheckIfFwOrBlVersionIsBigerOrEqualThan(Globals.mainWindow.gv17.CurrentFw, 2, 0))
-        flag1 = true;
-      bool flag2 = false;
+        fwEqOrMore200 = true;
+      bool fwEqOrMore210 = false;
       if (Globals.mainWindow.gv17.CheckIfFwOrBlVersionIsBigerOrEqualThan(Globals.mainWindow.gv17.CurrentFw, 2, 10))
-        flag2 = true;
-      bool flag3 = false;
+        fwEqOrMore210 = true;
+      bool outLoraSupported = false;
       if (Globals.mainWindow.gv17.CheckIfFwOrBlVersionIsBigerOrEqualThan(Globals.mainWindow.gv17.CurrentFw, 2, 13))
-        flag3 = true;
+        outLoraSupported = true;
       if (Globals.mainWindow.gv17.IsWp17AndFw(1, 20) || Globals.mainWindow.gv17.IsAP114AndFw(1, 20) || Globals.mainWindow.gv17.IsPt114AndFw(1, 20))
-        flag3 = true;
+        outLoraSupported = true;
       byte[] numArray = new byte[0];
       int selectedIndex = Globals.mainWindow.gv17.menuGv17.SystemOptions.cmbSmsChar.SelectedIndex;
       Globals.CodePage = Globals.mainWindow.gv17.GetCodecFromDataByte(selectedIndex);
@@ -536,7 +536,7 @@ namespace SPConfig.Gv17.Data
           bitArray2[3] = this.UsersList[index1].Out1;
           bitArray2[4] = this.UsersList[index1].Out2;
           bitArray2.CopyTo((Array) numArray1, index2 + 6);
-          if (flag3)
+          if (outLoraSupported)
           {
             BitArray bitArray3 = new BitArray(new byte[1]
             {
@@ -585,7 +585,7 @@ namespace SPConfig.Gv17.Data
           // Slot numbers are written 1-based. With admin slots (firmware 2.0+), the 7 admin rows
           // are subtracted, matching the +7 applied when reading.
           short num2 = (short) (this.UsersList[index1].Id + 1);
-          if (flag1)
+          if (fwEqOrMore200)
             num2 -= (short) 7;
           Array.Copy((Array) BitConverter.GetBytes(num2), 0, (Array) numArray1, index2 + 16, 2);
           // Truncation changes the stored Name, so the UI shows the shortened name after a save.
@@ -605,7 +605,7 @@ namespace SPConfig.Gv17.Data
             Array.Copy((Array) Functions.getBytesFromStringChangedCharset(this.UsersList[index1].Name107.Replace(',', '.').Replace('|', '.'), 23, Globals.CodePage), 0, (Array) numArray1, index2 + 104, 23);
           // The dial bits in byte 18 are written from firmware 2.10 on. Ids 3, 4 and 5 map to bits
           // 0-2, and a missing entry writes 0.
-          if (flag2)
+          if (fwEqOrMore210)
           {
             BitArray bitArray4 = new BitArray(new byte[1]
             {
@@ -645,11 +645,11 @@ namespace SPConfig.Gv17.Data
     /// </summary>
     public byte[] GetDataUserlistOld()
     {
-      bool flag = false;
+      bool outLoraSupported = false;
       if (Globals.mainWindow.gv17.CheckIfFwOrBlVersionIsBigerOrEqualThan(Globals.mainWindow.gv17.CurrentFw, 2, 13))
-        flag = true;
+        outLoraSupported = true;
       if (Globals.mainWindow.gv17.IsWp17AndFw(1, 20) || Globals.mainWindow.gv17.IsAP114AndFw(1, 20) || Globals.mainWindow.gv17.IsPt114AndFw(1, 20))
-        flag = true;
+        outLoraSupported = true;
       byte[] numArray = new byte[0];
       int selectedIndex = Globals.mainWindow.gv17.menuGv17.SystemOptions.cmbSmsChar.SelectedIndex;
       Globals.CodePage = Globals.mainWindow.gv17.GetCodecFromDataByte(selectedIndex);
@@ -689,7 +689,7 @@ namespace SPConfig.Gv17.Data
           bitArray2[3] = this.UsersList[index1].Out1;
           bitArray2[4] = this.UsersList[index1].Out2;
           bitArray2.CopyTo((Array) numArray1, index2 + 6);
-          if (flag)
+          if (outLoraSupported)
           {
             BitArray bitArray3 = new BitArray(new byte[1]
             {
@@ -755,12 +755,12 @@ namespace SPConfig.Gv17.Data
     /// </summary>
     public byte[] GetDataUserlistNew()
     {
-      bool flag1 = true;
-      bool flag2 = false;
+      bool withAdmins = true;
+      bool outLoraSupported = false;
       if (Globals.mainWindow.gv17.CheckIfFwOrBlVersionIsBigerOrEqualThan(Globals.mainWindow.gv17.CurrentFw, 2, 13))
-        flag2 = true;
+        outLoraSupported = true;
       if (Globals.mainWindow.gv17.IsWp17AndFw(1, 20) || Globals.mainWindow.gv17.IsAP114AndFw(1, 20) || Globals.mainWindow.gv17.IsPt114AndFw(1, 20))
-        flag2 = true;
+        outLoraSupported = true;
       byte[] numArray = new byte[0];
       int selectedIndex = Globals.mainWindow.gv17.menuGv17.SystemOptions.cmbSmsChar.SelectedIndex;
       Globals.CodePage = Globals.mainWindow.gv17.GetCodecFromDataByte(selectedIndex);
@@ -800,7 +800,7 @@ namespace SPConfig.Gv17.Data
           bitArray2[3] = this.UsersList[index1].Out1;
           bitArray2[4] = this.UsersList[index1].Out2;
           bitArray2.CopyTo((Array) numArray1, index2 + 6);
-          if (flag2)
+          if (outLoraSupported)
           {
             BitArray bitArray3 = new BitArray(new byte[1]
             {
@@ -839,7 +839,7 @@ namespace SPConfig.Gv17.Data
           int secoundsFromData2 = this.GetSecoundsFromData(dateTime2);
           Array.Copy((Array) BitConverter.GetBytes(secoundsFromData2), 0, (Array) numArray1, index2 + 12, 4);
           short num2 = (short) (this.UsersList[index1].Id + 1);
-          if (flag1)
+          if (withAdmins)
             num2 -= (short) 7;
           Array.Copy((Array) BitConverter.GetBytes(num2), 0, (Array) numArray1, index2 + 16, 2);
           if (this.UsersList[index1].Name.Length > 56 && this.fwMorOrEqual107)
@@ -871,21 +871,21 @@ namespace SPConfig.Gv17.Data
     /// </summary>
     public void SetDataUserlistRemote(byte[] data, byte[] dataOfConfiguration)
     {
-      bool flag1 = false;
+      bool fwEqOrMore200 = false;
       if (Globals.mainWindow.gv17.CheckIfFwOrBlVersionIsBigerOrEqualThan(Globals.mainWindow.gv17.CurrentFw, 2, 0))
-        flag1 = true;
-      bool flag2 = false;
+        fwEqOrMore200 = true;
+      bool fwEqOrMore208 = false;
       if (Globals.mainWindow.gv17.CheckIfFwOrBlVersionIsBigerOrEqualThan(Globals.mainWindow.gv17.CurrentFw, 2, 8))
-        flag2 = true;
+        fwEqOrMore208 = true;
       if (Globals.mainWindow.gv17.moduleType == Gv17Type.Cwi && Globals.mainWindow.gv17.CheckIfFwOrBlVersionIsBigerOrEqualThan(Globals.mainWindow.gv17.CurrentFw, 1, 17))
-        flag2 = true;
-      bool flag3 = false;
+        fwEqOrMore208 = true;
+      bool fwEqOrMore210 = false;
       if (Globals.mainWindow.gv17.CheckIfFwOrBlVersionIsBigerOrEqualThan(Globals.mainWindow.gv17.CurrentFw, 2, 10))
-        flag3 = true;
-      this.RemakeUserList(flag1, flag2);
+        fwEqOrMore210 = true;
+      this.RemakeUserList(fwEqOrMore200, fwEqOrMore208);
       int selectedIndex = Globals.mainWindow.gv17.menuGv17.SystemOptions.cmbSmsChar.SelectedIndex;
       Globals.CodePage = Globals.mainWindow.gv17.GetCodecFromDataByte(selectedIndex);
-      if (flag1 && dataOfConfiguration != null)
+      if (fwEqOrMore200 && dataOfConfiguration != null)
         this.SetDataForAdmins(dataOfConfiguration);
       int num1 = 0;
       // The outer loop needs only the fixed 48-byte header to be present. The full record length
@@ -893,12 +893,12 @@ namespace SPConfig.Gv17.Data
       while (num1 + 48 <= data.Length)
       {
         int index1 = num1;
-        bool flag4 = false;
+        bool unused = false;
         BitArray bitArray = new BitArray(new byte[1]
         {
           data[index1]
         });
-        flag4 = bitArray[7];
+        unused = bitArray[7];
         int index2 = (int) data[index1 + 1];
         int num2 = 0;
         if (this.fwMorOrEqual107)
@@ -914,19 +914,19 @@ namespace SPConfig.Gv17.Data
           index2 = 56;
         // Bit 7 of the flags byte marks an unused record. Its fields are ignored, but the offset
         // still advances past it.
-        if (!flag4)
+        if (!unused)
         {
           // Bytes 16-17 hold a 1-based slot number. When admin slots exist, stored numbers count
           // only regular users, so 7 is added to reach past the admin rows at the front of
           // UsersList.
           int index3 = (int) BitConverter.ToUInt16(data, index1 + 16) - 1;
           // A slot number of 0 or one beyond the list skips the record instead of throwing.
-          if (index3 < 0 || !flag1 && index3 >= this.UsersList.Count || flag1 && index3 + 7 >= this.UsersList.Count)
+          if (index3 < 0 || !fwEqOrMore200 && index3 >= this.UsersList.Count || fwEqOrMore200 && index3 + 7 >= this.UsersList.Count)
           {
             num1 += recordLength;
             continue;
           }
-          if (flag1)
+          if (fwEqOrMore200)
             index3 += 7;
           this.UsersList[index3].Enable = bitArray[0];
           this.UsersList[index3].StartEn = bitArray[1];
@@ -977,7 +977,7 @@ namespace SPConfig.Gv17.Data
             this.UsersList[index3].Code = Functions.GetStringFromBytesChangedCharset(data, index1 + 40, 4, Globals.CodePage);
           if (this.fwMorOrEqual107)
             this.UsersList[index3].Name107 = Functions.GetStringFromBytesChangedCharset(data, index1 + 48, 23, Globals.CodePage);
-          if (flag3)
+          if (fwEqOrMore210)
           {
             BitArray bitArray2 = new BitArray(new byte[1]
             {
@@ -1000,7 +1000,7 @@ namespace SPConfig.Gv17.Data
       // again. Without the null step the grid would not rebind.
       Globals.mainWindow.gv17.menuGv17.UsersUsers.dtgUsers.ItemsSource = (IEnumerable) null;
       Globals.mainWindow.gv17.menuGv17.UsersUsers.dtgUsers.ItemsSource = (IEnumerable) this.UsersList;
-      if (!flag3)
+      if (!fwEqOrMore210)
         return;
       Globals.mainWindow.gv17.menuGv17.UsersUsers.ReTextDial();
     }
@@ -1027,17 +1027,17 @@ namespace SPConfig.Gv17.Data
       int num3 = 0;
       if (this.fwMorOrEqual107)
         num3 = 24;
-      bool flag1 = false;
+      bool fwEqOrMore200 = false;
       if (Globals.mainWindow.gv17.CheckIfFwOrBlVersionIsBigerOrEqualThan(Globals.mainWindow.gv17.CurrentFw, 2, 0))
-        flag1 = true;
-      bool flag2 = false;
+        fwEqOrMore200 = true;
+      bool fwEqOrMore210 = false;
       if (Globals.mainWindow.gv17.CheckIfFwOrBlVersionIsBigerOrEqualThan(Globals.mainWindow.gv17.CurrentFw, 2, 10))
-        flag2 = true;
-      bool flag3 = false;
+        fwEqOrMore210 = true;
+      bool outLoraSupported = false;
       if (Globals.mainWindow.gv17.CheckIfFwOrBlVersionIsBigerOrEqualThan(Globals.mainWindow.gv17.CurrentFw, 2, 13))
-        flag3 = true;
+        outLoraSupported = true;
       if (Globals.mainWindow.gv17.IsWp17AndFw(1, 20) || Globals.mainWindow.gv17.IsAP114AndFw(1, 20) || Globals.mainWindow.gv17.IsPt114AndFw(1, 20))
-        flag3 = true;
+        outLoraSupported = true;
       for (int index1 = 0; index1 < this.UsersList.Count; ++index1)
       {
         if (this.UsersList[index1].Tel.Length > 1 || this.UsersList[index1].Name.Length > 0 || this.UsersList[index1].Code.Length > 0 || (num2 == 0 && index1 == 0))
@@ -1073,7 +1073,7 @@ namespace SPConfig.Gv17.Data
           bitArray2[3] = this.UsersList[index1].Out1;
           bitArray2[4] = this.UsersList[index1].Out2;
           bitArray2.CopyTo((Array) numArray2, index2 + 6);
-          if (flag3)
+          if (outLoraSupported)
           {
             BitArray bitArray3 = new BitArray(new byte[1]
             {
@@ -1112,7 +1112,7 @@ namespace SPConfig.Gv17.Data
           int secoundsFromData2 = this.GetSecoundsFromData(dateTime2);
           Array.Copy((Array) BitConverter.GetBytes(secoundsFromData2), 0, (Array) numArray2, index2 + 12, 4);
           short num4 = (short) (this.UsersList[index1].Id + 1);
-          if (flag1)
+          if (fwEqOrMore200)
             num4 -= (short) 7;
           Array.Copy((Array) BitConverter.GetBytes(num4), 0, (Array) numArray2, index2 + 16, 2);
           // Byte 1 stores the name length that the reader uses to find the next record. It holds
@@ -1130,7 +1130,7 @@ namespace SPConfig.Gv17.Data
           // Name107 uses 23 of the 24 gap bytes at offset 48.
           if (this.fwMorOrEqual107)
             Array.Copy((Array) Functions.getBytesFromStringChangedCharset(this.UsersList[index1].Name107.Replace(',', '.').Replace('|', '.'), 23, Globals.CodePage), 0, (Array) numArray2, index2 + 48, 23);
-          if (flag2)
+          if (fwEqOrMore210)
           {
             BitArray bitArray4 = new BitArray(new byte[1]
             {
@@ -1185,9 +1185,9 @@ namespace SPConfig.Gv17.Data
     {
       if (Globals.mainWindow.gv17.moduleType == Gv17Type.Cwi)
         return;
-      bool flag = false;
+      bool fwEqOrMore210 = false;
       if (Globals.mainWindow.gv17.CheckIfFwOrBlVersionIsBigerOrEqualThan(Globals.mainWindow.gv17.CurrentFw, 2, 10))
-        flag = true;
+        fwEqOrMore210 = true;
       // Admin settings start at 744 with an 80-byte stride. Admin names are stored separately from
       // 4648 with a 56-byte stride, 55 bytes used. For example, admin 3 uses settings at 984 and
       // its name at 4816.
@@ -1237,7 +1237,7 @@ namespace SPConfig.Gv17.Data
         this.UsersList[index3].Greet = bitArray4[1];
         this.UsersList[index3].Code = Functions.GetStringFromBytesChangedCharset(data, index1 + 8, 4, Globals.CodePage);
         this.UsersList[index3].Name = Functions.GetStringFromBytesChangedCharset(data, index2, 55, Globals.CodePage);
-        if (flag)
+        if (fwEqOrMore210)
         {
           BitArray bitArray5 = new BitArray(new byte[1]
           {
@@ -1259,7 +1259,7 @@ namespace SPConfig.Gv17.Data
         index1 += 80;
         index2 += 56;
       }
-      if (!flag)
+      if (!fwEqOrMore210)
         return;
       Globals.mainWindow.gv17.menuGv17.UsersUsers.ReTextDial();
     }
@@ -1273,14 +1273,14 @@ namespace SPConfig.Gv17.Data
     {
       if (Globals.mainWindow.gv17.moduleType == Gv17Type.Cwi)
         return data;
-      bool flag1 = false;
+      bool fwEqOrMore210 = false;
       if (Globals.mainWindow.gv17.CheckIfFwOrBlVersionIsBigerOrEqualThan(Globals.mainWindow.gv17.CurrentFw, 2, 10))
-        flag1 = true;
-      bool flag2 = false;
+        fwEqOrMore210 = true;
+      bool outLoraSupported = false;
       if (Globals.mainWindow.gv17.CheckIfFwOrBlVersionIsBigerOrEqualThan(Globals.mainWindow.gv17.CurrentFw, 2, 13))
-        flag2 = true;
+        outLoraSupported = true;
       if (Globals.mainWindow.gv17.IsWp17AndFw(1, 20) || Globals.mainWindow.gv17.IsAP114AndFw(1, 20) || Globals.mainWindow.gv17.IsPt114AndFw(1, 20))
-        flag2 = true;
+        outLoraSupported = true;
       int index1 = 744;
       int index2 = 4648;
       for (int index3 = 0; index3 < 7; ++index3)
@@ -1299,7 +1299,7 @@ namespace SPConfig.Gv17.Data
         bitArray1.CopyTo((Array) data, index1 + 4);
         // The LoRa output byte is written only on firmware 2.13 or later, or on the listed module
         // types at 1.20. Otherwise the stored byte stays as it is.
-        if (flag2)
+        if (outLoraSupported)
         {
           BitArray bitArray2 = new BitArray(new byte[1]
           {
@@ -1334,7 +1334,7 @@ namespace SPConfig.Gv17.Data
         bitArray4[0] = this.UsersList[index3].Fwd;
         bitArray4[1] = this.UsersList[index3].Greet;
         bitArray4.CopyTo((Array) data, index1 + 3);
-        if (flag1)
+        if (fwEqOrMore210)
         {
           BitArray bitArray2 = new BitArray(new byte[1]
           {
@@ -1373,15 +1373,15 @@ namespace SPConfig.Gv17.Data
     /// </summary>
     public void ClearAllUserList()
     {
-      bool flag1 = false;
+      bool fwEqOrMore200 = false;
       if (Globals.mainWindow.gv17.CheckIfFwOrBlVersionIsBigerOrEqualThan(Globals.mainWindow.gv17.CurrentFw, 2, 0) && Globals.mainWindow.gv17.moduleType != Gv17Type.Cwi)
-        flag1 = true;
-      bool flag2 = false;
+        fwEqOrMore200 = true;
+      bool fwEqOrMore208 = false;
       if (Globals.mainWindow.gv17.CheckIfFwOrBlVersionIsBigerOrEqualThan(Globals.mainWindow.gv17.CurrentFw, 2, 8) && Globals.mainWindow.gv17.moduleType != Gv17Type.Cwi)
-        flag2 = true;
+        fwEqOrMore208 = true;
       if (Globals.mainWindow.gv17.moduleType == Gv17Type.Cwi && Globals.mainWindow.gv17.CheckIfFwOrBlVersionIsBigerOrEqualThan(Globals.mainWindow.gv17.CurrentFw, 1, 17))
-        flag2 = true;
-      this.RemakeUserList(flag1, flag2);
+        fwEqOrMore208 = true;
+      this.RemakeUserList(fwEqOrMore200, fwEqOrMore208);
       // The grid is cleared before rebinding because the same list instance is assigned again.
       Globals.mainWindow.gv17.menuGv17.UsersUsers.dtgUsers.ItemsSource = (IEnumerable) null;
       Globals.mainWindow.gv17.menuGv17.UsersUsers.dtgUsers.ItemsSource = (IEnumerable) this.UsersList;
