@@ -90,13 +90,13 @@ namespace SPConfig.Gv17.Data
         this.DoNotChangeTopEn = true;
       else
         this.DoNotChangeTopEn = false;
-      int num1 = 1344;
+      int offset = 1344;
       for (int index1 = 0; index1 < this.usersTopList.Count; ++index1)
       {
         bool unused = false;
         BitArray bitArray = new BitArray(new byte[1]
         {
-          data[num1]
+          data[offset]
         });
         this.UsersTopList[index1].StartEn = bitArray[1];
         this.UsersTopList[index1].EndEn = bitArray[2];
@@ -107,14 +107,14 @@ namespace SPConfig.Gv17.Data
           this.UsersTopList[index1].Enable = bitArray[0];
         else
           this.UsersTopList[index1].Enable = false;
-        this.UsersTopList[index1].Schedule = (int) BitConverter.ToUInt16(data, num1 + 2);
-        byte num2 = data[num1 + 4];
-        this.UsersTopList[index1].CounterSet = num2 <= (byte) 20 ? num2.ToString() : "20";
-        byte num3 = data[num1 + 5];
-        this.UsersTopList[index1].CounterCurr = num3 <= (byte) 20 ? num3.ToString() : "20";
+        this.UsersTopList[index1].Schedule = (int) BitConverter.ToUInt16(data, offset + 2);
+        byte counterSet = data[offset + 4];
+        this.UsersTopList[index1].CounterSet = counterSet <= (byte) 20 ? counterSet.ToString() : "20";
+        byte counterCurr = data[offset + 5];
+        this.UsersTopList[index1].CounterCurr = counterCurr <= (byte) 20 ? counterCurr.ToString() : "20";
         BitArray bits1 = new BitArray(new byte[1]
         {
-          data[num1 + 6]
+          data[offset + 6]
         });
         this.UsersTopList[index1].Out3 = bits1[0];
         this.UsersTopList[index1].Out4 = bits1[1];
@@ -123,7 +123,7 @@ namespace SPConfig.Gv17.Data
         this.UsersTopList[index1].Out2 = bits1[4];
         BitArray bits2 = new BitArray(new byte[1]
         {
-          data[num1 + 7]
+          data[offset + 7]
         });
         this.UsersTopList[index1].OutLora1 = bits2[0];
         this.UsersTopList[index1].OutLora2 = bits2[1];
@@ -133,13 +133,13 @@ namespace SPConfig.Gv17.Data
         this.UsersTopList[index1].OutLora6 = bits2[5];
         this.UsersTopList[index1].OutLora7 = bits2[6];
         this.UsersTopList[index1].OutLora8 = bits2[7];
-        DateTime dateFormSecounds1 = this.GetDateFormSecounds(BitConverter.ToInt32(data, num1 + 8));
+        DateTime dateFormSecounds1 = this.GetDateFormSecounds(BitConverter.ToInt32(data, offset + 8));
         this.UsersTopList[index1].StartDate = dateFormSecounds1.Date;
         this.UsersTopList[index1].StartTime = dateFormSecounds1.Hour.ToString().PadLeft(2, '0') + ":" + dateFormSecounds1.Minute.ToString().PadLeft(2, '0');
-        DateTime dateFormSecounds2 = this.GetDateFormSecounds(BitConverter.ToInt32(data, num1 + 12));
+        DateTime dateFormSecounds2 = this.GetDateFormSecounds(BitConverter.ToInt32(data, offset + 12));
         this.UsersTopList[index1].EndDate = dateFormSecounds2.Date;
         this.UsersTopList[index1].EndTime = dateFormSecounds2.Hour.ToString().PadLeft(2, '0') + ":" + dateFormSecounds2.Minute.ToString().PadLeft(2, '0');
-        this.UsersTopList[index1].Name = Functions.GetStringFromBytesChangedCharset(data, num1 + 20, 28, Globals.CodePage);
+        this.UsersTopList[index1].Name = Functions.GetStringFromBytesChangedCharset(data, offset + 20, 28, Globals.CodePage);
         // On firmware 1.7 and later, the 28-byte field is shown as Name107 and Name is cleared.
         // GetData reverses this order, so the round trip keeps Name107.
         if (fwEqOrMore107)
@@ -152,19 +152,19 @@ namespace SPConfig.Gv17.Data
         {
           BitArray bitArray2 = new BitArray(new byte[1]
           {
-            data[num1 + 16]
+            data[offset + 16]
           });
-          int num4 = this.UsersTopList[index1].DialList.IndexOf(this.UsersTopList[index1].DialList.Where<ItemCombBoolGv17User>((Func<ItemCombBoolGv17User, bool>) (X => X.Id == 3)).FirstOrDefault<ItemCombBoolGv17User>());
-          int index2 = this.UsersTopList[index1].DialList.IndexOf(this.UsersTopList[index1].DialList.Where<ItemCombBoolGv17User>((Func<ItemCombBoolGv17User, bool>) (X => X.Id == 4)).FirstOrDefault<ItemCombBoolGv17User>());
-          int index3 = this.UsersTopList[index1].DialList.IndexOf(this.UsersTopList[index1].DialList.Where<ItemCombBoolGv17User>((Func<ItemCombBoolGv17User, bool>) (X => X.Id == 5)).FirstOrDefault<ItemCombBoolGv17User>());
-          if (num4 >= 0)
-            this.UsersTopList[index1].DialList[num4].IsChecked = bitArray2[0];
-          if (index2 >= 0)
-            this.UsersTopList[index1].DialList[index2].IsChecked = bitArray2[1];
-          if (index3 >= 0)
-            this.UsersTopList[index1].DialList[index3].IsChecked = bitArray2[2];
+          int dIx3 = this.UsersTopList[index1].DialList.IndexOf(this.UsersTopList[index1].DialList.Where<ItemCombBoolGv17User>((Func<ItemCombBoolGv17User, bool>) (X => X.Id == 3)).FirstOrDefault<ItemCombBoolGv17User>());
+          int dIx4 = this.UsersTopList[index1].DialList.IndexOf(this.UsersTopList[index1].DialList.Where<ItemCombBoolGv17User>((Func<ItemCombBoolGv17User, bool>) (X => X.Id == 4)).FirstOrDefault<ItemCombBoolGv17User>());
+          int dIx5 = this.UsersTopList[index1].DialList.IndexOf(this.UsersTopList[index1].DialList.Where<ItemCombBoolGv17User>((Func<ItemCombBoolGv17User, bool>) (X => X.Id == 5)).FirstOrDefault<ItemCombBoolGv17User>());
+          if (dIx3 >= 0)
+            this.UsersTopList[index1].DialList[dIx3].IsChecked = bitArray2[0];
+          if (dIx4 >= 0)
+            this.UsersTopList[index1].DialList[dIx4].IsChecked = bitArray2[1];
+          if (dIx5 >= 0)
+            this.UsersTopList[index1].DialList[dIx5].IsChecked = bitArray2[2];
         }
-        num1 += 48;
+        offset += 48;
       }
       if (fwEqOrMore210)
         Globals.mainWindow.gv17.menuGv17.UsersUsers.ReTextDialTop();
@@ -189,14 +189,14 @@ namespace SPConfig.Gv17.Data
       if (Globals.mainWindow.gv17.IsWp17AndFw(1, 20) || Globals.mainWindow.gv17.IsAP114AndFw(1, 20) || Globals.mainWindow.gv17.IsPt114AndFw(1, 20))
         outLoraSupported = true;
       data[35] = this.DoNotChangeTopEn ? (byte) 1 : (byte) 0;
-      int num1 = 1344;
+      int offset = 1344;
       for (int index1 = 0; index1 < this.usersTopList.Count; ++index1)
       {
         // The flags byte is started from its current value, so bits 4-6 survive. Bit 7 is cleared
         // only when the user is enabled.
         BitArray bitArray = new BitArray(new byte[1]
         {
-          data[num1]
+          data[offset]
         });
         bitArray[0] = this.UsersTopList[index1].Enable;
         bitArray[1] = this.UsersTopList[index1].StartEn;
@@ -204,30 +204,30 @@ namespace SPConfig.Gv17.Data
         bitArray[3] = this.UsersTopList[index1].CounterEn;
         if (this.UsersTopList[index1].Enable)
           bitArray[7] = false;
-        bitArray.CopyTo((Array) data, num1);
-        Array.Copy((Array) BitConverter.GetBytes((short) this.UsersTopList[index1].Schedule), 0, (Array) data, num1 + 2, 2);
+        bitArray.CopyTo((Array) data, offset);
+        Array.Copy((Array) BitConverter.GetBytes((short) this.UsersTopList[index1].Schedule), 0, (Array) data, offset + 2, 2);
         byte result1;
         // If the counter text does not parse as a byte, the previous stored value stays.
         if (byte.TryParse(this.UsersTopList[index1].CounterSet, out result1))
-          data[num1 + 4] = result1;
+          data[offset + 4] = result1;
         byte result2;
         if (byte.TryParse(this.UsersTopList[index1].CounterCurr, out result2))
-          data[num1 + 5] = result2;
+          data[offset + 5] = result2;
         BitArray bitArray2 = new BitArray(new byte[1]
         {
-          data[num1 + 6]
+          data[offset + 6]
         });
         bitArray2[0] = this.UsersTopList[index1].Out3;
         bitArray2[1] = this.UsersTopList[index1].Out4;
         bitArray2[2] = this.UsersTopList[index1].Out5;
         bitArray2[3] = this.UsersTopList[index1].Out1;
         bitArray2[4] = this.UsersTopList[index1].Out2;
-        bitArray2.CopyTo((Array) data, num1 + 6);
+        bitArray2.CopyTo((Array) data, offset + 6);
         if (outLoraSupported)
         {
           BitArray bitArray3 = new BitArray(new byte[1]
           {
-            data[num1 + 7]
+            data[offset + 7]
           });
           bitArray3[0] = this.UsersTopList[index1].OutLora1;
           bitArray3[1] = this.UsersTopList[index1].OutLora2;
@@ -237,7 +237,7 @@ namespace SPConfig.Gv17.Data
           bitArray3[5] = this.UsersTopList[index1].OutLora6;
           bitArray3[6] = this.UsersTopList[index1].OutLora7;
           bitArray3[7] = this.UsersTopList[index1].OutLora8;
-          bitArray3.CopyTo((Array) data, num1 + 7);
+          bitArray3.CopyTo((Array) data, offset + 7);
         }
         string checkTimeFormat1 = Globals.CheckTimeFormat(this.UsersTopList[index1].StartTime);
         string checkTimeFormat2 = Globals.CheckTimeFormat(this.UsersTopList[index1].EndTime);
@@ -250,7 +250,7 @@ namespace SPConfig.Gv17.Data
         int hour1 = Convert.ToInt32(((IEnumerable<string>) checkTimeFormat1.Split(':')).ToArray<string>()[0]);
         DateTime dateTime1 = new DateTime(year, month1, day1, hour1, Convert.ToInt32(((IEnumerable<string>) checkTimeFormat1.Split(':')).ToArray<string>()[1]), 0, 0, DateTimeKind.Utc);
         int secoundsFromData1 = this.GetSecoundsFromData(dateTime1);
-        Array.Copy((Array) BitConverter.GetBytes(secoundsFromData1), 0, (Array) data, num1 + 8, 4);
+        Array.Copy((Array) BitConverter.GetBytes(secoundsFromData1), 0, (Array) data, offset + 8, 4);
         startDate = this.UsersTopList[index1].EndDate;
         int month2 = startDate.Year;
         startDate = this.UsersTopList[index1].EndDate;
@@ -260,36 +260,36 @@ namespace SPConfig.Gv17.Data
         int hour2 = Convert.ToInt32(((IEnumerable<string>) checkTimeFormat2.Split(':')).ToArray<string>()[0]);
         DateTime dateTime2 = new DateTime(month2, day2, day3, hour2, Convert.ToInt32(((IEnumerable<string>) checkTimeFormat2.Split(':')).ToArray<string>()[1]), 0, 0, DateTimeKind.Utc);
         int secoundsFromData2 = this.GetSecoundsFromData(dateTime2);
-        Array.Copy((Array) BitConverter.GetBytes(secoundsFromData2), 0, (Array) data, num1 + 12, 4);
+        Array.Copy((Array) BitConverter.GetBytes(secoundsFromData2), 0, (Array) data, offset + 12, 4);
         // The main name is written first. On firmware 1.7 and later Name107 then overwrites the
         // same 28 bytes, so only one of the two names is kept.
-        Array.Copy((Array) Functions.getBytesFromStringChangedCharset(this.UsersTopList[index1].Name.Replace(',', '.').Replace('|', '.'), 28, Globals.CodePage), 0, (Array) data, num1 + 20, 28);
+        Array.Copy((Array) Functions.getBytesFromStringChangedCharset(this.UsersTopList[index1].Name.Replace(',', '.').Replace('|', '.'), 28, Globals.CodePage), 0, (Array) data, offset + 20, 28);
         if (fwEqOrMore107)
-          Array.Copy((Array) Functions.getBytesFromStringChangedCharset(this.UsersTopList[index1].Name107.Replace(',', '.').Replace('|', '.'), 28, Globals.CodePage), 0, (Array) data, num1 + 20, 28);
+          Array.Copy((Array) Functions.getBytesFromStringChangedCharset(this.UsersTopList[index1].Name107.Replace(',', '.').Replace('|', '.'), 28, Globals.CodePage), 0, (Array) data, offset + 20, 28);
         if (fwEqOrMore210)
         {
           BitArray bitArray4 = new BitArray(new byte[1]
           {
-            data[num1 + 16]
+            data[offset + 16]
           });
-          int num2 = this.UsersTopList[index1].DialList.IndexOf(this.UsersTopList[index1].DialList.Where<ItemCombBoolGv17User>((Func<ItemCombBoolGv17User, bool>) (X => X.Id == 3)).FirstOrDefault<ItemCombBoolGv17User>());
-          int index2 = this.UsersTopList[index1].DialList.IndexOf(this.UsersTopList[index1].DialList.Where<ItemCombBoolGv17User>((Func<ItemCombBoolGv17User, bool>) (X => X.Id == 4)).FirstOrDefault<ItemCombBoolGv17User>());
-          int index3 = this.UsersTopList[index1].DialList.IndexOf(this.UsersTopList[index1].DialList.Where<ItemCombBoolGv17User>((Func<ItemCombBoolGv17User, bool>) (X => X.Id == 5)).FirstOrDefault<ItemCombBoolGv17User>());
-          if (num2 >= 0)
-            bitArray4[0] = this.UsersTopList[index1].DialList[num2].IsChecked;
+          int dIx3 = this.UsersTopList[index1].DialList.IndexOf(this.UsersTopList[index1].DialList.Where<ItemCombBoolGv17User>((Func<ItemCombBoolGv17User, bool>) (X => X.Id == 3)).FirstOrDefault<ItemCombBoolGv17User>());
+          int dIx4 = this.UsersTopList[index1].DialList.IndexOf(this.UsersTopList[index1].DialList.Where<ItemCombBoolGv17User>((Func<ItemCombBoolGv17User, bool>) (X => X.Id == 4)).FirstOrDefault<ItemCombBoolGv17User>());
+          int dIx5 = this.UsersTopList[index1].DialList.IndexOf(this.UsersTopList[index1].DialList.Where<ItemCombBoolGv17User>((Func<ItemCombBoolGv17User, bool>) (X => X.Id == 5)).FirstOrDefault<ItemCombBoolGv17User>());
+          if (dIx3 >= 0)
+            bitArray4[0] = this.UsersTopList[index1].DialList[dIx3].IsChecked;
           else
             bitArray4[0] = false;
-          if (index2 >= 0)
-            bitArray4[1] = this.UsersTopList[index1].DialList[index2].IsChecked;
+          if (dIx4 >= 0)
+            bitArray4[1] = this.UsersTopList[index1].DialList[dIx4].IsChecked;
           else
             bitArray4[1] = false;
-          if (index3 >= 0)
-            bitArray4[2] = this.UsersTopList[index1].DialList[index3].IsChecked;
+          if (dIx5 >= 0)
+            bitArray4[2] = this.UsersTopList[index1].DialList[dIx5].IsChecked;
           else
             bitArray4[2] = false;
-          bitArray4.CopyTo((Array) data, num1 + 16);
+          bitArray4.CopyTo((Array) data, offset + 16);
         }
-        num1 += 48;
+        offset += 48;
       }
       return data;
     }
@@ -309,9 +309,9 @@ namespace SPConfig.Gv17.Data
     public void RemakeUserList(bool isFw200, bool fwEqOrMore208)
     {
       this.usersList.Clear();
-      int num1 = 990;
+      int userCount = 990;
       if (fwEqOrMore208)
-        num1 = 1000;
+        userCount = 1000;
       if (isFw200)
       {
         for (int index = 0; index < 7; ++index)
@@ -324,7 +324,7 @@ namespace SPConfig.Gv17.Data
           user.IsAdmin = true;
           this.UsersList.Add(user);
         }
-        for (int index = 0; index < num1; ++index)
+        for (int index = 0; index < userCount; ++index)
         {
           Gv17UsersUsersData.User user = new Gv17UsersUsersData.User();
           // Regular users after the admins get Id 7+ but display numbers from 11. For example,
@@ -336,7 +336,7 @@ namespace SPConfig.Gv17.Data
       }
       else
       {
-        for (int index = 0; index < num1; ++index)
+        for (int index = 0; index < userCount; ++index)
         {
           Gv17UsersUsersData.User user = new Gv17UsersUsersData.User();
           user.Id = index;
@@ -372,10 +372,10 @@ namespace SPConfig.Gv17.Data
       Globals.CodePage = Globals.mainWindow.gv17.GetCodecFromDataByte(selectedIndex);
       if (fwEqOrMore200 && dataOfConfiguration != null)
         this.SetDataForAdmins(dataOfConfiguration);
-      int num1 = 0;
-      while (num1 + 128 <= data.Length)
+      int offset = 0;
+      while (offset + 128 <= data.Length)
       {
-        int index1 = num1;
+        int index1 = offset;
         bool unused = false;
         BitArray bitArray = new BitArray(new byte[1]
         {
@@ -384,9 +384,9 @@ namespace SPConfig.Gv17.Data
         unused = bitArray[7];
         // Byte 1 is the name length. It is capped at 56 only when the Name107 area follows at
         // offset 104, keeping the name read within its region.
-        int num2 = (int) data[index1 + 1];
-        if (num2 > 56 && this.fwMorOrEqual107)
-          num2 = 56;
+        int nameLength = (int) data[index1 + 1];
+        if (nameLength > 56 && this.fwMorOrEqual107)
+          nameLength = 56;
         if (!unused)
         {
           // Same 1-based slot scheme as the remote parser: out-of-range numbers are skipped, and
@@ -394,7 +394,7 @@ namespace SPConfig.Gv17.Data
           int index2 = (int) BitConverter.ToUInt16(data, index1 + 16) - 1;
           if (index2 < 0 || !fwEqOrMore200 && index2 >= this.UsersList.Count || fwEqOrMore200 && index2 + 7 >= this.UsersList.Count)
           {
-            num1 += 128;
+            offset += 128;
             continue;
           }
           if (fwEqOrMore200)
@@ -405,12 +405,12 @@ namespace SPConfig.Gv17.Data
           this.UsersList[index2].CounterEn = bitArray[3];
           this.UsersList[index2].Greet = bitArray[4];
           this.UsersList[index2].Schedule = (int) BitConverter.ToUInt16(data, index1 + 2);
-          byte num3 = data[index1 + 4];
+          byte counterSet = data[index1 + 4];
           // Counters are shown as text and capped at 20. Any larger stored value appears as "20",
           // so saving without edits writes 20.
-          this.UsersList[index2].CounterSet = num3 <= (byte) 20 ? num3.ToString() : "20";
-          byte num4 = data[index1 + 5];
-          this.UsersList[index2].CounterCurr = num4 <= (byte) 20 ? num4.ToString() : "20";
+          this.UsersList[index2].CounterSet = counterSet <= (byte) 20 ? counterSet.ToString() : "20";
+          byte counterCurr = data[index1 + 5];
+          this.UsersList[index2].CounterCurr = counterCurr <= (byte) 20 ? counterCurr.ToString() : "20";
           BitArray bits1 = new BitArray(new byte[1]
           {
             data[index1 + 6]
@@ -439,7 +439,7 @@ namespace SPConfig.Gv17.Data
           this.UsersList[index2].EndDate = dateFormSecounds2.Date;
           this.UsersList[index2].EndTime = dateFormSecounds2.Hour.ToString().PadLeft(2, '0') + ":" + dateFormSecounds2.Minute.ToString().PadLeft(2, '0');
           this.UsersList[index2].Tel = Functions.GetStringFromBytesChangedCharset(data, index1 + 20, 20, Globals.CodePage);
-          this.UsersList[index2].Name = Functions.GetStringFromBytesChangedCharset(data, index1 + 48, num2, Globals.CodePage);
+          this.UsersList[index2].Name = Functions.GetStringFromBytesChangedCharset(data, index1 + 48, nameLength, Globals.CodePage);
           string currentFw = Globals.mainWindow.gv17.CurrentFw;
           string currentBl = Globals.mainWindow.gv17.CurrentBl;
           if (Globals.mainWindow.gv17.CheckIfFwOrBlVersionIsBigerOrEqualThan(currentBl, 1, 2) && Globals.mainWindow.gv17.CheckIfFwOrBlVersionIsBigerOrEqualThan(currentFw, 1, 8))
@@ -465,7 +465,7 @@ namespace SPConfig.Gv17.Data
               this.UsersList[index2].DialList[dIx5].IsChecked = bitArray2[2];
           }
         }
-        num1 += 128;
+        offset += 128;
       }
       Globals.mainWindow.gv17.menuGv17.UsersUsers.dtgUsers.ItemsSource = (IEnumerable) null;
       Globals.mainWindow.gv17.menuGv17.UsersUsers.dtgUsers.ItemsSource = (IEnumerable) this.UsersList;
@@ -491,12 +491,12 @@ namespace SPConfig.Gv17.Data
         outLoraSupported = true;
       if (Globals.mainWindow.gv17.IsWp17AndFw(1, 20) || Globals.mainWindow.gv17.IsAP114AndFw(1, 20) || Globals.mainWindow.gv17.IsPt114AndFw(1, 20))
         outLoraSupported = true;
-      byte[] numArray = new byte[0];
+      byte[] userListData = new byte[0];
       int selectedIndex = Globals.mainWindow.gv17.menuGv17.SystemOptions.cmbSmsChar.SelectedIndex;
       Globals.CodePage = Globals.mainWindow.gv17.GetCodecFromDataByte(selectedIndex);
       // Counts users that carry data: a phone longer than one character, a non-empty name, or a
       // code. A one-character phone alone does not count.
-      int num1 = this.usersList.Count<Gv17UsersUsersData.User>((Func<Gv17UsersUsersData.User, bool>) (x =>
+      int usersWithData = this.usersList.Count<Gv17UsersUsersData.User>((Func<Gv17UsersUsersData.User, bool>) (x =>
       {
         if (x.Tel.Length <= 1 && x.Name.Length <= 0)
           return x.Code.Length > 0;
@@ -506,9 +506,9 @@ namespace SPConfig.Gv17.Data
       {
         // When no user carries data, user 0 is still emitted, so the device always receives at
         // least one record.
-        if (this.UsersList[index1].Tel.Length > 1 || this.UsersList[index1].Name.Length > 0 || this.UsersList[index1].Code.Length > 0 || (num1 == 0 && index1 == 0))
+        if (this.UsersList[index1].Tel.Length > 1 || this.UsersList[index1].Name.Length > 0 || this.UsersList[index1].Code.Length > 0 || (usersWithData == 0 && index1 == 0))
         {
-          byte[] numArray1 = new byte[128];
+          byte[] record = new byte[128];
           int index2 = 0;
           // Each record starts from a zeroed buffer, so any field not written stays 0. This
           // includes the LoRa byte on older firmware and a counter whose text does not parse as a
@@ -521,26 +521,26 @@ namespace SPConfig.Gv17.Data
           bitArray1[4] = this.UsersList[index1].Greet;
           // Bit 7 is the unused-record marker. Records written here are always marked as used.
           bitArray1[7] = false;
-          bitArray1.CopyTo((Array) numArray1, index2);
-          Array.Copy((Array) BitConverter.GetBytes((short) this.UsersList[index1].Schedule), 0, (Array) numArray1, index2 + 2, 2);
+          bitArray1.CopyTo((Array) record, index2);
+          Array.Copy((Array) BitConverter.GetBytes((short) this.UsersList[index1].Schedule), 0, (Array) record, index2 + 2, 2);
           byte result1;
           if (byte.TryParse(this.UsersList[index1].CounterSet, out result1))
-            numArray1[index2 + 4] = result1;
+            record[index2 + 4] = result1;
           byte result2;
           if (byte.TryParse(this.UsersList[index1].CounterCurr, out result2))
-            numArray1[index2 + 5] = result2;
+            record[index2 + 5] = result2;
           BitArray bitArray2 = new BitArray(new byte[1]);
           bitArray2[0] = this.UsersList[index1].Out3;
           bitArray2[1] = this.UsersList[index1].Out4;
           bitArray2[2] = this.UsersList[index1].Out5;
           bitArray2[3] = this.UsersList[index1].Out1;
           bitArray2[4] = this.UsersList[index1].Out2;
-          bitArray2.CopyTo((Array) numArray1, index2 + 6);
+          bitArray2.CopyTo((Array) record, index2 + 6);
           if (outLoraSupported)
           {
             BitArray bitArray3 = new BitArray(new byte[1]
             {
-              numArray1[index2 + 7]
+              record[index2 + 7]
             });
             bitArray3[0] = this.UsersList[index1].OutLora1;
             bitArray3[1] = this.UsersList[index1].OutLora2;
@@ -550,7 +550,7 @@ namespace SPConfig.Gv17.Data
             bitArray3[5] = this.UsersList[index1].OutLora6;
             bitArray3[6] = this.UsersList[index1].OutLora7;
             bitArray3[7] = this.UsersList[index1].OutLora8;
-            bitArray3.CopyTo((Array) numArray1, index2 + 7);
+            bitArray3.CopyTo((Array) record, index2 + 7);
           }
           // If a date or time cannot be converted, bytes 8-15 stay zero, which decodes as the
           // 2016-03-01 epoch.
@@ -567,7 +567,7 @@ namespace SPConfig.Gv17.Data
             int hour1 = Convert.ToInt32(((IEnumerable<string>) checkTimeFormat1.Split(':')).ToArray<string>()[0]);
             DateTime dateTime1 = new DateTime(year, month1, day1, hour1, Convert.ToInt32(((IEnumerable<string>) checkTimeFormat1.Split(':')).ToArray<string>()[1]), 0, 0, DateTimeKind.Utc);
             int secoundsFromData1 = this.GetSecoundsFromData(dateTime1);
-            Array.Copy((Array) BitConverter.GetBytes(secoundsFromData1), 0, (Array) numArray1, index2 + 8, 4);
+            Array.Copy((Array) BitConverter.GetBytes(secoundsFromData1), 0, (Array) record, index2 + 8, 4);
             DateTime endDate = this.UsersList[index1].EndDate;
             int month2 = endDate.Year;
             endDate = this.UsersList[index1].EndDate;
@@ -577,66 +577,66 @@ namespace SPConfig.Gv17.Data
             int hour2 = Convert.ToInt32(((IEnumerable<string>) checkTimeFormat2.Split(':')).ToArray<string>()[0]);
             DateTime dateTime2 = new DateTime(month2, day2, day3, hour2, Convert.ToInt32(((IEnumerable<string>) checkTimeFormat2.Split(':')).ToArray<string>()[1]), 0, 0, DateTimeKind.Utc);
             int secoundsFromData2 = this.GetSecoundsFromData(dateTime2);
-            Array.Copy((Array) BitConverter.GetBytes(secoundsFromData2), 0, (Array) numArray1, index2 + 12, 4);
+            Array.Copy((Array) BitConverter.GetBytes(secoundsFromData2), 0, (Array) record, index2 + 12, 4);
           }
           catch
           {
           }
           // Slot numbers are written 1-based. With admin slots (firmware 2.0+), the 7 admin rows
           // are subtracted, matching the +7 applied when reading.
-          short num2 = (short) (this.UsersList[index1].Id + 1);
+          short slot = (short) (this.UsersList[index1].Id + 1);
           if (fwEqOrMore200)
-            num2 -= (short) 7;
-          Array.Copy((Array) BitConverter.GetBytes(num2), 0, (Array) numArray1, index2 + 16, 2);
+            slot -= (short) 7;
+          Array.Copy((Array) BitConverter.GetBytes(slot), 0, (Array) record, index2 + 16, 2);
           // Truncation changes the stored Name, so the UI shows the shortened name after a save.
           if (this.UsersList[index1].Name.Length > 56 && this.fwMorOrEqual107)
             this.UsersList[index1].Name = this.UsersList[index1].Name.Remove(56);
           // The name length byte equals the character count, and exactly that many bytes are
           // copied from offset 48.
-          numArray1[index2 + 1] = (byte) this.UsersList[index1].Name.Length;
+          record[index2 + 1] = (byte) this.UsersList[index1].Name.Length;
           // Commas and pipes in names are replaced with '.' before encoding.
-          Array.Copy((Array) Functions.getBytesFromStringChangedCharset(this.UsersList[index1].Name.Replace(',', '.').Replace('|', '.'), this.UsersList[index1].Name.Length, Globals.CodePage), 0, (Array) numArray1, index2 + 48, this.UsersList[index1].Name.Length);
-          Array.Copy((Array) Functions.getBytesFromStringChangedCharset(this.UsersList[index1].Tel, 20, Globals.CodePage), 0, (Array) numArray1, index2 + 20, 20);
+          Array.Copy((Array) Functions.getBytesFromStringChangedCharset(this.UsersList[index1].Name.Replace(',', '.').Replace('|', '.'), this.UsersList[index1].Name.Length, Globals.CodePage), 0, (Array) record, index2 + 48, this.UsersList[index1].Name.Length);
+          Array.Copy((Array) Functions.getBytesFromStringChangedCharset(this.UsersList[index1].Tel, 20, Globals.CodePage), 0, (Array) record, index2 + 20, 20);
           string currentFw = Globals.mainWindow.gv17.CurrentFw;
           string currentBl = Globals.mainWindow.gv17.CurrentBl;
           if (Globals.mainWindow.gv17.CheckIfFwOrBlVersionIsBigerOrEqualThan(currentBl, 1, 2) && Globals.mainWindow.gv17.CheckIfFwOrBlVersionIsBigerOrEqualThan(currentFw, 1, 8))
-            Array.Copy((Array) Functions.getBytesFromStringChangedCharset(this.UsersList[index1].Code, 4, Globals.CodePage), 0, (Array) numArray1, index2 + 40, 4);
+            Array.Copy((Array) Functions.getBytesFromStringChangedCharset(this.UsersList[index1].Code, 4, Globals.CodePage), 0, (Array) record, index2 + 40, 4);
           if (this.fwMorOrEqual107)
-            Array.Copy((Array) Functions.getBytesFromStringChangedCharset(this.UsersList[index1].Name107.Replace(',', '.').Replace('|', '.'), 23, Globals.CodePage), 0, (Array) numArray1, index2 + 104, 23);
+            Array.Copy((Array) Functions.getBytesFromStringChangedCharset(this.UsersList[index1].Name107.Replace(',', '.').Replace('|', '.'), 23, Globals.CodePage), 0, (Array) record, index2 + 104, 23);
           // The dial bits in byte 18 are written from firmware 2.10 on. Ids 3, 4 and 5 map to bits
           // 0-2, and a missing entry writes 0.
           if (fwEqOrMore210)
           {
             BitArray bitArray4 = new BitArray(new byte[1]
             {
-              numArray1[index2 + 18]
+              record[index2 + 18]
             });
-            int num3 = this.UsersList[index1].DialList.IndexOf(this.UsersList[index1].DialList.Where<ItemCombBoolGv17User>((Func<ItemCombBoolGv17User, bool>) (X => X.Id == 3)).FirstOrDefault<ItemCombBoolGv17User>());
-            int num4 = this.UsersList[index1].DialList.IndexOf(this.UsersList[index1].DialList.Where<ItemCombBoolGv17User>((Func<ItemCombBoolGv17User, bool>) (X => X.Id == 4)).FirstOrDefault<ItemCombBoolGv17User>());
-            int num5 = this.UsersList[index1].DialList.IndexOf(this.UsersList[index1].DialList.Where<ItemCombBoolGv17User>((Func<ItemCombBoolGv17User, bool>) (X => X.Id == 5)).FirstOrDefault<ItemCombBoolGv17User>());
-            if (num3 >= 0)
-              bitArray4[0] = this.UsersList[index1].DialList[num3].IsChecked;
+            int dIx3 = this.UsersList[index1].DialList.IndexOf(this.UsersList[index1].DialList.Where<ItemCombBoolGv17User>((Func<ItemCombBoolGv17User, bool>) (X => X.Id == 3)).FirstOrDefault<ItemCombBoolGv17User>());
+            int dIx4 = this.UsersList[index1].DialList.IndexOf(this.UsersList[index1].DialList.Where<ItemCombBoolGv17User>((Func<ItemCombBoolGv17User, bool>) (X => X.Id == 4)).FirstOrDefault<ItemCombBoolGv17User>());
+            int dIx5 = this.UsersList[index1].DialList.IndexOf(this.UsersList[index1].DialList.Where<ItemCombBoolGv17User>((Func<ItemCombBoolGv17User, bool>) (X => X.Id == 5)).FirstOrDefault<ItemCombBoolGv17User>());
+            if (dIx3 >= 0)
+              bitArray4[0] = this.UsersList[index1].DialList[dIx3].IsChecked;
             else
               bitArray4[0] = false;
-            if (num4 >= 0)
-              bitArray4[1] = this.UsersList[index1].DialList[num4].IsChecked;
+            if (dIx4 >= 0)
+              bitArray4[1] = this.UsersList[index1].DialList[dIx4].IsChecked;
             else
               bitArray4[1] = false;
-            if (num5 >= 0)
-              bitArray4[2] = this.UsersList[index1].DialList[num5].IsChecked;
+            if (dIx5 >= 0)
+              bitArray4[2] = this.UsersList[index1].DialList[dIx5].IsChecked;
             else
               bitArray4[2] = false;
-            bitArray4.CopyTo((Array) numArray1, index2 + 18);
+            bitArray4.CopyTo((Array) record, index2 + 18);
           }
           // The output array is grown by copying once per record, so building N records copies
           // about 64·N² bytes in total.
-          byte[] numArray2 = new byte[numArray.Length + numArray1.Length];
-          Array.Copy((Array) numArray, 0, (Array) numArray2, 0, numArray.Length);
-          Array.Copy((Array) numArray1, 0, (Array) numArray2, numArray.Length, numArray1.Length);
-          numArray = numArray2;
+          byte[] grown = new byte[userListData.Length + record.Length];
+          Array.Copy((Array) userListData, 0, (Array) grown, 0, userListData.Length);
+          Array.Copy((Array) record, 0, (Array) grown, userListData.Length, record.Length);
+          userListData = grown;
         }
       }
-      return numArray;
+      return userListData;
     }
 
     /// <summary>
@@ -650,10 +650,10 @@ namespace SPConfig.Gv17.Data
         outLoraSupported = true;
       if (Globals.mainWindow.gv17.IsWp17AndFw(1, 20) || Globals.mainWindow.gv17.IsAP114AndFw(1, 20) || Globals.mainWindow.gv17.IsPt114AndFw(1, 20))
         outLoraSupported = true;
-      byte[] numArray = new byte[0];
+      byte[] userListData = new byte[0];
       int selectedIndex = Globals.mainWindow.gv17.menuGv17.SystemOptions.cmbSmsChar.SelectedIndex;
       Globals.CodePage = Globals.mainWindow.gv17.GetCodecFromDataByte(selectedIndex);
-      int num1 = this.usersList.Count<Gv17UsersUsersData.User>((Func<Gv17UsersUsersData.User, bool>) (x =>
+      int usersWithData = this.usersList.Count<Gv17UsersUsersData.User>((Func<Gv17UsersUsersData.User, bool>) (x =>
       {
         if (x.Tel.Length <= 1 && x.Name.Length <= 0)
           return x.Code.Length > 0;
@@ -661,9 +661,9 @@ namespace SPConfig.Gv17.Data
       }));
       for (int index1 = 0; index1 < this.UsersList.Count; ++index1)
       {
-        if (this.UsersList[index1].Tel.Length > 1 || this.UsersList[index1].Name.Length > 0 || this.UsersList[index1].Code.Length > 0 || (num1 == 0 && index1 == 0))
+        if (this.UsersList[index1].Tel.Length > 1 || this.UsersList[index1].Name.Length > 0 || this.UsersList[index1].Code.Length > 0 || (usersWithData == 0 && index1 == 0))
         {
-          byte[] numArray1 = new byte[128];
+          byte[] record = new byte[128];
           int index2 = 0;
           byte[] bytes1 = new byte[1];
           BitArray bitArray1 = new BitArray(bytes1);
@@ -673,14 +673,14 @@ namespace SPConfig.Gv17.Data
           bitArray1[3] = this.UsersList[index1].CounterEn;
           bitArray1[4] = this.UsersList[index1].Greet;
           bitArray1[7] = false;
-          bitArray1.CopyTo((Array) numArray1, index2);
-          Array.Copy((Array) BitConverter.GetBytes((short) this.UsersList[index1].Schedule), 0, (Array) numArray1, index2 + 2, 2);
+          bitArray1.CopyTo((Array) record, index2);
+          Array.Copy((Array) BitConverter.GetBytes((short) this.UsersList[index1].Schedule), 0, (Array) record, index2 + 2, 2);
           byte result1;
           if (byte.TryParse(this.UsersList[index1].CounterSet, out result1))
-            numArray1[index2 + 4] = result1;
+            record[index2 + 4] = result1;
           byte result2;
           if (byte.TryParse(this.UsersList[index1].CounterCurr, out result2))
-            numArray1[index2 + 5] = result2;
+            record[index2 + 5] = result2;
           byte[] bytes2 = new byte[1];
           BitArray bitArray2 = new BitArray(bytes2);
           bitArray2[0] = this.UsersList[index1].Out3;
@@ -688,12 +688,12 @@ namespace SPConfig.Gv17.Data
           bitArray2[2] = this.UsersList[index1].Out5;
           bitArray2[3] = this.UsersList[index1].Out1;
           bitArray2[4] = this.UsersList[index1].Out2;
-          bitArray2.CopyTo((Array) numArray1, index2 + 6);
+          bitArray2.CopyTo((Array) record, index2 + 6);
           if (outLoraSupported)
           {
             BitArray bitArray3 = new BitArray(new byte[1]
             {
-              numArray1[index2 + 7]
+              record[index2 + 7]
             });
             bitArray3[0] = this.UsersList[index1].OutLora1;
             bitArray3[1] = this.UsersList[index1].OutLora2;
@@ -703,7 +703,7 @@ namespace SPConfig.Gv17.Data
             bitArray3[5] = this.UsersList[index1].OutLora6;
             bitArray3[6] = this.UsersList[index1].OutLora7;
             bitArray3[7] = this.UsersList[index1].OutLora8;
-            bitArray3.CopyTo((Array) numArray1, index2 + 7);
+            bitArray3.CopyTo((Array) record, index2 + 7);
           }
           string checkTimeFormat1 = Globals.CheckTimeFormat(this.UsersList[index1].StartTime);
           string checkTimeFormat2 = Globals.CheckTimeFormat(this.UsersList[index1].EndTime);
@@ -716,7 +716,7 @@ namespace SPConfig.Gv17.Data
           int hour1 = Convert.ToInt32(((IEnumerable<string>) checkTimeFormat1.Split(':')).ToArray<string>()[0]);
           DateTime dateTime1 = new DateTime(year, month1, day1, hour1, Convert.ToInt32(((IEnumerable<string>) checkTimeFormat1.Split(':')).ToArray<string>()[1]), 0, 0, DateTimeKind.Utc);
           int secoundsFromData1 = this.GetSecoundsFromData(dateTime1);
-          Array.Copy((Array) BitConverter.GetBytes(secoundsFromData1), 0, (Array) numArray1, index2 + 8, 4);
+          Array.Copy((Array) BitConverter.GetBytes(secoundsFromData1), 0, (Array) record, index2 + 8, 4);
           startDate = this.UsersList[index1].EndDate;
           int month2 = startDate.Year;
           startDate = this.UsersList[index1].EndDate;
@@ -726,27 +726,27 @@ namespace SPConfig.Gv17.Data
           int hour2 = Convert.ToInt32(((IEnumerable<string>) checkTimeFormat2.Split(':')).ToArray<string>()[0]);
           DateTime dateTime2 = new DateTime(month2, day2, day3, hour2, Convert.ToInt32(((IEnumerable<string>) checkTimeFormat2.Split(':')).ToArray<string>()[1]), 0, 0, DateTimeKind.Utc);
           int secoundsFromData2 = this.GetSecoundsFromData(dateTime2);
-          Array.Copy((Array) BitConverter.GetBytes(secoundsFromData2), 0, (Array) numArray1, index2 + 12, 4);
-          short num2 = (short) (this.UsersList[index1].Id + 1);
-          Array.Copy((Array) BitConverter.GetBytes(num2), 0, (Array) numArray1, index2 + 16, 2);
+          Array.Copy((Array) BitConverter.GetBytes(secoundsFromData2), 0, (Array) record, index2 + 12, 4);
+          short slot = (short) (this.UsersList[index1].Id + 1);
+          Array.Copy((Array) BitConverter.GetBytes(slot), 0, (Array) record, index2 + 16, 2);
           if (this.UsersList[index1].Name.Length > 56 && this.fwMorOrEqual107)
             this.UsersList[index1].Name = this.UsersList[index1].Name.Remove(56);
-          numArray1[index2 + 1] = (byte) this.UsersList[index1].Name.Length;
-          Array.Copy((Array) Functions.getBytesFromStringChangedCharset(this.UsersList[index1].Name.Replace(',', '.').Replace('|', '.'), this.UsersList[index1].Name.Length, Globals.CodePage), 0, (Array) numArray1, index2 + 48, this.UsersList[index1].Name.Length);
-          Array.Copy((Array) Functions.getBytesFromStringChangedCharset(this.UsersList[index1].Tel, 20, Globals.CodePage), 0, (Array) numArray1, index2 + 20, 20);
+          record[index2 + 1] = (byte) this.UsersList[index1].Name.Length;
+          Array.Copy((Array) Functions.getBytesFromStringChangedCharset(this.UsersList[index1].Name.Replace(',', '.').Replace('|', '.'), this.UsersList[index1].Name.Length, Globals.CodePage), 0, (Array) record, index2 + 48, this.UsersList[index1].Name.Length);
+          Array.Copy((Array) Functions.getBytesFromStringChangedCharset(this.UsersList[index1].Tel, 20, Globals.CodePage), 0, (Array) record, index2 + 20, 20);
           string currentFw = Globals.mainWindow.gv17.CurrentFw;
           string currentBl = Globals.mainWindow.gv17.CurrentBl;
           if (Globals.mainWindow.gv17.CheckIfFwOrBlVersionIsBigerOrEqualThan(currentBl, 1, 2) && Globals.mainWindow.gv17.CheckIfFwOrBlVersionIsBigerOrEqualThan(currentFw, 1, 8))
-            Array.Copy((Array) Functions.getBytesFromStringChangedCharset(this.UsersList[index1].Code, 4, Globals.CodePage), 0, (Array) numArray1, index2 + 40, 4);
+            Array.Copy((Array) Functions.getBytesFromStringChangedCharset(this.UsersList[index1].Code, 4, Globals.CodePage), 0, (Array) record, index2 + 40, 4);
           if (this.fwMorOrEqual107)
-            Array.Copy((Array) Functions.getBytesFromStringChangedCharset(this.UsersList[index1].Name107.Replace(',', '.').Replace('|', '.'), 23, Globals.CodePage), 0, (Array) numArray1, index2 + 104, 23);
-          byte[] numArray2 = new byte[numArray.Length + numArray1.Length];
-          Array.Copy((Array) numArray, 0, (Array) numArray2, 0, numArray.Length);
-          Array.Copy((Array) numArray1, 0, (Array) numArray2, numArray.Length, numArray1.Length);
-          numArray = numArray2;
+            Array.Copy((Array) Functions.getBytesFromStringChangedCharset(this.UsersList[index1].Name107.Replace(',', '.').Replace('|', '.'), 23, Globals.CodePage), 0, (Array) record, index2 + 104, 23);
+          byte[] grown = new byte[userListData.Length + record.Length];
+          Array.Copy((Array) userListData, 0, (Array) grown, 0, userListData.Length);
+          Array.Copy((Array) record, 0, (Array) grown, userListData.Length, record.Length);
+          userListData = grown;
         }
       }
-      return numArray;
+      return userListData;
     }
 
     /// <summary>
@@ -761,10 +761,10 @@ namespace SPConfig.Gv17.Data
         outLoraSupported = true;
       if (Globals.mainWindow.gv17.IsWp17AndFw(1, 20) || Globals.mainWindow.gv17.IsAP114AndFw(1, 20) || Globals.mainWindow.gv17.IsPt114AndFw(1, 20))
         outLoraSupported = true;
-      byte[] numArray = new byte[0];
+      byte[] userListData = new byte[0];
       int selectedIndex = Globals.mainWindow.gv17.menuGv17.SystemOptions.cmbSmsChar.SelectedIndex;
       Globals.CodePage = Globals.mainWindow.gv17.GetCodecFromDataByte(selectedIndex);
-      int num1 = this.usersList.Count<Gv17UsersUsersData.User>((Func<Gv17UsersUsersData.User, bool>) (x =>
+      int usersWithData = this.usersList.Count<Gv17UsersUsersData.User>((Func<Gv17UsersUsersData.User, bool>) (x =>
       {
         if (x.Tel.Length <= 1 && x.Name.Length <= 0)
           return x.Code.Length > 0;
@@ -772,9 +772,9 @@ namespace SPConfig.Gv17.Data
       }));
       for (int index1 = 0; index1 < this.UsersList.Count; ++index1)
       {
-        if (this.UsersList[index1].Tel.Length > 1 || this.UsersList[index1].Name.Length > 0 || this.UsersList[index1].Code.Length > 0 || (num1 == 0 && index1 == 0))
+        if (this.UsersList[index1].Tel.Length > 1 || this.UsersList[index1].Name.Length > 0 || this.UsersList[index1].Code.Length > 0 || (usersWithData == 0 && index1 == 0))
         {
-          byte[] numArray1 = new byte[128];
+          byte[] record = new byte[128];
           int index2 = 0;
           byte[] bytes1 = new byte[1];
           BitArray bitArray1 = new BitArray(bytes1);
@@ -784,14 +784,14 @@ namespace SPConfig.Gv17.Data
           bitArray1[3] = this.UsersList[index1].CounterEn;
           bitArray1[4] = this.UsersList[index1].Greet;
           bitArray1[7] = false;
-          bitArray1.CopyTo((Array) numArray1, index2);
-          Array.Copy((Array) BitConverter.GetBytes((short) this.UsersList[index1].Schedule), 0, (Array) numArray1, index2 + 2, 2);
+          bitArray1.CopyTo((Array) record, index2);
+          Array.Copy((Array) BitConverter.GetBytes((short) this.UsersList[index1].Schedule), 0, (Array) record, index2 + 2, 2);
           byte result1;
           if (byte.TryParse(this.UsersList[index1].CounterSet, out result1))
-            numArray1[index2 + 4] = result1;
+            record[index2 + 4] = result1;
           byte result2;
           if (byte.TryParse(this.UsersList[index1].CounterCurr, out result2))
-            numArray1[index2 + 5] = result2;
+            record[index2 + 5] = result2;
           byte[] bytes2 = new byte[1];
           BitArray bitArray2 = new BitArray(bytes2);
           bitArray2[0] = this.UsersList[index1].Out3;
@@ -799,12 +799,12 @@ namespace SPConfig.Gv17.Data
           bitArray2[2] = this.UsersList[index1].Out5;
           bitArray2[3] = this.UsersList[index1].Out1;
           bitArray2[4] = this.UsersList[index1].Out2;
-          bitArray2.CopyTo((Array) numArray1, index2 + 6);
+          bitArray2.CopyTo((Array) record, index2 + 6);
           if (outLoraSupported)
           {
             BitArray bitArray3 = new BitArray(new byte[1]
             {
-              numArray1[index2 + 7]
+              record[index2 + 7]
             });
             bitArray3[0] = this.UsersList[index1].OutLora1;
             bitArray3[1] = this.UsersList[index1].OutLora2;
@@ -814,7 +814,7 @@ namespace SPConfig.Gv17.Data
             bitArray3[5] = this.UsersList[index1].OutLora6;
             bitArray3[6] = this.UsersList[index1].OutLora7;
             bitArray3[7] = this.UsersList[index1].OutLora8;
-            bitArray3.CopyTo((Array) numArray1, index2 + 7);
+            bitArray3.CopyTo((Array) record, index2 + 7);
           }
           string checkTimeFormat1 = Globals.CheckTimeFormat(this.UsersList[index1].StartTime);
           string checkTimeFormat2 = Globals.CheckTimeFormat(this.UsersList[index1].EndTime);
@@ -827,7 +827,7 @@ namespace SPConfig.Gv17.Data
           int hour1 = Convert.ToInt32(((IEnumerable<string>) checkTimeFormat1.Split(':')).ToArray<string>()[0]);
           DateTime dateTime1 = new DateTime(year, month1, day1, hour1, Convert.ToInt32(((IEnumerable<string>) checkTimeFormat1.Split(':')).ToArray<string>()[1]), 0, 0, DateTimeKind.Utc);
           int secoundsFromData1 = this.GetSecoundsFromData(dateTime1);
-          Array.Copy((Array) BitConverter.GetBytes(secoundsFromData1), 0, (Array) numArray1, index2 + 8, 4);
+          Array.Copy((Array) BitConverter.GetBytes(secoundsFromData1), 0, (Array) record, index2 + 8, 4);
           startDate = this.UsersList[index1].EndDate;
           int month2 = startDate.Year;
           startDate = this.UsersList[index1].EndDate;
@@ -837,31 +837,31 @@ namespace SPConfig.Gv17.Data
           int hour2 = Convert.ToInt32(((IEnumerable<string>) checkTimeFormat2.Split(':')).ToArray<string>()[0]);
           DateTime dateTime2 = new DateTime(month2, day2, day3, hour2, Convert.ToInt32(((IEnumerable<string>) checkTimeFormat2.Split(':')).ToArray<string>()[1]), 0, 0, DateTimeKind.Utc);
           int secoundsFromData2 = this.GetSecoundsFromData(dateTime2);
-          Array.Copy((Array) BitConverter.GetBytes(secoundsFromData2), 0, (Array) numArray1, index2 + 12, 4);
-          short num2 = (short) (this.UsersList[index1].Id + 1);
+          Array.Copy((Array) BitConverter.GetBytes(secoundsFromData2), 0, (Array) record, index2 + 12, 4);
+          short slot = (short) (this.UsersList[index1].Id + 1);
           if (withAdmins)
-            num2 -= (short) 7;
-          Array.Copy((Array) BitConverter.GetBytes(num2), 0, (Array) numArray1, index2 + 16, 2);
+            slot -= (short) 7;
+          Array.Copy((Array) BitConverter.GetBytes(slot), 0, (Array) record, index2 + 16, 2);
           if (this.UsersList[index1].Name.Length > 56 && this.fwMorOrEqual107)
             this.UsersList[index1].Name = this.UsersList[index1].Name.Remove(56);
-          numArray1[index2 + 1] = (byte) this.UsersList[index1].Name.Length;
+          record[index2 + 1] = (byte) this.UsersList[index1].Name.Length;
           // In this variant, commas and pipes in the main name become spaces instead of dots. The
           // Name107 field below still uses dots.
-          Array.Copy((Array) Functions.getBytesFromStringChangedCharset(this.UsersList[index1].Name.Replace(',', ' ').Replace('|', ' '), this.UsersList[index1].Name.Length, Globals.CodePage), 0, (Array) numArray1, index2 + 48, this.UsersList[index1].Name.Length);
-          Array.Copy((Array) Functions.getBytesFromStringChangedCharset(this.UsersList[index1].Tel, 20, Globals.CodePage), 0, (Array) numArray1, index2 + 20, 20);
+          Array.Copy((Array) Functions.getBytesFromStringChangedCharset(this.UsersList[index1].Name.Replace(',', ' ').Replace('|', ' '), this.UsersList[index1].Name.Length, Globals.CodePage), 0, (Array) record, index2 + 48, this.UsersList[index1].Name.Length);
+          Array.Copy((Array) Functions.getBytesFromStringChangedCharset(this.UsersList[index1].Tel, 20, Globals.CodePage), 0, (Array) record, index2 + 20, 20);
           string currentFw = Globals.mainWindow.gv17.CurrentFw;
           string currentBl = Globals.mainWindow.gv17.CurrentBl;
           if (Globals.mainWindow.gv17.CheckIfFwOrBlVersionIsBigerOrEqualThan(currentBl, 1, 2) && Globals.mainWindow.gv17.CheckIfFwOrBlVersionIsBigerOrEqualThan(currentFw, 1, 8))
-            Array.Copy((Array) Functions.getBytesFromStringChangedCharset(this.UsersList[index1].Code, 4, Globals.CodePage), 0, (Array) numArray1, index2 + 40, 4);
+            Array.Copy((Array) Functions.getBytesFromStringChangedCharset(this.UsersList[index1].Code, 4, Globals.CodePage), 0, (Array) record, index2 + 40, 4);
           if (this.fwMorOrEqual107)
-            Array.Copy((Array) Functions.getBytesFromStringChangedCharset(this.UsersList[index1].Name107.Replace(',', '.').Replace('|', '.'), 23, Globals.CodePage), 0, (Array) numArray1, index2 + 104, 23);
-          byte[] numArray2 = new byte[numArray.Length + numArray1.Length];
-          Array.Copy((Array) numArray, 0, (Array) numArray2, 0, numArray.Length);
-          Array.Copy((Array) numArray1, 0, (Array) numArray2, numArray.Length, numArray1.Length);
-          numArray = numArray2;
+            Array.Copy((Array) Functions.getBytesFromStringChangedCharset(this.UsersList[index1].Name107.Replace(',', '.').Replace('|', '.'), 23, Globals.CodePage), 0, (Array) record, index2 + 104, 23);
+          byte[] grown = new byte[userListData.Length + record.Length];
+          Array.Copy((Array) userListData, 0, (Array) grown, 0, userListData.Length);
+          Array.Copy((Array) record, 0, (Array) grown, userListData.Length, record.Length);
+          userListData = grown;
         }
       }
-      return numArray;
+      return userListData;
     }
 
     /// <summary>
@@ -887,31 +887,31 @@ namespace SPConfig.Gv17.Data
       Globals.CodePage = Globals.mainWindow.gv17.GetCodecFromDataByte(selectedIndex);
       if (fwEqOrMore200 && dataOfConfiguration != null)
         this.SetDataForAdmins(dataOfConfiguration);
-      int num1 = 0;
+      int offset = 0;
       // The outer loop needs only the fixed 48-byte header to be present. The full record length
       // is checked once byte 1 has been read.
-      while (num1 + 48 <= data.Length)
+      while (offset + 48 <= data.Length)
       {
-        int index1 = num1;
+        int index1 = offset;
         bool unused = false;
         BitArray bitArray = new BitArray(new byte[1]
         {
           data[index1]
         });
         unused = bitArray[7];
-        int index2 = (int) data[index1 + 1];
-        int num2 = 0;
+        int nameLength = (int) data[index1 + 1];
+        int name107Gap = 0;
         if (this.fwMorOrEqual107)
-          num2 = 24;
+          name107Gap = 24;
         // The length check uses the raw length byte, before the cap at 56. A truncated trailing
         // record ends parsing, so no read goes past the buffer.
-        if (num1 + 48 + num2 + index2 > data.Length)
+        if (offset + 48 + name107Gap + nameLength > data.Length)
           break;
         // The cap applies only to how many name bytes are decoded; the step to the next record
         // uses the full length.
-        int recordLength = 48 + num2 + index2;
-        if (index2 > 56 && this.fwMorOrEqual107)
-          index2 = 56;
+        int recordLength = 48 + name107Gap + nameLength;
+        if (nameLength > 56 && this.fwMorOrEqual107)
+          nameLength = 56;
         // Bit 7 of the flags byte marks an unused record. Its fields are ignored, but the offset
         // still advances past it.
         if (!unused)
@@ -923,7 +923,7 @@ namespace SPConfig.Gv17.Data
           // A slot number of 0 or one beyond the list skips the record instead of throwing.
           if (index3 < 0 || !fwEqOrMore200 && index3 >= this.UsersList.Count || fwEqOrMore200 && index3 + 7 >= this.UsersList.Count)
           {
-            num1 += recordLength;
+            offset += recordLength;
             continue;
           }
           if (fwEqOrMore200)
@@ -934,10 +934,10 @@ namespace SPConfig.Gv17.Data
           this.UsersList[index3].CounterEn = bitArray[3];
           this.UsersList[index3].Greet = bitArray[4];
           this.UsersList[index3].Schedule = (int) BitConverter.ToUInt16(data, index1 + 2);
-          byte num3 = data[index1 + 4];
-          this.UsersList[index3].CounterSet = num3 <= (byte) 20 ? num3.ToString() : "20";
-          byte num4 = data[index1 + 5];
-          this.UsersList[index3].CounterCurr = num4 <= (byte) 20 ? num4.ToString() : "20";
+          byte counterSet = data[index1 + 4];
+          this.UsersList[index3].CounterSet = counterSet <= (byte) 20 ? counterSet.ToString() : "20";
+          byte counterCurr = data[index1 + 5];
+          this.UsersList[index3].CounterCurr = counterCurr <= (byte) 20 ? counterCurr.ToString() : "20";
           BitArray bits1 = new BitArray(new byte[1]
           {
             data[index1 + 6]
@@ -968,7 +968,7 @@ namespace SPConfig.Gv17.Data
           this.UsersList[index3].Tel = Functions.GetStringFromBytesChangedCharset(data, index1 + 20, 20, Globals.CodePage);
           // Name follows the optional 24-byte gap, unlike the fixed layout where the name is
           // always at 48.
-          this.UsersList[index3].Name = Functions.GetStringFromBytesChangedCharset(data, index1 + 48 + num2, index2, Globals.CodePage);
+          this.UsersList[index3].Name = Functions.GetStringFromBytesChangedCharset(data, index1 + 48 + name107Gap, nameLength, Globals.CodePage);
           string currentFw = Globals.mainWindow.gv17.CurrentFw;
           string currentBl = Globals.mainWindow.gv17.CurrentBl;
           // The access code field is read only for bootloader 1.2 or later together with firmware
@@ -994,7 +994,7 @@ namespace SPConfig.Gv17.Data
               this.UsersList[index3].DialList[dIx5].IsChecked = bitArray2[2];
           }
         }
-        num1 += recordLength;
+        offset += recordLength;
       }
       // ItemsSource is cleared before being reassigned because the same list instance is set
       // again. Without the null step the grid would not rebind.
@@ -1012,21 +1012,21 @@ namespace SPConfig.Gv17.Data
     /// </summary>
     public List<byte[]> GetDataUserListRemote()
     {
-      List<byte[]> numArrayList = new List<byte[]>();
+      List<byte[]> chunks = new List<byte[]>();
       // Chunk size limit in bytes.
-      int num1 = 1024;
+      int chunkSize = 1024;
       int selectedIndex = Globals.mainWindow.gv17.menuGv17.SystemOptions.cmbSmsChar.SelectedIndex;
       Globals.CodePage = Globals.mainWindow.gv17.GetCodecFromDataByte(selectedIndex);
-      byte[] numArray1 = new byte[0];
-      int num2 = this.usersList.Count<Gv17UsersUsersData.User>((Func<Gv17UsersUsersData.User, bool>) (x =>
+      byte[] chunk = new byte[0];
+      int usersWithData = this.usersList.Count<Gv17UsersUsersData.User>((Func<Gv17UsersUsersData.User, bool>) (x =>
       {
         if (x.Tel.Length <= 1 && x.Name.Length <= 0)
           return x.Code.Length > 0;
         return true;
       }));
-      int num3 = 0;
+      int name107Gap = 0;
       if (this.fwMorOrEqual107)
-        num3 = 24;
+        name107Gap = 24;
       bool fwEqOrMore200 = false;
       if (Globals.mainWindow.gv17.CheckIfFwOrBlVersionIsBigerOrEqualThan(Globals.mainWindow.gv17.CurrentFw, 2, 0))
         fwEqOrMore200 = true;
@@ -1040,7 +1040,7 @@ namespace SPConfig.Gv17.Data
         outLoraSupported = true;
       for (int index1 = 0; index1 < this.UsersList.Count; ++index1)
       {
-        if (this.UsersList[index1].Tel.Length > 1 || this.UsersList[index1].Name.Length > 0 || this.UsersList[index1].Code.Length > 0 || (num2 == 0 && index1 == 0))
+        if (this.UsersList[index1].Tel.Length > 1 || this.UsersList[index1].Name.Length > 0 || this.UsersList[index1].Code.Length > 0 || (usersWithData == 0 && index1 == 0))
         {
           // Truncation changes the model itself, so the editor shows the shortened name after a
           // save.
@@ -1049,7 +1049,7 @@ namespace SPConfig.Gv17.Data
           // Record length is 48 fixed bytes, plus the optional 24-byte Name107 area, plus one byte
           // per Name character. The reader walks records with this same formula, so the two must
           // stay in step.
-          byte[] numArray2 = new byte[48 + num3 + this.UsersList[index1].Name.Length];
+          byte[] record = new byte[48 + name107Gap + this.UsersList[index1].Name.Length];
           int index2 = 0;
           BitArray bitArray1 = new BitArray(new byte[1]);
           bitArray1[0] = this.UsersList[index1].Enable;
@@ -1058,26 +1058,26 @@ namespace SPConfig.Gv17.Data
           bitArray1[3] = this.UsersList[index1].CounterEn;
           bitArray1[4] = this.UsersList[index1].Greet;
           bitArray1[7] = false;
-          bitArray1.CopyTo((Array) numArray2, index2);
-          Array.Copy((Array) BitConverter.GetBytes((short) this.UsersList[index1].Schedule), 0, (Array) numArray2, index2 + 2, 2);
+          bitArray1.CopyTo((Array) record, index2);
+          Array.Copy((Array) BitConverter.GetBytes((short) this.UsersList[index1].Schedule), 0, (Array) record, index2 + 2, 2);
           byte result1;
           if (byte.TryParse(this.UsersList[index1].CounterSet, out result1))
-            numArray2[index2 + 4] = result1;
+            record[index2 + 4] = result1;
           byte result2;
           if (byte.TryParse(this.UsersList[index1].CounterCurr, out result2))
-            numArray2[index2 + 5] = result2;
+            record[index2 + 5] = result2;
           BitArray bitArray2 = new BitArray(new byte[1]);
           bitArray2[0] = this.UsersList[index1].Out3;
           bitArray2[1] = this.UsersList[index1].Out4;
           bitArray2[2] = this.UsersList[index1].Out5;
           bitArray2[3] = this.UsersList[index1].Out1;
           bitArray2[4] = this.UsersList[index1].Out2;
-          bitArray2.CopyTo((Array) numArray2, index2 + 6);
+          bitArray2.CopyTo((Array) record, index2 + 6);
           if (outLoraSupported)
           {
             BitArray bitArray3 = new BitArray(new byte[1]
             {
-              numArray2[index2 + 7]
+              record[index2 + 7]
             });
             bitArray3[0] = this.UsersList[index1].OutLora1;
             bitArray3[1] = this.UsersList[index1].OutLora2;
@@ -1087,7 +1087,7 @@ namespace SPConfig.Gv17.Data
             bitArray3[5] = this.UsersList[index1].OutLora6;
             bitArray3[6] = this.UsersList[index1].OutLora7;
             bitArray3[7] = this.UsersList[index1].OutLora8;
-            bitArray3.CopyTo((Array) numArray2, index2 + 7);
+            bitArray3.CopyTo((Array) record, index2 + 7);
           }
           string checkTimeFormat1 = Globals.CheckTimeFormat(this.UsersList[index1].StartTime);
           string checkTimeFormat2 = Globals.CheckTimeFormat(this.UsersList[index1].EndTime);
@@ -1100,7 +1100,7 @@ namespace SPConfig.Gv17.Data
           int hour1 = Convert.ToInt32(((IEnumerable<string>) checkTimeFormat1.Split(':')).ToArray<string>()[0]);
           DateTime dateTime1 = new DateTime(year, month1, day1, hour1, Convert.ToInt32(((IEnumerable<string>) checkTimeFormat1.Split(':')).ToArray<string>()[1]), 0, 0, DateTimeKind.Utc);
           int secoundsFromData1 = this.GetSecoundsFromData(dateTime1);
-          Array.Copy((Array) BitConverter.GetBytes(secoundsFromData1), 0, (Array) numArray2, index2 + 8, 4);
+          Array.Copy((Array) BitConverter.GetBytes(secoundsFromData1), 0, (Array) record, index2 + 8, 4);
           startDate = this.UsersList[index1].EndDate;
           int month2 = startDate.Year;
           startDate = this.UsersList[index1].EndDate;
@@ -1110,71 +1110,71 @@ namespace SPConfig.Gv17.Data
           int hour2 = Convert.ToInt32(((IEnumerable<string>) checkTimeFormat2.Split(':')).ToArray<string>()[0]);
           DateTime dateTime2 = new DateTime(month2, day2, day3, hour2, Convert.ToInt32(((IEnumerable<string>) checkTimeFormat2.Split(':')).ToArray<string>()[1]), 0, 0, DateTimeKind.Utc);
           int secoundsFromData2 = this.GetSecoundsFromData(dateTime2);
-          Array.Copy((Array) BitConverter.GetBytes(secoundsFromData2), 0, (Array) numArray2, index2 + 12, 4);
-          short num4 = (short) (this.UsersList[index1].Id + 1);
+          Array.Copy((Array) BitConverter.GetBytes(secoundsFromData2), 0, (Array) record, index2 + 12, 4);
+          short slot = (short) (this.UsersList[index1].Id + 1);
           if (fwEqOrMore200)
-            num4 -= (short) 7;
-          Array.Copy((Array) BitConverter.GetBytes(num4), 0, (Array) numArray2, index2 + 16, 2);
+            slot -= (short) 7;
+          Array.Copy((Array) BitConverter.GetBytes(slot), 0, (Array) record, index2 + 16, 2);
           // Byte 1 stores the name length that the reader uses to find the next record. It holds
           // the character count, so it matches the byte count only if the code page is one byte
           // per character.
-          numArray2[index2 + 1] = (byte) this.UsersList[index1].Name.Length;
+          record[index2 + 1] = (byte) this.UsersList[index1].Name.Length;
           // In the remote layout the main name follows the 24-byte Name107 area, so it starts at
-          // 48 + num3.
-          Array.Copy((Array) Functions.getBytesFromStringChangedCharset(this.UsersList[index1].Name.Replace(',', '.').Replace('|', '.'), this.UsersList[index1].Name.Length, Globals.CodePage), 0, (Array) numArray2, index2 + 48 + num3, this.UsersList[index1].Name.Length);
-          Array.Copy((Array) Functions.getBytesFromStringChangedCharset(this.UsersList[index1].Tel, 20, Globals.CodePage), 0, (Array) numArray2, index2 + 20, 20);
+          // 48 + name107Gap.
+          Array.Copy((Array) Functions.getBytesFromStringChangedCharset(this.UsersList[index1].Name.Replace(',', '.').Replace('|', '.'), this.UsersList[index1].Name.Length, Globals.CodePage), 0, (Array) record, index2 + 48 + name107Gap, this.UsersList[index1].Name.Length);
+          Array.Copy((Array) Functions.getBytesFromStringChangedCharset(this.UsersList[index1].Tel, 20, Globals.CodePage), 0, (Array) record, index2 + 20, 20);
           string currentFw = Globals.mainWindow.gv17.CurrentFw;
           string currentBl = Globals.mainWindow.gv17.CurrentBl;
           if (Globals.mainWindow.gv17.CheckIfFwOrBlVersionIsBigerOrEqualThan(currentBl, 1, 2) && Globals.mainWindow.gv17.CheckIfFwOrBlVersionIsBigerOrEqualThan(currentFw, 1, 8))
-            Array.Copy((Array) Functions.getBytesFromStringChangedCharset(this.UsersList[index1].Code, 4, Globals.CodePage), 0, (Array) numArray2, index2 + 40, 4);
+            Array.Copy((Array) Functions.getBytesFromStringChangedCharset(this.UsersList[index1].Code, 4, Globals.CodePage), 0, (Array) record, index2 + 40, 4);
           // Name107 uses 23 of the 24 gap bytes at offset 48.
           if (this.fwMorOrEqual107)
-            Array.Copy((Array) Functions.getBytesFromStringChangedCharset(this.UsersList[index1].Name107.Replace(',', '.').Replace('|', '.'), 23, Globals.CodePage), 0, (Array) numArray2, index2 + 48, 23);
+            Array.Copy((Array) Functions.getBytesFromStringChangedCharset(this.UsersList[index1].Name107.Replace(',', '.').Replace('|', '.'), 23, Globals.CodePage), 0, (Array) record, index2 + 48, 23);
           if (fwEqOrMore210)
           {
             BitArray bitArray4 = new BitArray(new byte[1]
             {
-              numArray2[index2 + 18]
+              record[index2 + 18]
             });
-            int num5 = this.UsersList[index1].DialList.IndexOf(this.UsersList[index1].DialList.Where<ItemCombBoolGv17User>((Func<ItemCombBoolGv17User, bool>) (X => X.Id == 3)).FirstOrDefault<ItemCombBoolGv17User>());
-            int num6 = this.UsersList[index1].DialList.IndexOf(this.UsersList[index1].DialList.Where<ItemCombBoolGv17User>((Func<ItemCombBoolGv17User, bool>) (X => X.Id == 4)).FirstOrDefault<ItemCombBoolGv17User>());
-            int num7 = this.UsersList[index1].DialList.IndexOf(this.UsersList[index1].DialList.Where<ItemCombBoolGv17User>((Func<ItemCombBoolGv17User, bool>) (X => X.Id == 5)).FirstOrDefault<ItemCombBoolGv17User>());
-            if (num5 >= 0)
-              bitArray4[0] = this.UsersList[index1].DialList[num5].IsChecked;
+            int dIx3 = this.UsersList[index1].DialList.IndexOf(this.UsersList[index1].DialList.Where<ItemCombBoolGv17User>((Func<ItemCombBoolGv17User, bool>) (X => X.Id == 3)).FirstOrDefault<ItemCombBoolGv17User>());
+            int dIx4 = this.UsersList[index1].DialList.IndexOf(this.UsersList[index1].DialList.Where<ItemCombBoolGv17User>((Func<ItemCombBoolGv17User, bool>) (X => X.Id == 4)).FirstOrDefault<ItemCombBoolGv17User>());
+            int dIx5 = this.UsersList[index1].DialList.IndexOf(this.UsersList[index1].DialList.Where<ItemCombBoolGv17User>((Func<ItemCombBoolGv17User, bool>) (X => X.Id == 5)).FirstOrDefault<ItemCombBoolGv17User>());
+            if (dIx3 >= 0)
+              bitArray4[0] = this.UsersList[index1].DialList[dIx3].IsChecked;
             else
               bitArray4[0] = false;
-            if (num6 >= 0)
-              bitArray4[1] = this.UsersList[index1].DialList[num6].IsChecked;
+            if (dIx4 >= 0)
+              bitArray4[1] = this.UsersList[index1].DialList[dIx4].IsChecked;
             else
               bitArray4[1] = false;
-            if (num7 >= 0)
-              bitArray4[2] = this.UsersList[index1].DialList[num7].IsChecked;
+            if (dIx5 >= 0)
+              bitArray4[2] = this.UsersList[index1].DialList[dIx5].IsChecked;
             else
               bitArray4[2] = false;
-            bitArray4.CopyTo((Array) numArray2, index2 + 18);
+            bitArray4.CopyTo((Array) record, index2 + 18);
           }
           // If the current record would push the chunk past 1024 bytes, the finished chunk is
           // closed and this record starts the next one. For example, with 72-byte records (24-byte
           // gap, empty name), 14 records (1008 bytes) fit, and the 15th starts a new chunk.
-          if (numArray1.Length + numArray2.Length > num1)
+          if (chunk.Length + record.Length > chunkSize)
           {
-            numArrayList.Add(numArray1);
-            numArray1 = numArray2;
+            chunks.Add(chunk);
+            chunk = record;
           }
           else
           {
-            byte[] numArray3 = new byte[numArray1.Length + numArray2.Length];
-            Array.Copy((Array) numArray1, 0, (Array) numArray3, 0, numArray1.Length);
-            Array.Copy((Array) numArray2, 0, (Array) numArray3, numArray1.Length, numArray2.Length);
-            numArray1 = numArray3;
+            byte[] grown = new byte[chunk.Length + record.Length];
+            Array.Copy((Array) chunk, 0, (Array) grown, 0, chunk.Length);
+            Array.Copy((Array) record, 0, (Array) grown, chunk.Length, record.Length);
+            chunk = grown;
           }
         }
       }
       // The chunk still open is flushed here. The list is empty only when no record was selected,
       // which cannot happen because user 0 is always emitted when nothing else qualifies.
-      if (numArray1.Length > 0)
-        numArrayList.Add(numArray1);
-      return numArrayList;
+      if (chunk.Length > 0)
+        chunks.Add(chunk);
+      return chunks;
     }
 
     /// <summary>
@@ -1243,15 +1243,15 @@ namespace SPConfig.Gv17.Data
           {
             data[index1 + 6]
           });
-          int num1 = this.UsersList[index3].DialList.IndexOf(this.UsersList[index3].DialList.Where<ItemCombBoolGv17User>((Func<ItemCombBoolGv17User, bool>) (X => X.Id == 3)).FirstOrDefault<ItemCombBoolGv17User>());
-          int num2 = this.UsersList[index3].DialList.IndexOf(this.UsersList[index3].DialList.Where<ItemCombBoolGv17User>((Func<ItemCombBoolGv17User, bool>) (X => X.Id == 4)).FirstOrDefault<ItemCombBoolGv17User>());
-          int num3 = this.UsersList[index3].DialList.IndexOf(this.UsersList[index3].DialList.Where<ItemCombBoolGv17User>((Func<ItemCombBoolGv17User, bool>) (X => X.Id == 5)).FirstOrDefault<ItemCombBoolGv17User>());
-          if (num1 >= 0)
-            this.UsersList[index3].DialList[num1].IsChecked = bitArray5[0];
-          if (num2 >= 0)
-            this.UsersList[index3].DialList[num2].IsChecked = bitArray5[1];
-          if (num3 >= 0)
-            this.UsersList[index3].DialList[num3].IsChecked = bitArray5[2];
+          int dIx3 = this.UsersList[index3].DialList.IndexOf(this.UsersList[index3].DialList.Where<ItemCombBoolGv17User>((Func<ItemCombBoolGv17User, bool>) (X => X.Id == 3)).FirstOrDefault<ItemCombBoolGv17User>());
+          int dIx4 = this.UsersList[index3].DialList.IndexOf(this.UsersList[index3].DialList.Where<ItemCombBoolGv17User>((Func<ItemCombBoolGv17User, bool>) (X => X.Id == 4)).FirstOrDefault<ItemCombBoolGv17User>());
+          int dIx5 = this.UsersList[index3].DialList.IndexOf(this.UsersList[index3].DialList.Where<ItemCombBoolGv17User>((Func<ItemCombBoolGv17User, bool>) (X => X.Id == 5)).FirstOrDefault<ItemCombBoolGv17User>());
+          if (dIx3 >= 0)
+            this.UsersList[index3].DialList[dIx3].IsChecked = bitArray5[0];
+          if (dIx4 >= 0)
+            this.UsersList[index3].DialList[dIx4].IsChecked = bitArray5[1];
+          if (dIx5 >= 0)
+            this.UsersList[index3].DialList[dIx5].IsChecked = bitArray5[2];
         }
         // Bytes 0 and 1 are kept unchanged so GetDataOfAdmins can write them back as they were.
         this.UsersList[index3].FirstByte = data[index1];
@@ -1340,19 +1340,19 @@ namespace SPConfig.Gv17.Data
           {
             data[index1 + 6]
           });
-          int num1 = this.UsersList[index3].DialList.IndexOf(this.UsersList[index3].DialList.Where<ItemCombBoolGv17User>((Func<ItemCombBoolGv17User, bool>) (X => X.Id == 3)).FirstOrDefault<ItemCombBoolGv17User>());
-          int num2 = this.UsersList[index3].DialList.IndexOf(this.UsersList[index3].DialList.Where<ItemCombBoolGv17User>((Func<ItemCombBoolGv17User, bool>) (X => X.Id == 4)).FirstOrDefault<ItemCombBoolGv17User>());
-          int num3 = this.UsersList[index3].DialList.IndexOf(this.UsersList[index3].DialList.Where<ItemCombBoolGv17User>((Func<ItemCombBoolGv17User, bool>) (X => X.Id == 5)).FirstOrDefault<ItemCombBoolGv17User>());
-          if (num1 >= 0)
-            bitArray2[0] = this.UsersList[index3].DialList[num1].IsChecked;
+          int dIx3 = this.UsersList[index3].DialList.IndexOf(this.UsersList[index3].DialList.Where<ItemCombBoolGv17User>((Func<ItemCombBoolGv17User, bool>) (X => X.Id == 3)).FirstOrDefault<ItemCombBoolGv17User>());
+          int dIx4 = this.UsersList[index3].DialList.IndexOf(this.UsersList[index3].DialList.Where<ItemCombBoolGv17User>((Func<ItemCombBoolGv17User, bool>) (X => X.Id == 4)).FirstOrDefault<ItemCombBoolGv17User>());
+          int dIx5 = this.UsersList[index3].DialList.IndexOf(this.UsersList[index3].DialList.Where<ItemCombBoolGv17User>((Func<ItemCombBoolGv17User, bool>) (X => X.Id == 5)).FirstOrDefault<ItemCombBoolGv17User>());
+          if (dIx3 >= 0)
+            bitArray2[0] = this.UsersList[index3].DialList[dIx3].IsChecked;
           else
             bitArray2[0] = false;
-          if (num2 >= 0)
-            bitArray2[1] = this.UsersList[index3].DialList[num2].IsChecked;
+          if (dIx4 >= 0)
+            bitArray2[1] = this.UsersList[index3].DialList[dIx4].IsChecked;
           else
             bitArray2[1] = false;
-          if (num3 >= 0)
-            bitArray2[2] = this.UsersList[index3].DialList[num3].IsChecked;
+          if (dIx5 >= 0)
+            bitArray2[2] = this.UsersList[index3].DialList[dIx5].IsChecked;
           else
             bitArray2[2] = false;
           bitArray2.CopyTo((Array) data, index1 + 6);
@@ -2281,13 +2281,13 @@ namespace SPConfig.Gv17.Data
       /// </summary>
       public int GetIndexToAddToDialList(int idVal)
       {
-        int num = 0;
+        int count = 0;
         for (int idCheck = 0; idCheck < idVal; ++idCheck)
         {
           if (this.DialList.IndexOf(this.DialList.Where<ItemCombBoolGv17User>((Func<ItemCombBoolGv17User, bool>) (X => X.Id == idCheck)).FirstOrDefault<ItemCombBoolGv17User>()) >= 0)
-            ++num;
+            ++count;
         }
-        return num;
+        return count;
       }
 
       public ObservableCollection<ItemCombBoolGv17User> DialList
