@@ -86,7 +86,7 @@ namespace SPConfig.Gv17.Data
         outLoraSupported = true;
       if (Globals.mainWindow.gv17.IsWp17AndFw(1, 20) || Globals.mainWindow.gv17.IsAP114AndFw(1, 20) || Globals.mainWindow.gv17.IsPt114AndFw(1, 20))
         outLoraSupported = true;
-      if (data[35] == (byte) 1)
+      if (data[35] == 1)
         this.DoNotChangeTopEn = true;
       else
         this.DoNotChangeTopEn = false;
@@ -107,11 +107,11 @@ namespace SPConfig.Gv17.Data
           this.UsersTopList[index1].Enable = bitArray[0];
         else
           this.UsersTopList[index1].Enable = false;
-        this.UsersTopList[index1].Schedule = (int) BitConverter.ToUInt16(data, offset + 2);
+        this.UsersTopList[index1].Schedule = BitConverter.ToUInt16(data, offset + 2);
         byte counterSet = data[offset + 4];
-        this.UsersTopList[index1].CounterSet = counterSet <= (byte) 20 ? counterSet.ToString() : "20";
+        this.UsersTopList[index1].CounterSet = counterSet <= 20 ? counterSet.ToString() : "20";
         byte counterCurr = data[offset + 5];
-        this.UsersTopList[index1].CounterCurr = counterCurr <= (byte) 20 ? counterCurr.ToString() : "20";
+        this.UsersTopList[index1].CounterCurr = counterCurr <= 20 ? counterCurr.ToString() : "20";
         BitArray bits1 = new BitArray(new byte[1]
         {
           data[offset + 6]
@@ -204,8 +204,8 @@ namespace SPConfig.Gv17.Data
         bitArray[3] = this.UsersTopList[index1].CounterEn;
         if (this.UsersTopList[index1].Enable)
           bitArray[7] = false;
-        bitArray.CopyTo((Array) data, offset);
-        Array.Copy((Array) BitConverter.GetBytes((short) this.UsersTopList[index1].Schedule), 0, (Array) data, offset + 2, 2);
+        bitArray.CopyTo(data, offset);
+        Array.Copy(BitConverter.GetBytes((short) this.UsersTopList[index1].Schedule), 0, data, offset + 2, 2);
         byte result1;
         // If the counter text does not parse as a byte, the previous stored value stays.
         if (byte.TryParse(this.UsersTopList[index1].CounterSet, out result1))
@@ -222,7 +222,7 @@ namespace SPConfig.Gv17.Data
         bitArray2[2] = this.UsersTopList[index1].Out5;
         bitArray2[3] = this.UsersTopList[index1].Out1;
         bitArray2[4] = this.UsersTopList[index1].Out2;
-        bitArray2.CopyTo((Array) data, offset + 6);
+        bitArray2.CopyTo(data, offset + 6);
         if (outLoraSupported)
         {
           BitArray bitArray3 = new BitArray(new byte[1]
@@ -237,7 +237,7 @@ namespace SPConfig.Gv17.Data
           bitArray3[5] = this.UsersTopList[index1].OutLora6;
           bitArray3[6] = this.UsersTopList[index1].OutLora7;
           bitArray3[7] = this.UsersTopList[index1].OutLora8;
-          bitArray3.CopyTo((Array) data, offset + 7);
+          bitArray3.CopyTo(data, offset + 7);
         }
         string checkTimeFormat1 = Globals.CheckTimeFormat(this.UsersTopList[index1].StartTime);
         string checkTimeFormat2 = Globals.CheckTimeFormat(this.UsersTopList[index1].EndTime);
@@ -250,7 +250,7 @@ namespace SPConfig.Gv17.Data
         int hour1 = Convert.ToInt32(((IEnumerable<string>) checkTimeFormat1.Split(':')).ToArray<string>()[0]);
         DateTime dateTime1 = new DateTime(year, month1, day1, hour1, Convert.ToInt32(((IEnumerable<string>) checkTimeFormat1.Split(':')).ToArray<string>()[1]), 0, 0, DateTimeKind.Utc);
         int secoundsFromData1 = this.GetSecoundsFromData(dateTime1);
-        Array.Copy((Array) BitConverter.GetBytes(secoundsFromData1), 0, (Array) data, offset + 8, 4);
+        Array.Copy(BitConverter.GetBytes(secoundsFromData1), 0, data, offset + 8, 4);
         DateTime endDate = this.UsersTopList[index1].EndDate;
         int year2 = endDate.Year;
         endDate = this.UsersTopList[index1].EndDate;
@@ -260,12 +260,12 @@ namespace SPConfig.Gv17.Data
         int hour2 = Convert.ToInt32(((IEnumerable<string>) checkTimeFormat2.Split(':')).ToArray<string>()[0]);
         DateTime dateTime2 = new DateTime(year2, month2, day2, hour2, Convert.ToInt32(((IEnumerable<string>) checkTimeFormat2.Split(':')).ToArray<string>()[1]), 0, 0, DateTimeKind.Utc);
         int secoundsFromData2 = this.GetSecoundsFromData(dateTime2);
-        Array.Copy((Array) BitConverter.GetBytes(secoundsFromData2), 0, (Array) data, offset + 12, 4);
+        Array.Copy(BitConverter.GetBytes(secoundsFromData2), 0, data, offset + 12, 4);
         // The main name is written first. On firmware 1.7 and later Name107 then overwrites the
         // same 28 bytes, so only one of the two names is kept.
-        Array.Copy((Array) Functions.getBytesFromStringChangedCharset(this.UsersTopList[index1].Name.Replace(',', '.').Replace('|', '.'), 28, Globals.CodePage), 0, (Array) data, offset + 20, 28);
+        Array.Copy(Functions.getBytesFromStringChangedCharset(this.UsersTopList[index1].Name.Replace(',', '.').Replace('|', '.'), 28, Globals.CodePage), 0, data, offset + 20, 28);
         if (fwEqOrMore107)
-          Array.Copy((Array) Functions.getBytesFromStringChangedCharset(this.UsersTopList[index1].Name107.Replace(',', '.').Replace('|', '.'), 28, Globals.CodePage), 0, (Array) data, offset + 20, 28);
+          Array.Copy(Functions.getBytesFromStringChangedCharset(this.UsersTopList[index1].Name107.Replace(',', '.').Replace('|', '.'), 28, Globals.CodePage), 0, data, offset + 20, 28);
         if (fwEqOrMore210)
         {
           BitArray bitArray4 = new BitArray(new byte[1]
@@ -287,7 +287,7 @@ namespace SPConfig.Gv17.Data
             bitArray4[2] = this.UsersTopList[index1].DialList[dIx5].IsChecked;
           else
             bitArray4[2] = false;
-          bitArray4.CopyTo((Array) data, offset + 16);
+          bitArray4.CopyTo(data, offset + 16);
         }
         offset += 48;
       }
@@ -384,14 +384,14 @@ namespace SPConfig.Gv17.Data
         unused = bitArray[7];
         // Byte 1 is the name length. It is capped at 56 only when the Name107 area follows at
         // offset 104, keeping the name read within its region.
-        int nameLength = (int) data[index1 + 1];
+        int nameLength = data[index1 + 1];
         if (nameLength > 56 && this.fwMorOrEqual107)
           nameLength = 56;
         if (!unused)
         {
           // Same 1-based slot scheme as the remote parser: out-of-range numbers are skipped, and
           // +7 moves past the admin rows.
-          int index2 = (int) BitConverter.ToUInt16(data, index1 + 16) - 1;
+          int index2 = BitConverter.ToUInt16(data, index1 + 16) - 1;
           if (index2 < 0 || !fwEqOrMore200 && index2 >= this.UsersList.Count || fwEqOrMore200 && index2 + 7 >= this.UsersList.Count)
           {
             offset += 128;
@@ -404,13 +404,13 @@ namespace SPConfig.Gv17.Data
           this.UsersList[index2].EndEn = bitArray[2];
           this.UsersList[index2].CounterEn = bitArray[3];
           this.UsersList[index2].Greet = bitArray[4];
-          this.UsersList[index2].Schedule = (int) BitConverter.ToUInt16(data, index1 + 2);
+          this.UsersList[index2].Schedule = BitConverter.ToUInt16(data, index1 + 2);
           byte counterSet = data[index1 + 4];
           // Counters are shown as text and capped at 20. Any larger stored value appears as "20",
           // so saving without edits writes 20.
-          this.UsersList[index2].CounterSet = counterSet <= (byte) 20 ? counterSet.ToString() : "20";
+          this.UsersList[index2].CounterSet = counterSet <= 20 ? counterSet.ToString() : "20";
           byte counterCurr = data[index1 + 5];
-          this.UsersList[index2].CounterCurr = counterCurr <= (byte) 20 ? counterCurr.ToString() : "20";
+          this.UsersList[index2].CounterCurr = counterCurr <= 20 ? counterCurr.ToString() : "20";
           BitArray bits1 = new BitArray(new byte[1]
           {
             data[index1 + 6]
@@ -467,8 +467,8 @@ namespace SPConfig.Gv17.Data
         }
         offset += 128;
       }
-      Globals.mainWindow.gv17.menuGv17.UsersUsers.dtgUsers.ItemsSource = (IEnumerable) null;
-      Globals.mainWindow.gv17.menuGv17.UsersUsers.dtgUsers.ItemsSource = (IEnumerable) this.UsersList;
+      Globals.mainWindow.gv17.menuGv17.UsersUsers.dtgUsers.ItemsSource = null;
+      Globals.mainWindow.gv17.menuGv17.UsersUsers.dtgUsers.ItemsSource = this.UsersList;
       if (!fwEqOrMore210)
         return;
       Globals.mainWindow.gv17.menuGv17.UsersUsers.ReTextDial();
@@ -521,8 +521,8 @@ namespace SPConfig.Gv17.Data
           bitArray1[4] = this.UsersList[index1].Greet;
           // Bit 7 is the unused-record marker. Records written here are always marked as used.
           bitArray1[7] = false;
-          bitArray1.CopyTo((Array) record, index2);
-          Array.Copy((Array) BitConverter.GetBytes((short) this.UsersList[index1].Schedule), 0, (Array) record, index2 + 2, 2);
+          bitArray1.CopyTo(record, index2);
+          Array.Copy(BitConverter.GetBytes((short) this.UsersList[index1].Schedule), 0, record, index2 + 2, 2);
           byte result1;
           if (byte.TryParse(this.UsersList[index1].CounterSet, out result1))
             record[index2 + 4] = result1;
@@ -535,7 +535,7 @@ namespace SPConfig.Gv17.Data
           bitArray2[2] = this.UsersList[index1].Out5;
           bitArray2[3] = this.UsersList[index1].Out1;
           bitArray2[4] = this.UsersList[index1].Out2;
-          bitArray2.CopyTo((Array) record, index2 + 6);
+          bitArray2.CopyTo(record, index2 + 6);
           if (outLoraSupported)
           {
             BitArray bitArray3 = new BitArray(new byte[1]
@@ -550,7 +550,7 @@ namespace SPConfig.Gv17.Data
             bitArray3[5] = this.UsersList[index1].OutLora6;
             bitArray3[6] = this.UsersList[index1].OutLora7;
             bitArray3[7] = this.UsersList[index1].OutLora8;
-            bitArray3.CopyTo((Array) record, index2 + 7);
+            bitArray3.CopyTo(record, index2 + 7);
           }
           // If a date or time cannot be converted, bytes 8-15 stay zero, which decodes as the
           // 2016-03-01 epoch.
@@ -567,7 +567,7 @@ namespace SPConfig.Gv17.Data
             int hour1 = Convert.ToInt32(((IEnumerable<string>) checkTimeFormat1.Split(':')).ToArray<string>()[0]);
             DateTime dateTime1 = new DateTime(year, month1, day1, hour1, Convert.ToInt32(((IEnumerable<string>) checkTimeFormat1.Split(':')).ToArray<string>()[1]), 0, 0, DateTimeKind.Utc);
             int secoundsFromData1 = this.GetSecoundsFromData(dateTime1);
-            Array.Copy((Array) BitConverter.GetBytes(secoundsFromData1), 0, (Array) record, index2 + 8, 4);
+            Array.Copy(BitConverter.GetBytes(secoundsFromData1), 0, record, index2 + 8, 4);
             DateTime endDate = this.UsersList[index1].EndDate;
             int year2 = endDate.Year;
             endDate = this.UsersList[index1].EndDate;
@@ -577,7 +577,7 @@ namespace SPConfig.Gv17.Data
             int hour2 = Convert.ToInt32(((IEnumerable<string>) checkTimeFormat2.Split(':')).ToArray<string>()[0]);
             DateTime dateTime2 = new DateTime(year2, month2, day2, hour2, Convert.ToInt32(((IEnumerable<string>) checkTimeFormat2.Split(':')).ToArray<string>()[1]), 0, 0, DateTimeKind.Utc);
             int secoundsFromData2 = this.GetSecoundsFromData(dateTime2);
-            Array.Copy((Array) BitConverter.GetBytes(secoundsFromData2), 0, (Array) record, index2 + 12, 4);
+            Array.Copy(BitConverter.GetBytes(secoundsFromData2), 0, record, index2 + 12, 4);
           }
           catch
           {
@@ -586,8 +586,8 @@ namespace SPConfig.Gv17.Data
           // are subtracted, matching the +7 applied when reading.
           short slot = (short) (this.UsersList[index1].Id + 1);
           if (fwEqOrMore200)
-            slot -= (short) 7;
-          Array.Copy((Array) BitConverter.GetBytes(slot), 0, (Array) record, index2 + 16, 2);
+            slot -= 7;
+          Array.Copy(BitConverter.GetBytes(slot), 0, record, index2 + 16, 2);
           // Truncation changes the stored Name, so the UI shows the shortened name after a save.
           if (this.UsersList[index1].Name.Length > 56 && this.fwMorOrEqual107)
             this.UsersList[index1].Name = this.UsersList[index1].Name.Remove(56);
@@ -595,14 +595,14 @@ namespace SPConfig.Gv17.Data
           // copied from offset 48.
           record[index2 + 1] = (byte) this.UsersList[index1].Name.Length;
           // Commas and pipes in names are replaced with '.' before encoding.
-          Array.Copy((Array) Functions.getBytesFromStringChangedCharset(this.UsersList[index1].Name.Replace(',', '.').Replace('|', '.'), this.UsersList[index1].Name.Length, Globals.CodePage), 0, (Array) record, index2 + 48, this.UsersList[index1].Name.Length);
-          Array.Copy((Array) Functions.getBytesFromStringChangedCharset(this.UsersList[index1].Tel, 20, Globals.CodePage), 0, (Array) record, index2 + 20, 20);
+          Array.Copy(Functions.getBytesFromStringChangedCharset(this.UsersList[index1].Name.Replace(',', '.').Replace('|', '.'), this.UsersList[index1].Name.Length, Globals.CodePage), 0, record, index2 + 48, this.UsersList[index1].Name.Length);
+          Array.Copy(Functions.getBytesFromStringChangedCharset(this.UsersList[index1].Tel, 20, Globals.CodePage), 0, record, index2 + 20, 20);
           string currentFw = Globals.mainWindow.gv17.CurrentFw;
           string currentBl = Globals.mainWindow.gv17.CurrentBl;
           if (Globals.mainWindow.gv17.CheckIfFwOrBlVersionIsBigerOrEqualThan(currentBl, 1, 2) && Globals.mainWindow.gv17.CheckIfFwOrBlVersionIsBigerOrEqualThan(currentFw, 1, 8))
-            Array.Copy((Array) Functions.getBytesFromStringChangedCharset(this.UsersList[index1].Code, 4, Globals.CodePage), 0, (Array) record, index2 + 40, 4);
+            Array.Copy(Functions.getBytesFromStringChangedCharset(this.UsersList[index1].Code, 4, Globals.CodePage), 0, record, index2 + 40, 4);
           if (this.fwMorOrEqual107)
-            Array.Copy((Array) Functions.getBytesFromStringChangedCharset(this.UsersList[index1].Name107.Replace(',', '.').Replace('|', '.'), 23, Globals.CodePage), 0, (Array) record, index2 + 104, 23);
+            Array.Copy(Functions.getBytesFromStringChangedCharset(this.UsersList[index1].Name107.Replace(',', '.').Replace('|', '.'), 23, Globals.CodePage), 0, record, index2 + 104, 23);
           // The dial bits in byte 18 are written from firmware 2.10 on. Ids 3, 4 and 5 map to bits
           // 0-2, and a missing entry writes 0.
           if (fwEqOrMore210)
@@ -626,13 +626,13 @@ namespace SPConfig.Gv17.Data
               bitArray4[2] = this.UsersList[index1].DialList[dIx5].IsChecked;
             else
               bitArray4[2] = false;
-            bitArray4.CopyTo((Array) record, index2 + 18);
+            bitArray4.CopyTo(record, index2 + 18);
           }
           // The output array is grown by copying once per record, so building N records copies
           // about 64·N² bytes in total.
           byte[] grown = new byte[userListData.Length + record.Length];
-          Array.Copy((Array) userListData, 0, (Array) grown, 0, userListData.Length);
-          Array.Copy((Array) record, 0, (Array) grown, userListData.Length, record.Length);
+          Array.Copy(userListData, 0, grown, 0, userListData.Length);
+          Array.Copy(record, 0, grown, userListData.Length, record.Length);
           userListData = grown;
         }
       }
@@ -673,8 +673,8 @@ namespace SPConfig.Gv17.Data
           bitArray1[3] = this.UsersList[index1].CounterEn;
           bitArray1[4] = this.UsersList[index1].Greet;
           bitArray1[7] = false;
-          bitArray1.CopyTo((Array) record, index2);
-          Array.Copy((Array) BitConverter.GetBytes((short) this.UsersList[index1].Schedule), 0, (Array) record, index2 + 2, 2);
+          bitArray1.CopyTo(record, index2);
+          Array.Copy(BitConverter.GetBytes((short) this.UsersList[index1].Schedule), 0, record, index2 + 2, 2);
           byte result1;
           if (byte.TryParse(this.UsersList[index1].CounterSet, out result1))
             record[index2 + 4] = result1;
@@ -688,7 +688,7 @@ namespace SPConfig.Gv17.Data
           bitArray2[2] = this.UsersList[index1].Out5;
           bitArray2[3] = this.UsersList[index1].Out1;
           bitArray2[4] = this.UsersList[index1].Out2;
-          bitArray2.CopyTo((Array) record, index2 + 6);
+          bitArray2.CopyTo(record, index2 + 6);
           if (outLoraSupported)
           {
             BitArray bitArray3 = new BitArray(new byte[1]
@@ -703,7 +703,7 @@ namespace SPConfig.Gv17.Data
             bitArray3[5] = this.UsersList[index1].OutLora6;
             bitArray3[6] = this.UsersList[index1].OutLora7;
             bitArray3[7] = this.UsersList[index1].OutLora8;
-            bitArray3.CopyTo((Array) record, index2 + 7);
+            bitArray3.CopyTo(record, index2 + 7);
           }
           string checkTimeFormat1 = Globals.CheckTimeFormat(this.UsersList[index1].StartTime);
           string checkTimeFormat2 = Globals.CheckTimeFormat(this.UsersList[index1].EndTime);
@@ -716,7 +716,7 @@ namespace SPConfig.Gv17.Data
           int hour1 = Convert.ToInt32(((IEnumerable<string>) checkTimeFormat1.Split(':')).ToArray<string>()[0]);
           DateTime dateTime1 = new DateTime(year, month1, day1, hour1, Convert.ToInt32(((IEnumerable<string>) checkTimeFormat1.Split(':')).ToArray<string>()[1]), 0, 0, DateTimeKind.Utc);
           int secoundsFromData1 = this.GetSecoundsFromData(dateTime1);
-          Array.Copy((Array) BitConverter.GetBytes(secoundsFromData1), 0, (Array) record, index2 + 8, 4);
+          Array.Copy(BitConverter.GetBytes(secoundsFromData1), 0, record, index2 + 8, 4);
           DateTime endDate = this.UsersList[index1].EndDate;
           int year2 = endDate.Year;
           endDate = this.UsersList[index1].EndDate;
@@ -726,23 +726,23 @@ namespace SPConfig.Gv17.Data
           int hour2 = Convert.ToInt32(((IEnumerable<string>) checkTimeFormat2.Split(':')).ToArray<string>()[0]);
           DateTime dateTime2 = new DateTime(year2, month2, day2, hour2, Convert.ToInt32(((IEnumerable<string>) checkTimeFormat2.Split(':')).ToArray<string>()[1]), 0, 0, DateTimeKind.Utc);
           int secoundsFromData2 = this.GetSecoundsFromData(dateTime2);
-          Array.Copy((Array) BitConverter.GetBytes(secoundsFromData2), 0, (Array) record, index2 + 12, 4);
+          Array.Copy(BitConverter.GetBytes(secoundsFromData2), 0, record, index2 + 12, 4);
           short slot = (short) (this.UsersList[index1].Id + 1);
-          Array.Copy((Array) BitConverter.GetBytes(slot), 0, (Array) record, index2 + 16, 2);
+          Array.Copy(BitConverter.GetBytes(slot), 0, record, index2 + 16, 2);
           if (this.UsersList[index1].Name.Length > 56 && this.fwMorOrEqual107)
             this.UsersList[index1].Name = this.UsersList[index1].Name.Remove(56);
           record[index2 + 1] = (byte) this.UsersList[index1].Name.Length;
-          Array.Copy((Array) Functions.getBytesFromStringChangedCharset(this.UsersList[index1].Name.Replace(',', '.').Replace('|', '.'), this.UsersList[index1].Name.Length, Globals.CodePage), 0, (Array) record, index2 + 48, this.UsersList[index1].Name.Length);
-          Array.Copy((Array) Functions.getBytesFromStringChangedCharset(this.UsersList[index1].Tel, 20, Globals.CodePage), 0, (Array) record, index2 + 20, 20);
+          Array.Copy(Functions.getBytesFromStringChangedCharset(this.UsersList[index1].Name.Replace(',', '.').Replace('|', '.'), this.UsersList[index1].Name.Length, Globals.CodePage), 0, record, index2 + 48, this.UsersList[index1].Name.Length);
+          Array.Copy(Functions.getBytesFromStringChangedCharset(this.UsersList[index1].Tel, 20, Globals.CodePage), 0, record, index2 + 20, 20);
           string currentFw = Globals.mainWindow.gv17.CurrentFw;
           string currentBl = Globals.mainWindow.gv17.CurrentBl;
           if (Globals.mainWindow.gv17.CheckIfFwOrBlVersionIsBigerOrEqualThan(currentBl, 1, 2) && Globals.mainWindow.gv17.CheckIfFwOrBlVersionIsBigerOrEqualThan(currentFw, 1, 8))
-            Array.Copy((Array) Functions.getBytesFromStringChangedCharset(this.UsersList[index1].Code, 4, Globals.CodePage), 0, (Array) record, index2 + 40, 4);
+            Array.Copy(Functions.getBytesFromStringChangedCharset(this.UsersList[index1].Code, 4, Globals.CodePage), 0, record, index2 + 40, 4);
           if (this.fwMorOrEqual107)
-            Array.Copy((Array) Functions.getBytesFromStringChangedCharset(this.UsersList[index1].Name107.Replace(',', '.').Replace('|', '.'), 23, Globals.CodePage), 0, (Array) record, index2 + 104, 23);
+            Array.Copy(Functions.getBytesFromStringChangedCharset(this.UsersList[index1].Name107.Replace(',', '.').Replace('|', '.'), 23, Globals.CodePage), 0, record, index2 + 104, 23);
           byte[] grown = new byte[userListData.Length + record.Length];
-          Array.Copy((Array) userListData, 0, (Array) grown, 0, userListData.Length);
-          Array.Copy((Array) record, 0, (Array) grown, userListData.Length, record.Length);
+          Array.Copy(userListData, 0, grown, 0, userListData.Length);
+          Array.Copy(record, 0, grown, userListData.Length, record.Length);
           userListData = grown;
         }
       }
@@ -784,8 +784,8 @@ namespace SPConfig.Gv17.Data
           bitArray1[3] = this.UsersList[index1].CounterEn;
           bitArray1[4] = this.UsersList[index1].Greet;
           bitArray1[7] = false;
-          bitArray1.CopyTo((Array) record, index2);
-          Array.Copy((Array) BitConverter.GetBytes((short) this.UsersList[index1].Schedule), 0, (Array) record, index2 + 2, 2);
+          bitArray1.CopyTo(record, index2);
+          Array.Copy(BitConverter.GetBytes((short) this.UsersList[index1].Schedule), 0, record, index2 + 2, 2);
           byte result1;
           if (byte.TryParse(this.UsersList[index1].CounterSet, out result1))
             record[index2 + 4] = result1;
@@ -799,7 +799,7 @@ namespace SPConfig.Gv17.Data
           bitArray2[2] = this.UsersList[index1].Out5;
           bitArray2[3] = this.UsersList[index1].Out1;
           bitArray2[4] = this.UsersList[index1].Out2;
-          bitArray2.CopyTo((Array) record, index2 + 6);
+          bitArray2.CopyTo(record, index2 + 6);
           if (outLoraSupported)
           {
             BitArray bitArray3 = new BitArray(new byte[1]
@@ -814,7 +814,7 @@ namespace SPConfig.Gv17.Data
             bitArray3[5] = this.UsersList[index1].OutLora6;
             bitArray3[6] = this.UsersList[index1].OutLora7;
             bitArray3[7] = this.UsersList[index1].OutLora8;
-            bitArray3.CopyTo((Array) record, index2 + 7);
+            bitArray3.CopyTo(record, index2 + 7);
           }
           string checkTimeFormat1 = Globals.CheckTimeFormat(this.UsersList[index1].StartTime);
           string checkTimeFormat2 = Globals.CheckTimeFormat(this.UsersList[index1].EndTime);
@@ -827,7 +827,7 @@ namespace SPConfig.Gv17.Data
           int hour1 = Convert.ToInt32(((IEnumerable<string>) checkTimeFormat1.Split(':')).ToArray<string>()[0]);
           DateTime dateTime1 = new DateTime(year, month1, day1, hour1, Convert.ToInt32(((IEnumerable<string>) checkTimeFormat1.Split(':')).ToArray<string>()[1]), 0, 0, DateTimeKind.Utc);
           int secoundsFromData1 = this.GetSecoundsFromData(dateTime1);
-          Array.Copy((Array) BitConverter.GetBytes(secoundsFromData1), 0, (Array) record, index2 + 8, 4);
+          Array.Copy(BitConverter.GetBytes(secoundsFromData1), 0, record, index2 + 8, 4);
           DateTime endDate = this.UsersList[index1].EndDate;
           int year2 = endDate.Year;
           endDate = this.UsersList[index1].EndDate;
@@ -837,27 +837,27 @@ namespace SPConfig.Gv17.Data
           int hour2 = Convert.ToInt32(((IEnumerable<string>) checkTimeFormat2.Split(':')).ToArray<string>()[0]);
           DateTime dateTime2 = new DateTime(year2, month2, day2, hour2, Convert.ToInt32(((IEnumerable<string>) checkTimeFormat2.Split(':')).ToArray<string>()[1]), 0, 0, DateTimeKind.Utc);
           int secoundsFromData2 = this.GetSecoundsFromData(dateTime2);
-          Array.Copy((Array) BitConverter.GetBytes(secoundsFromData2), 0, (Array) record, index2 + 12, 4);
+          Array.Copy(BitConverter.GetBytes(secoundsFromData2), 0, record, index2 + 12, 4);
           short slot = (short) (this.UsersList[index1].Id + 1);
           if (withAdmins)
-            slot -= (short) 7;
-          Array.Copy((Array) BitConverter.GetBytes(slot), 0, (Array) record, index2 + 16, 2);
+            slot -= 7;
+          Array.Copy(BitConverter.GetBytes(slot), 0, record, index2 + 16, 2);
           if (this.UsersList[index1].Name.Length > 56 && this.fwMorOrEqual107)
             this.UsersList[index1].Name = this.UsersList[index1].Name.Remove(56);
           record[index2 + 1] = (byte) this.UsersList[index1].Name.Length;
           // In this variant, commas and pipes in the main name become spaces instead of dots. The
           // Name107 field below still uses dots.
-          Array.Copy((Array) Functions.getBytesFromStringChangedCharset(this.UsersList[index1].Name.Replace(',', ' ').Replace('|', ' '), this.UsersList[index1].Name.Length, Globals.CodePage), 0, (Array) record, index2 + 48, this.UsersList[index1].Name.Length);
-          Array.Copy((Array) Functions.getBytesFromStringChangedCharset(this.UsersList[index1].Tel, 20, Globals.CodePage), 0, (Array) record, index2 + 20, 20);
+          Array.Copy(Functions.getBytesFromStringChangedCharset(this.UsersList[index1].Name.Replace(',', ' ').Replace('|', ' '), this.UsersList[index1].Name.Length, Globals.CodePage), 0, record, index2 + 48, this.UsersList[index1].Name.Length);
+          Array.Copy(Functions.getBytesFromStringChangedCharset(this.UsersList[index1].Tel, 20, Globals.CodePage), 0, record, index2 + 20, 20);
           string currentFw = Globals.mainWindow.gv17.CurrentFw;
           string currentBl = Globals.mainWindow.gv17.CurrentBl;
           if (Globals.mainWindow.gv17.CheckIfFwOrBlVersionIsBigerOrEqualThan(currentBl, 1, 2) && Globals.mainWindow.gv17.CheckIfFwOrBlVersionIsBigerOrEqualThan(currentFw, 1, 8))
-            Array.Copy((Array) Functions.getBytesFromStringChangedCharset(this.UsersList[index1].Code, 4, Globals.CodePage), 0, (Array) record, index2 + 40, 4);
+            Array.Copy(Functions.getBytesFromStringChangedCharset(this.UsersList[index1].Code, 4, Globals.CodePage), 0, record, index2 + 40, 4);
           if (this.fwMorOrEqual107)
-            Array.Copy((Array) Functions.getBytesFromStringChangedCharset(this.UsersList[index1].Name107.Replace(',', '.').Replace('|', '.'), 23, Globals.CodePage), 0, (Array) record, index2 + 104, 23);
+            Array.Copy(Functions.getBytesFromStringChangedCharset(this.UsersList[index1].Name107.Replace(',', '.').Replace('|', '.'), 23, Globals.CodePage), 0, record, index2 + 104, 23);
           byte[] grown = new byte[userListData.Length + record.Length];
-          Array.Copy((Array) userListData, 0, (Array) grown, 0, userListData.Length);
-          Array.Copy((Array) record, 0, (Array) grown, userListData.Length, record.Length);
+          Array.Copy(userListData, 0, grown, 0, userListData.Length);
+          Array.Copy(record, 0, grown, userListData.Length, record.Length);
           userListData = grown;
         }
       }
@@ -899,7 +899,7 @@ namespace SPConfig.Gv17.Data
           data[index1]
         });
         unused = bitArray[7];
-        int nameLength = (int) data[index1 + 1];
+        int nameLength = data[index1 + 1];
         int name107Gap = 0;
         if (this.fwMorOrEqual107)
           name107Gap = 24;
@@ -919,7 +919,7 @@ namespace SPConfig.Gv17.Data
           // Bytes 16-17 hold a 1-based slot number. When admin slots exist, stored numbers count
           // only regular users, so 7 is added to reach past the admin rows at the front of
           // UsersList.
-          int index3 = (int) BitConverter.ToUInt16(data, index1 + 16) - 1;
+          int index3 = BitConverter.ToUInt16(data, index1 + 16) - 1;
           // A slot number of 0 or one beyond the list skips the record instead of throwing.
           if (index3 < 0 || !fwEqOrMore200 && index3 >= this.UsersList.Count || fwEqOrMore200 && index3 + 7 >= this.UsersList.Count)
           {
@@ -933,11 +933,11 @@ namespace SPConfig.Gv17.Data
           this.UsersList[index3].EndEn = bitArray[2];
           this.UsersList[index3].CounterEn = bitArray[3];
           this.UsersList[index3].Greet = bitArray[4];
-          this.UsersList[index3].Schedule = (int) BitConverter.ToUInt16(data, index1 + 2);
+          this.UsersList[index3].Schedule = BitConverter.ToUInt16(data, index1 + 2);
           byte counterSet = data[index1 + 4];
-          this.UsersList[index3].CounterSet = counterSet <= (byte) 20 ? counterSet.ToString() : "20";
+          this.UsersList[index3].CounterSet = counterSet <= 20 ? counterSet.ToString() : "20";
           byte counterCurr = data[index1 + 5];
-          this.UsersList[index3].CounterCurr = counterCurr <= (byte) 20 ? counterCurr.ToString() : "20";
+          this.UsersList[index3].CounterCurr = counterCurr <= 20 ? counterCurr.ToString() : "20";
           BitArray bits1 = new BitArray(new byte[1]
           {
             data[index1 + 6]
@@ -998,8 +998,8 @@ namespace SPConfig.Gv17.Data
       }
       // ItemsSource is cleared before being reassigned because the same list instance is set
       // again. Without the null step the grid would not rebind.
-      Globals.mainWindow.gv17.menuGv17.UsersUsers.dtgUsers.ItemsSource = (IEnumerable) null;
-      Globals.mainWindow.gv17.menuGv17.UsersUsers.dtgUsers.ItemsSource = (IEnumerable) this.UsersList;
+      Globals.mainWindow.gv17.menuGv17.UsersUsers.dtgUsers.ItemsSource = null;
+      Globals.mainWindow.gv17.menuGv17.UsersUsers.dtgUsers.ItemsSource = this.UsersList;
       if (!fwEqOrMore210)
         return;
       Globals.mainWindow.gv17.menuGv17.UsersUsers.ReTextDial();
@@ -1058,8 +1058,8 @@ namespace SPConfig.Gv17.Data
           bitArray1[3] = this.UsersList[index1].CounterEn;
           bitArray1[4] = this.UsersList[index1].Greet;
           bitArray1[7] = false;
-          bitArray1.CopyTo((Array) record, index2);
-          Array.Copy((Array) BitConverter.GetBytes((short) this.UsersList[index1].Schedule), 0, (Array) record, index2 + 2, 2);
+          bitArray1.CopyTo(record, index2);
+          Array.Copy(BitConverter.GetBytes((short) this.UsersList[index1].Schedule), 0, record, index2 + 2, 2);
           byte result1;
           if (byte.TryParse(this.UsersList[index1].CounterSet, out result1))
             record[index2 + 4] = result1;
@@ -1072,7 +1072,7 @@ namespace SPConfig.Gv17.Data
           bitArray2[2] = this.UsersList[index1].Out5;
           bitArray2[3] = this.UsersList[index1].Out1;
           bitArray2[4] = this.UsersList[index1].Out2;
-          bitArray2.CopyTo((Array) record, index2 + 6);
+          bitArray2.CopyTo(record, index2 + 6);
           if (outLoraSupported)
           {
             BitArray bitArray3 = new BitArray(new byte[1]
@@ -1087,7 +1087,7 @@ namespace SPConfig.Gv17.Data
             bitArray3[5] = this.UsersList[index1].OutLora6;
             bitArray3[6] = this.UsersList[index1].OutLora7;
             bitArray3[7] = this.UsersList[index1].OutLora8;
-            bitArray3.CopyTo((Array) record, index2 + 7);
+            bitArray3.CopyTo(record, index2 + 7);
           }
           string checkTimeFormat1 = Globals.CheckTimeFormat(this.UsersList[index1].StartTime);
           string checkTimeFormat2 = Globals.CheckTimeFormat(this.UsersList[index1].EndTime);
@@ -1100,7 +1100,7 @@ namespace SPConfig.Gv17.Data
           int hour1 = Convert.ToInt32(((IEnumerable<string>) checkTimeFormat1.Split(':')).ToArray<string>()[0]);
           DateTime dateTime1 = new DateTime(year, month1, day1, hour1, Convert.ToInt32(((IEnumerable<string>) checkTimeFormat1.Split(':')).ToArray<string>()[1]), 0, 0, DateTimeKind.Utc);
           int secoundsFromData1 = this.GetSecoundsFromData(dateTime1);
-          Array.Copy((Array) BitConverter.GetBytes(secoundsFromData1), 0, (Array) record, index2 + 8, 4);
+          Array.Copy(BitConverter.GetBytes(secoundsFromData1), 0, record, index2 + 8, 4);
           DateTime endDate = this.UsersList[index1].EndDate;
           int year2 = endDate.Year;
           endDate = this.UsersList[index1].EndDate;
@@ -1110,26 +1110,26 @@ namespace SPConfig.Gv17.Data
           int hour2 = Convert.ToInt32(((IEnumerable<string>) checkTimeFormat2.Split(':')).ToArray<string>()[0]);
           DateTime dateTime2 = new DateTime(year2, month2, day2, hour2, Convert.ToInt32(((IEnumerable<string>) checkTimeFormat2.Split(':')).ToArray<string>()[1]), 0, 0, DateTimeKind.Utc);
           int secoundsFromData2 = this.GetSecoundsFromData(dateTime2);
-          Array.Copy((Array) BitConverter.GetBytes(secoundsFromData2), 0, (Array) record, index2 + 12, 4);
+          Array.Copy(BitConverter.GetBytes(secoundsFromData2), 0, record, index2 + 12, 4);
           short slot = (short) (this.UsersList[index1].Id + 1);
           if (fwEqOrMore200)
-            slot -= (short) 7;
-          Array.Copy((Array) BitConverter.GetBytes(slot), 0, (Array) record, index2 + 16, 2);
+            slot -= 7;
+          Array.Copy(BitConverter.GetBytes(slot), 0, record, index2 + 16, 2);
           // Byte 1 stores the name length that the reader uses to find the next record. It holds
           // the character count, so it matches the byte count only if the code page is one byte
           // per character.
           record[index2 + 1] = (byte) this.UsersList[index1].Name.Length;
           // In the remote layout the main name follows the 24-byte Name107 area, so it starts at
           // 48 + name107Gap.
-          Array.Copy((Array) Functions.getBytesFromStringChangedCharset(this.UsersList[index1].Name.Replace(',', '.').Replace('|', '.'), this.UsersList[index1].Name.Length, Globals.CodePage), 0, (Array) record, index2 + 48 + name107Gap, this.UsersList[index1].Name.Length);
-          Array.Copy((Array) Functions.getBytesFromStringChangedCharset(this.UsersList[index1].Tel, 20, Globals.CodePage), 0, (Array) record, index2 + 20, 20);
+          Array.Copy(Functions.getBytesFromStringChangedCharset(this.UsersList[index1].Name.Replace(',', '.').Replace('|', '.'), this.UsersList[index1].Name.Length, Globals.CodePage), 0, record, index2 + 48 + name107Gap, this.UsersList[index1].Name.Length);
+          Array.Copy(Functions.getBytesFromStringChangedCharset(this.UsersList[index1].Tel, 20, Globals.CodePage), 0, record, index2 + 20, 20);
           string currentFw = Globals.mainWindow.gv17.CurrentFw;
           string currentBl = Globals.mainWindow.gv17.CurrentBl;
           if (Globals.mainWindow.gv17.CheckIfFwOrBlVersionIsBigerOrEqualThan(currentBl, 1, 2) && Globals.mainWindow.gv17.CheckIfFwOrBlVersionIsBigerOrEqualThan(currentFw, 1, 8))
-            Array.Copy((Array) Functions.getBytesFromStringChangedCharset(this.UsersList[index1].Code, 4, Globals.CodePage), 0, (Array) record, index2 + 40, 4);
+            Array.Copy(Functions.getBytesFromStringChangedCharset(this.UsersList[index1].Code, 4, Globals.CodePage), 0, record, index2 + 40, 4);
           // Name107 uses 23 of the 24 gap bytes at offset 48.
           if (this.fwMorOrEqual107)
-            Array.Copy((Array) Functions.getBytesFromStringChangedCharset(this.UsersList[index1].Name107.Replace(',', '.').Replace('|', '.'), 23, Globals.CodePage), 0, (Array) record, index2 + 48, 23);
+            Array.Copy(Functions.getBytesFromStringChangedCharset(this.UsersList[index1].Name107.Replace(',', '.').Replace('|', '.'), 23, Globals.CodePage), 0, record, index2 + 48, 23);
           if (fwEqOrMore210)
           {
             BitArray bitArray4 = new BitArray(new byte[1]
@@ -1151,7 +1151,7 @@ namespace SPConfig.Gv17.Data
               bitArray4[2] = this.UsersList[index1].DialList[dIx5].IsChecked;
             else
               bitArray4[2] = false;
-            bitArray4.CopyTo((Array) record, index2 + 18);
+            bitArray4.CopyTo(record, index2 + 18);
           }
           // If the current record would push the chunk past 1024 bytes, the finished chunk is
           // closed and this record starts the next one. For example, with 72-byte records (24-byte
@@ -1164,8 +1164,8 @@ namespace SPConfig.Gv17.Data
           else
           {
             byte[] grown = new byte[chunk.Length + record.Length];
-            Array.Copy((Array) chunk, 0, (Array) grown, 0, chunk.Length);
-            Array.Copy((Array) record, 0, (Array) grown, chunk.Length, record.Length);
+            Array.Copy(chunk, 0, grown, 0, chunk.Length);
+            Array.Copy(record, 0, grown, chunk.Length, record.Length);
             chunk = grown;
           }
         }
@@ -1285,8 +1285,8 @@ namespace SPConfig.Gv17.Data
       int index2 = 4648;
       for (int index3 = 0; index3 < 7; ++index3)
       {
-        Array.Copy((Array) Functions.getBytesFromStringChangedCharset(this.UsersList[index3].Name107.Replace(',', '.').Replace('|', '.'), 48, Globals.CodePage), 0, (Array) data, index1 + 12, 48);
-        Array.Copy((Array) Functions.getBytesFromStringChangedCharset(this.UsersList[index3].Tel, 20, Globals.CodePage), 0, (Array) data, index1 + 60, 20);
+        Array.Copy(Functions.getBytesFromStringChangedCharset(this.UsersList[index3].Name107.Replace(',', '.').Replace('|', '.'), 48, Globals.CodePage), 0, data, index1 + 12, 48);
+        Array.Copy(Functions.getBytesFromStringChangedCharset(this.UsersList[index3].Tel, 20, Globals.CodePage), 0, data, index1 + 60, 20);
         // Each flag byte is read from the image first and only its known bits are replaced, so
         // bits this code does not use are preserved.
         BitArray bitArray1 = new BitArray(new byte[1]
@@ -1296,7 +1296,7 @@ namespace SPConfig.Gv17.Data
         bitArray1[0] = this.UsersList[index3].Out3;
         bitArray1[1] = this.UsersList[index3].Out4;
         bitArray1[2] = this.UsersList[index3].Out5;
-        bitArray1.CopyTo((Array) data, index1 + 4);
+        bitArray1.CopyTo(data, index1 + 4);
         // The LoRa output byte is written only on firmware 2.13 or later, or on the listed module
         // types at 1.20. Otherwise the stored byte stays as it is.
         if (outLoraSupported)
@@ -1313,7 +1313,7 @@ namespace SPConfig.Gv17.Data
           bitArray2[5] = this.UsersList[index3].OutLora6;
           bitArray2[6] = this.UsersList[index3].OutLora7;
           bitArray2[7] = this.UsersList[index3].OutLora8;
-          bitArray2.CopyTo((Array) data, index1 + 5);
+          bitArray2.CopyTo(data, index1 + 5);
         }
         BitArray bitArray3 = new BitArray(new byte[1]
         {
@@ -1326,14 +1326,14 @@ namespace SPConfig.Gv17.Data
         bitArray3[4] = this.UsersList[index3].Io3;
         bitArray3[5] = this.UsersList[index3].Io4;
         bitArray3[6] = this.UsersList[index3].Io5;
-        bitArray3.CopyTo((Array) data, index1 + 2);
+        bitArray3.CopyTo(data, index1 + 2);
         BitArray bitArray4 = new BitArray(new byte[1]
         {
           data[index1 + 3]
         });
         bitArray4[0] = this.UsersList[index3].Fwd;
         bitArray4[1] = this.UsersList[index3].Greet;
-        bitArray4.CopyTo((Array) data, index1 + 3);
+        bitArray4.CopyTo(data, index1 + 3);
         if (fwEqOrMore210)
         {
           BitArray bitArray2 = new BitArray(new byte[1]
@@ -1355,10 +1355,10 @@ namespace SPConfig.Gv17.Data
             bitArray2[2] = this.UsersList[index3].DialList[dIx5].IsChecked;
           else
             bitArray2[2] = false;
-          bitArray2.CopyTo((Array) data, index1 + 6);
+          bitArray2.CopyTo(data, index1 + 6);
         }
-        Array.Copy((Array) Functions.getBytesFromStringChangedCharset(this.UsersList[index3].Code, 4, Globals.CodePage), 0, (Array) data, index1 + 8, 4);
-        Array.Copy((Array) Functions.getBytesFromStringChangedCharset(this.UsersList[index3].Name.Replace(',', '.').Replace('|', '.'), 55, Globals.CodePage), 0, (Array) data, index2, 55);
+        Array.Copy(Functions.getBytesFromStringChangedCharset(this.UsersList[index3].Code, 4, Globals.CodePage), 0, data, index1 + 8, 4);
+        Array.Copy(Functions.getBytesFromStringChangedCharset(this.UsersList[index3].Name.Replace(',', '.').Replace('|', '.'), 55, Globals.CodePage), 0, data, index2, 55);
         data[index1] = this.UsersList[index3].FirstByte;
         data[index1 + 1] = this.UsersList[index3].SecondByte;
         index1 += 80;
@@ -1383,8 +1383,8 @@ namespace SPConfig.Gv17.Data
         fwEqOrMore208 = true;
       this.RemakeUserList(fwEqOrMore200, fwEqOrMore208);
       // The grid is cleared before rebinding because the same list instance is assigned again.
-      Globals.mainWindow.gv17.menuGv17.UsersUsers.dtgUsers.ItemsSource = (IEnumerable) null;
-      Globals.mainWindow.gv17.menuGv17.UsersUsers.dtgUsers.ItemsSource = (IEnumerable) this.UsersList;
+      Globals.mainWindow.gv17.menuGv17.UsersUsers.dtgUsers.ItemsSource = null;
+      Globals.mainWindow.gv17.menuGv17.UsersUsers.dtgUsers.ItemsSource = this.UsersList;
     }
 
     public List<Gv17UsersUsersData.Schedule> ScheduleList
@@ -1480,7 +1480,7 @@ namespace SPConfig.Gv17.Data
     /// </summary>
     private DateTime GetDateFormSecounds(int data)
     {
-      return new DateTime(2016, 3, 1, 0, 0, 0, 0, DateTimeKind.Utc).AddSeconds((double) data);
+      return new DateTime(2016, 3, 1, 0, 0, 0, 0, DateTimeKind.Utc).AddSeconds(data);
     }
 
     /// <summary>
