@@ -154,9 +154,9 @@ namespace SPConfig.Gv17.Data
           {
             data[offset + 16]
           });
-          int dIx3 = this.UsersTopList[index1].DialList.IndexOf(this.UsersTopList[index1].DialList.Where<ItemCombBoolGv17User>((Func<ItemCombBoolGv17User, bool>) (X => X.Id == 3)).FirstOrDefault<ItemCombBoolGv17User>());
-          int dIx4 = this.UsersTopList[index1].DialList.IndexOf(this.UsersTopList[index1].DialList.Where<ItemCombBoolGv17User>((Func<ItemCombBoolGv17User, bool>) (X => X.Id == 4)).FirstOrDefault<ItemCombBoolGv17User>());
-          int dIx5 = this.UsersTopList[index1].DialList.IndexOf(this.UsersTopList[index1].DialList.Where<ItemCombBoolGv17User>((Func<ItemCombBoolGv17User, bool>) (X => X.Id == 5)).FirstOrDefault<ItemCombBoolGv17User>());
+          int dIx3 = this.UsersTopList[index1].DialList.IndexOf(this.UsersTopList[index1].DialList.Where(X => X.Id == 3).FirstOrDefault());
+          int dIx4 = this.UsersTopList[index1].DialList.IndexOf(this.UsersTopList[index1].DialList.Where(X => X.Id == 4).FirstOrDefault());
+          int dIx5 = this.UsersTopList[index1].DialList.IndexOf(this.UsersTopList[index1].DialList.Where(X => X.Id == 5).FirstOrDefault());
           if (dIx3 >= 0)
             this.UsersTopList[index1].DialList[dIx3].IsChecked = bitArray2[0];
           if (dIx4 >= 0)
@@ -247,8 +247,8 @@ namespace SPConfig.Gv17.Data
         int month1 = startDate.Month;
         startDate = this.UsersTopList[index1].StartDate;
         int day1 = startDate.Day;
-        int hour1 = Convert.ToInt32(((IEnumerable<string>) checkTimeFormat1.Split(':')).ToArray<string>()[0]);
-        DateTime dateTime1 = new DateTime(year, month1, day1, hour1, Convert.ToInt32(((IEnumerable<string>) checkTimeFormat1.Split(':')).ToArray<string>()[1]), 0, 0, DateTimeKind.Utc);
+        int hour1 = Convert.ToInt32(checkTimeFormat1.Split(':').ToArray()[0]);
+        DateTime dateTime1 = new DateTime(year, month1, day1, hour1, Convert.ToInt32(checkTimeFormat1.Split(':').ToArray()[1]), 0, 0, DateTimeKind.Utc);
         int secoundsFromData1 = this.GetSecoundsFromData(dateTime1);
         Array.Copy(BitConverter.GetBytes(secoundsFromData1), 0, data, offset + 8, 4);
         DateTime endDate = this.UsersTopList[index1].EndDate;
@@ -257,8 +257,8 @@ namespace SPConfig.Gv17.Data
         int month2 = endDate.Month;
         endDate = this.UsersTopList[index1].EndDate;
         int day2 = endDate.Day;
-        int hour2 = Convert.ToInt32(((IEnumerable<string>) checkTimeFormat2.Split(':')).ToArray<string>()[0]);
-        DateTime dateTime2 = new DateTime(year2, month2, day2, hour2, Convert.ToInt32(((IEnumerable<string>) checkTimeFormat2.Split(':')).ToArray<string>()[1]), 0, 0, DateTimeKind.Utc);
+        int hour2 = Convert.ToInt32(checkTimeFormat2.Split(':').ToArray()[0]);
+        DateTime dateTime2 = new DateTime(year2, month2, day2, hour2, Convert.ToInt32(checkTimeFormat2.Split(':').ToArray()[1]), 0, 0, DateTimeKind.Utc);
         int secoundsFromData2 = this.GetSecoundsFromData(dateTime2);
         Array.Copy(BitConverter.GetBytes(secoundsFromData2), 0, data, offset + 12, 4);
         // The main name is written first. On firmware 1.7 and later Name107 then overwrites the
@@ -272,9 +272,9 @@ namespace SPConfig.Gv17.Data
           {
             data[offset + 16]
           });
-          int dIx3 = this.UsersTopList[index1].DialList.IndexOf(this.UsersTopList[index1].DialList.Where<ItemCombBoolGv17User>((Func<ItemCombBoolGv17User, bool>) (X => X.Id == 3)).FirstOrDefault<ItemCombBoolGv17User>());
-          int dIx4 = this.UsersTopList[index1].DialList.IndexOf(this.UsersTopList[index1].DialList.Where<ItemCombBoolGv17User>((Func<ItemCombBoolGv17User, bool>) (X => X.Id == 4)).FirstOrDefault<ItemCombBoolGv17User>());
-          int dIx5 = this.UsersTopList[index1].DialList.IndexOf(this.UsersTopList[index1].DialList.Where<ItemCombBoolGv17User>((Func<ItemCombBoolGv17User, bool>) (X => X.Id == 5)).FirstOrDefault<ItemCombBoolGv17User>());
+          int dIx3 = this.UsersTopList[index1].DialList.IndexOf(this.UsersTopList[index1].DialList.Where(X => X.Id == 3).FirstOrDefault());
+          int dIx4 = this.UsersTopList[index1].DialList.IndexOf(this.UsersTopList[index1].DialList.Where(X => X.Id == 4).FirstOrDefault());
+          int dIx5 = this.UsersTopList[index1].DialList.IndexOf(this.UsersTopList[index1].DialList.Where(X => X.Id == 5).FirstOrDefault());
           if (dIx3 >= 0)
             bitArray4[0] = this.UsersTopList[index1].DialList[dIx3].IsChecked;
           else
@@ -454,9 +454,9 @@ namespace SPConfig.Gv17.Data
             {
               data[index1 + 18]
             });
-            int dIx3 = this.UsersList[index2].DialList.IndexOf(this.UsersList[index2].DialList.Where<ItemCombBoolGv17User>((Func<ItemCombBoolGv17User, bool>) (X => X.Id == 3)).FirstOrDefault<ItemCombBoolGv17User>());
-            int dIx4 = this.UsersList[index2].DialList.IndexOf(this.UsersList[index2].DialList.Where<ItemCombBoolGv17User>((Func<ItemCombBoolGv17User, bool>) (X => X.Id == 4)).FirstOrDefault<ItemCombBoolGv17User>());
-            int dIx5 = this.UsersList[index2].DialList.IndexOf(this.UsersList[index2].DialList.Where<ItemCombBoolGv17User>((Func<ItemCombBoolGv17User, bool>) (X => X.Id == 5)).FirstOrDefault<ItemCombBoolGv17User>());
+            int dIx3 = this.UsersList[index2].DialList.IndexOf(this.UsersList[index2].DialList.Where(X => X.Id == 3).FirstOrDefault());
+            int dIx4 = this.UsersList[index2].DialList.IndexOf(this.UsersList[index2].DialList.Where(X => X.Id == 4).FirstOrDefault());
+            int dIx5 = this.UsersList[index2].DialList.IndexOf(this.UsersList[index2].DialList.Where(X => X.Id == 5).FirstOrDefault());
             if (dIx3 >= 0)
               this.UsersList[index2].DialList[dIx3].IsChecked = bitArray2[0];
             if (dIx4 >= 0)
@@ -496,12 +496,12 @@ namespace SPConfig.Gv17.Data
       Globals.CodePage = Globals.mainWindow.gv17.GetCodecFromDataByte(selectedIndex);
       // Counts users that carry data: a phone longer than one character, a non-empty name, or a
       // code. A one-character phone alone does not count.
-      int usersWithData = this.usersList.Count<Gv17UsersUsersData.User>((Func<Gv17UsersUsersData.User, bool>) (x =>
+      int usersWithData = this.usersList.Count(x =>
       {
         if (x.Tel.Length <= 1 && x.Name.Length <= 0)
           return x.Code.Length > 0;
         return true;
-      }));
+      });
       for (int index1 = 0; index1 < this.UsersList.Count; ++index1)
       {
         // When no user carries data, user 0 is still emitted, so the device always receives at
@@ -564,8 +564,8 @@ namespace SPConfig.Gv17.Data
             int month1 = startDate.Month;
             startDate = this.UsersList[index1].StartDate;
             int day1 = startDate.Day;
-            int hour1 = Convert.ToInt32(((IEnumerable<string>) checkTimeFormat1.Split(':')).ToArray<string>()[0]);
-            DateTime dateTime1 = new DateTime(year, month1, day1, hour1, Convert.ToInt32(((IEnumerable<string>) checkTimeFormat1.Split(':')).ToArray<string>()[1]), 0, 0, DateTimeKind.Utc);
+            int hour1 = Convert.ToInt32(checkTimeFormat1.Split(':').ToArray()[0]);
+            DateTime dateTime1 = new DateTime(year, month1, day1, hour1, Convert.ToInt32(checkTimeFormat1.Split(':').ToArray()[1]), 0, 0, DateTimeKind.Utc);
             int secoundsFromData1 = this.GetSecoundsFromData(dateTime1);
             Array.Copy(BitConverter.GetBytes(secoundsFromData1), 0, record, index2 + 8, 4);
             DateTime endDate = this.UsersList[index1].EndDate;
@@ -574,8 +574,8 @@ namespace SPConfig.Gv17.Data
             int month2 = endDate.Month;
             endDate = this.UsersList[index1].EndDate;
             int day2 = endDate.Day;
-            int hour2 = Convert.ToInt32(((IEnumerable<string>) checkTimeFormat2.Split(':')).ToArray<string>()[0]);
-            DateTime dateTime2 = new DateTime(year2, month2, day2, hour2, Convert.ToInt32(((IEnumerable<string>) checkTimeFormat2.Split(':')).ToArray<string>()[1]), 0, 0, DateTimeKind.Utc);
+            int hour2 = Convert.ToInt32(checkTimeFormat2.Split(':').ToArray()[0]);
+            DateTime dateTime2 = new DateTime(year2, month2, day2, hour2, Convert.ToInt32(checkTimeFormat2.Split(':').ToArray()[1]), 0, 0, DateTimeKind.Utc);
             int secoundsFromData2 = this.GetSecoundsFromData(dateTime2);
             Array.Copy(BitConverter.GetBytes(secoundsFromData2), 0, record, index2 + 12, 4);
           }
@@ -611,9 +611,9 @@ namespace SPConfig.Gv17.Data
             {
               record[index2 + 18]
             });
-            int dIx3 = this.UsersList[index1].DialList.IndexOf(this.UsersList[index1].DialList.Where<ItemCombBoolGv17User>((Func<ItemCombBoolGv17User, bool>) (X => X.Id == 3)).FirstOrDefault<ItemCombBoolGv17User>());
-            int dIx4 = this.UsersList[index1].DialList.IndexOf(this.UsersList[index1].DialList.Where<ItemCombBoolGv17User>((Func<ItemCombBoolGv17User, bool>) (X => X.Id == 4)).FirstOrDefault<ItemCombBoolGv17User>());
-            int dIx5 = this.UsersList[index1].DialList.IndexOf(this.UsersList[index1].DialList.Where<ItemCombBoolGv17User>((Func<ItemCombBoolGv17User, bool>) (X => X.Id == 5)).FirstOrDefault<ItemCombBoolGv17User>());
+            int dIx3 = this.UsersList[index1].DialList.IndexOf(this.UsersList[index1].DialList.Where(X => X.Id == 3).FirstOrDefault());
+            int dIx4 = this.UsersList[index1].DialList.IndexOf(this.UsersList[index1].DialList.Where(X => X.Id == 4).FirstOrDefault());
+            int dIx5 = this.UsersList[index1].DialList.IndexOf(this.UsersList[index1].DialList.Where(X => X.Id == 5).FirstOrDefault());
             if (dIx3 >= 0)
               bitArray4[0] = this.UsersList[index1].DialList[dIx3].IsChecked;
             else
@@ -653,12 +653,12 @@ namespace SPConfig.Gv17.Data
       byte[] userListData = new byte[0];
       int selectedIndex = Globals.mainWindow.gv17.menuGv17.SystemOptions.cmbSmsChar.SelectedIndex;
       Globals.CodePage = Globals.mainWindow.gv17.GetCodecFromDataByte(selectedIndex);
-      int usersWithData = this.usersList.Count<Gv17UsersUsersData.User>((Func<Gv17UsersUsersData.User, bool>) (x =>
+      int usersWithData = this.usersList.Count(x =>
       {
         if (x.Tel.Length <= 1 && x.Name.Length <= 0)
           return x.Code.Length > 0;
         return true;
-      }));
+      });
       for (int index1 = 0; index1 < this.UsersList.Count; ++index1)
       {
         if (this.UsersList[index1].Tel.Length > 1 || this.UsersList[index1].Name.Length > 0 || this.UsersList[index1].Code.Length > 0 || (usersWithData == 0 && index1 == 0))
@@ -713,8 +713,8 @@ namespace SPConfig.Gv17.Data
           int month1 = startDate.Month;
           startDate = this.UsersList[index1].StartDate;
           int day1 = startDate.Day;
-          int hour1 = Convert.ToInt32(((IEnumerable<string>) checkTimeFormat1.Split(':')).ToArray<string>()[0]);
-          DateTime dateTime1 = new DateTime(year, month1, day1, hour1, Convert.ToInt32(((IEnumerable<string>) checkTimeFormat1.Split(':')).ToArray<string>()[1]), 0, 0, DateTimeKind.Utc);
+          int hour1 = Convert.ToInt32(checkTimeFormat1.Split(':').ToArray()[0]);
+          DateTime dateTime1 = new DateTime(year, month1, day1, hour1, Convert.ToInt32(checkTimeFormat1.Split(':').ToArray()[1]), 0, 0, DateTimeKind.Utc);
           int secoundsFromData1 = this.GetSecoundsFromData(dateTime1);
           Array.Copy(BitConverter.GetBytes(secoundsFromData1), 0, record, index2 + 8, 4);
           DateTime endDate = this.UsersList[index1].EndDate;
@@ -723,8 +723,8 @@ namespace SPConfig.Gv17.Data
           int month2 = endDate.Month;
           endDate = this.UsersList[index1].EndDate;
           int day2 = endDate.Day;
-          int hour2 = Convert.ToInt32(((IEnumerable<string>) checkTimeFormat2.Split(':')).ToArray<string>()[0]);
-          DateTime dateTime2 = new DateTime(year2, month2, day2, hour2, Convert.ToInt32(((IEnumerable<string>) checkTimeFormat2.Split(':')).ToArray<string>()[1]), 0, 0, DateTimeKind.Utc);
+          int hour2 = Convert.ToInt32(checkTimeFormat2.Split(':').ToArray()[0]);
+          DateTime dateTime2 = new DateTime(year2, month2, day2, hour2, Convert.ToInt32(checkTimeFormat2.Split(':').ToArray()[1]), 0, 0, DateTimeKind.Utc);
           int secoundsFromData2 = this.GetSecoundsFromData(dateTime2);
           Array.Copy(BitConverter.GetBytes(secoundsFromData2), 0, record, index2 + 12, 4);
           short slot = (short) (this.UsersList[index1].Id + 1);
@@ -764,12 +764,12 @@ namespace SPConfig.Gv17.Data
       byte[] userListData = new byte[0];
       int selectedIndex = Globals.mainWindow.gv17.menuGv17.SystemOptions.cmbSmsChar.SelectedIndex;
       Globals.CodePage = Globals.mainWindow.gv17.GetCodecFromDataByte(selectedIndex);
-      int usersWithData = this.usersList.Count<Gv17UsersUsersData.User>((Func<Gv17UsersUsersData.User, bool>) (x =>
+      int usersWithData = this.usersList.Count(x =>
       {
         if (x.Tel.Length <= 1 && x.Name.Length <= 0)
           return x.Code.Length > 0;
         return true;
-      }));
+      });
       for (int index1 = 0; index1 < this.UsersList.Count; ++index1)
       {
         if (this.UsersList[index1].Tel.Length > 1 || this.UsersList[index1].Name.Length > 0 || this.UsersList[index1].Code.Length > 0 || (usersWithData == 0 && index1 == 0))
@@ -824,8 +824,8 @@ namespace SPConfig.Gv17.Data
           int month1 = startDate.Month;
           startDate = this.UsersList[index1].StartDate;
           int day1 = startDate.Day;
-          int hour1 = Convert.ToInt32(((IEnumerable<string>) checkTimeFormat1.Split(':')).ToArray<string>()[0]);
-          DateTime dateTime1 = new DateTime(year, month1, day1, hour1, Convert.ToInt32(((IEnumerable<string>) checkTimeFormat1.Split(':')).ToArray<string>()[1]), 0, 0, DateTimeKind.Utc);
+          int hour1 = Convert.ToInt32(checkTimeFormat1.Split(':').ToArray()[0]);
+          DateTime dateTime1 = new DateTime(year, month1, day1, hour1, Convert.ToInt32(checkTimeFormat1.Split(':').ToArray()[1]), 0, 0, DateTimeKind.Utc);
           int secoundsFromData1 = this.GetSecoundsFromData(dateTime1);
           Array.Copy(BitConverter.GetBytes(secoundsFromData1), 0, record, index2 + 8, 4);
           DateTime endDate = this.UsersList[index1].EndDate;
@@ -834,8 +834,8 @@ namespace SPConfig.Gv17.Data
           int month2 = endDate.Month;
           endDate = this.UsersList[index1].EndDate;
           int day2 = endDate.Day;
-          int hour2 = Convert.ToInt32(((IEnumerable<string>) checkTimeFormat2.Split(':')).ToArray<string>()[0]);
-          DateTime dateTime2 = new DateTime(year2, month2, day2, hour2, Convert.ToInt32(((IEnumerable<string>) checkTimeFormat2.Split(':')).ToArray<string>()[1]), 0, 0, DateTimeKind.Utc);
+          int hour2 = Convert.ToInt32(checkTimeFormat2.Split(':').ToArray()[0]);
+          DateTime dateTime2 = new DateTime(year2, month2, day2, hour2, Convert.ToInt32(checkTimeFormat2.Split(':').ToArray()[1]), 0, 0, DateTimeKind.Utc);
           int secoundsFromData2 = this.GetSecoundsFromData(dateTime2);
           Array.Copy(BitConverter.GetBytes(secoundsFromData2), 0, record, index2 + 12, 4);
           short slot = (short) (this.UsersList[index1].Id + 1);
@@ -983,9 +983,9 @@ namespace SPConfig.Gv17.Data
             {
               data[index1 + 18]
             });
-            int dIx3 = this.UsersList[index3].DialList.IndexOf(this.UsersList[index3].DialList.Where<ItemCombBoolGv17User>((Func<ItemCombBoolGv17User, bool>) (X => X.Id == 3)).FirstOrDefault<ItemCombBoolGv17User>());
-            int dIx4 = this.UsersList[index3].DialList.IndexOf(this.UsersList[index3].DialList.Where<ItemCombBoolGv17User>((Func<ItemCombBoolGv17User, bool>) (X => X.Id == 4)).FirstOrDefault<ItemCombBoolGv17User>());
-            int dIx5 = this.UsersList[index3].DialList.IndexOf(this.UsersList[index3].DialList.Where<ItemCombBoolGv17User>((Func<ItemCombBoolGv17User, bool>) (X => X.Id == 5)).FirstOrDefault<ItemCombBoolGv17User>());
+            int dIx3 = this.UsersList[index3].DialList.IndexOf(this.UsersList[index3].DialList.Where(X => X.Id == 3).FirstOrDefault());
+            int dIx4 = this.UsersList[index3].DialList.IndexOf(this.UsersList[index3].DialList.Where(X => X.Id == 4).FirstOrDefault());
+            int dIx5 = this.UsersList[index3].DialList.IndexOf(this.UsersList[index3].DialList.Where(X => X.Id == 5).FirstOrDefault());
             if (dIx3 >= 0)
               this.UsersList[index3].DialList[dIx3].IsChecked = bitArray2[0];
             if (dIx4 >= 0)
@@ -1018,12 +1018,12 @@ namespace SPConfig.Gv17.Data
       int selectedIndex = Globals.mainWindow.gv17.menuGv17.SystemOptions.cmbSmsChar.SelectedIndex;
       Globals.CodePage = Globals.mainWindow.gv17.GetCodecFromDataByte(selectedIndex);
       byte[] chunk = new byte[0];
-      int usersWithData = this.usersList.Count<Gv17UsersUsersData.User>((Func<Gv17UsersUsersData.User, bool>) (x =>
+      int usersWithData = this.usersList.Count(x =>
       {
         if (x.Tel.Length <= 1 && x.Name.Length <= 0)
           return x.Code.Length > 0;
         return true;
-      }));
+      });
       int name107Gap = 0;
       if (this.fwMorOrEqual107)
         name107Gap = 24;
@@ -1097,8 +1097,8 @@ namespace SPConfig.Gv17.Data
           int month1 = startDate.Month;
           startDate = this.UsersList[index1].StartDate;
           int day1 = startDate.Day;
-          int hour1 = Convert.ToInt32(((IEnumerable<string>) checkTimeFormat1.Split(':')).ToArray<string>()[0]);
-          DateTime dateTime1 = new DateTime(year, month1, day1, hour1, Convert.ToInt32(((IEnumerable<string>) checkTimeFormat1.Split(':')).ToArray<string>()[1]), 0, 0, DateTimeKind.Utc);
+          int hour1 = Convert.ToInt32(checkTimeFormat1.Split(':').ToArray()[0]);
+          DateTime dateTime1 = new DateTime(year, month1, day1, hour1, Convert.ToInt32(checkTimeFormat1.Split(':').ToArray()[1]), 0, 0, DateTimeKind.Utc);
           int secoundsFromData1 = this.GetSecoundsFromData(dateTime1);
           Array.Copy(BitConverter.GetBytes(secoundsFromData1), 0, record, index2 + 8, 4);
           DateTime endDate = this.UsersList[index1].EndDate;
@@ -1107,8 +1107,8 @@ namespace SPConfig.Gv17.Data
           int month2 = endDate.Month;
           endDate = this.UsersList[index1].EndDate;
           int day2 = endDate.Day;
-          int hour2 = Convert.ToInt32(((IEnumerable<string>) checkTimeFormat2.Split(':')).ToArray<string>()[0]);
-          DateTime dateTime2 = new DateTime(year2, month2, day2, hour2, Convert.ToInt32(((IEnumerable<string>) checkTimeFormat2.Split(':')).ToArray<string>()[1]), 0, 0, DateTimeKind.Utc);
+          int hour2 = Convert.ToInt32(checkTimeFormat2.Split(':').ToArray()[0]);
+          DateTime dateTime2 = new DateTime(year2, month2, day2, hour2, Convert.ToInt32(checkTimeFormat2.Split(':').ToArray()[1]), 0, 0, DateTimeKind.Utc);
           int secoundsFromData2 = this.GetSecoundsFromData(dateTime2);
           Array.Copy(BitConverter.GetBytes(secoundsFromData2), 0, record, index2 + 12, 4);
           short slot = (short) (this.UsersList[index1].Id + 1);
@@ -1136,9 +1136,9 @@ namespace SPConfig.Gv17.Data
             {
               record[index2 + 18]
             });
-            int dIx3 = this.UsersList[index1].DialList.IndexOf(this.UsersList[index1].DialList.Where<ItemCombBoolGv17User>((Func<ItemCombBoolGv17User, bool>) (X => X.Id == 3)).FirstOrDefault<ItemCombBoolGv17User>());
-            int dIx4 = this.UsersList[index1].DialList.IndexOf(this.UsersList[index1].DialList.Where<ItemCombBoolGv17User>((Func<ItemCombBoolGv17User, bool>) (X => X.Id == 4)).FirstOrDefault<ItemCombBoolGv17User>());
-            int dIx5 = this.UsersList[index1].DialList.IndexOf(this.UsersList[index1].DialList.Where<ItemCombBoolGv17User>((Func<ItemCombBoolGv17User, bool>) (X => X.Id == 5)).FirstOrDefault<ItemCombBoolGv17User>());
+            int dIx3 = this.UsersList[index1].DialList.IndexOf(this.UsersList[index1].DialList.Where(X => X.Id == 3).FirstOrDefault());
+            int dIx4 = this.UsersList[index1].DialList.IndexOf(this.UsersList[index1].DialList.Where(X => X.Id == 4).FirstOrDefault());
+            int dIx5 = this.UsersList[index1].DialList.IndexOf(this.UsersList[index1].DialList.Where(X => X.Id == 5).FirstOrDefault());
             if (dIx3 >= 0)
               bitArray4[0] = this.UsersList[index1].DialList[dIx3].IsChecked;
             else
@@ -1243,9 +1243,9 @@ namespace SPConfig.Gv17.Data
           {
             data[index1 + 6]
           });
-          int dIx3 = this.UsersList[index3].DialList.IndexOf(this.UsersList[index3].DialList.Where<ItemCombBoolGv17User>((Func<ItemCombBoolGv17User, bool>) (X => X.Id == 3)).FirstOrDefault<ItemCombBoolGv17User>());
-          int dIx4 = this.UsersList[index3].DialList.IndexOf(this.UsersList[index3].DialList.Where<ItemCombBoolGv17User>((Func<ItemCombBoolGv17User, bool>) (X => X.Id == 4)).FirstOrDefault<ItemCombBoolGv17User>());
-          int dIx5 = this.UsersList[index3].DialList.IndexOf(this.UsersList[index3].DialList.Where<ItemCombBoolGv17User>((Func<ItemCombBoolGv17User, bool>) (X => X.Id == 5)).FirstOrDefault<ItemCombBoolGv17User>());
+          int dIx3 = this.UsersList[index3].DialList.IndexOf(this.UsersList[index3].DialList.Where(X => X.Id == 3).FirstOrDefault());
+          int dIx4 = this.UsersList[index3].DialList.IndexOf(this.UsersList[index3].DialList.Where(X => X.Id == 4).FirstOrDefault());
+          int dIx5 = this.UsersList[index3].DialList.IndexOf(this.UsersList[index3].DialList.Where(X => X.Id == 5).FirstOrDefault());
           if (dIx3 >= 0)
             this.UsersList[index3].DialList[dIx3].IsChecked = bitArray5[0];
           if (dIx4 >= 0)
@@ -1340,9 +1340,9 @@ namespace SPConfig.Gv17.Data
           {
             data[index1 + 6]
           });
-          int dIx3 = this.UsersList[index3].DialList.IndexOf(this.UsersList[index3].DialList.Where<ItemCombBoolGv17User>((Func<ItemCombBoolGv17User, bool>) (X => X.Id == 3)).FirstOrDefault<ItemCombBoolGv17User>());
-          int dIx4 = this.UsersList[index3].DialList.IndexOf(this.UsersList[index3].DialList.Where<ItemCombBoolGv17User>((Func<ItemCombBoolGv17User, bool>) (X => X.Id == 4)).FirstOrDefault<ItemCombBoolGv17User>());
-          int dIx5 = this.UsersList[index3].DialList.IndexOf(this.UsersList[index3].DialList.Where<ItemCombBoolGv17User>((Func<ItemCombBoolGv17User, bool>) (X => X.Id == 5)).FirstOrDefault<ItemCombBoolGv17User>());
+          int dIx3 = this.UsersList[index3].DialList.IndexOf(this.UsersList[index3].DialList.Where(X => X.Id == 3).FirstOrDefault());
+          int dIx4 = this.UsersList[index3].DialList.IndexOf(this.UsersList[index3].DialList.Where(X => X.Id == 4).FirstOrDefault());
+          int dIx5 = this.UsersList[index3].DialList.IndexOf(this.UsersList[index3].DialList.Where(X => X.Id == 5).FirstOrDefault());
           if (dIx3 >= 0)
             bitArray2[0] = this.UsersList[index3].DialList[dIx3].IsChecked;
           else
@@ -2284,7 +2284,7 @@ namespace SPConfig.Gv17.Data
         int count = 0;
         for (int idCheck = 0; idCheck < idVal; ++idCheck)
         {
-          if (this.DialList.IndexOf(this.DialList.Where<ItemCombBoolGv17User>((Func<ItemCombBoolGv17User, bool>) (X => X.Id == idCheck)).FirstOrDefault<ItemCombBoolGv17User>()) >= 0)
+          if (this.DialList.IndexOf(this.DialList.Where(X => X.Id == idCheck).FirstOrDefault()) >= 0)
             ++count;
         }
         return count;
