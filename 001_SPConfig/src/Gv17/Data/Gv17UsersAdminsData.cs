@@ -68,24 +68,24 @@ namespace SPConfig.Gv17.Data
         /// </summary>
         public void SetDataOld(byte[] data)
         {
-            int index1 = 744;
-            int index2 = 4648;
+            int settingsOffset = 744;
+            int nameOffset = 4648;
             foreach (Admin admin in AdminsList)
             {
-                BitArray reports = new BitArray(new byte[] { data[index1 + 2] });
+                BitArray reports = new BitArray(new byte[] { data[settingsOffset + 2] });
                 admin.RepIn1 = reports[2];
                 admin.RepIn2 = reports[3];
                 admin.RepOut1 = reports[4];
                 admin.RepOut2 = reports[5];
                 admin.RepButton = reports[6];
-                BitArray controls = new BitArray(new byte[] { data[index1 + 4] });
+                BitArray controls = new BitArray(new byte[] { data[settingsOffset + 4] });
                 admin.CtrlOut1 = controls[0];
                 admin.CtrlOut2 = controls[1];
                 admin.CtrlButton = controls[2];
-                admin.Name = Functions.GetStringFromBytesChangedCharset(data, index2, 55, Globals.CodePage);
-                admin.Tel = Functions.GetStringFromBytesChangedCharset(data, index1 + 60, 20, Globals.CodePage);
-                index1 += 80;
-                index2 += 56;
+                admin.Name = Functions.GetStringFromBytesChangedCharset(data, nameOffset, 55, Globals.CodePage);
+                admin.Tel = Functions.GetStringFromBytesChangedCharset(data, settingsOffset + 60, 20, Globals.CodePage);
+                settingsOffset += 80;
+                nameOffset += 56;
             }
         }
 
@@ -95,17 +95,17 @@ namespace SPConfig.Gv17.Data
         /// </summary>
         public byte[] GetDataOld(byte[] data)
         {
-            int index1 = 744;
-            int index2 = 4648;
+            int settingsOffset = 744;
+            int nameOffset = 4648;
             foreach (Admin admin in AdminsList)
             {
-                new BitArray(new bool[] { false, false, admin.RepIn1, admin.RepIn2, admin.RepOut1, admin.RepOut2, admin.RepButton, false }).CopyTo(data, index1 + 2);
-                new BitArray(new bool[] { admin.CtrlOut1, admin.CtrlOut2, admin.CtrlButton, false, false, false, false, false }).CopyTo(data, index1 + 4);
-                Array.Copy(Functions.getBytesFromStringChangedCharset(admin.Name, 48, Globals.CodePage), 0, data, index1 + 12, 48);
-                Array.Copy(Functions.getBytesFromStringChangedCharset(admin.Tel, 20, Globals.CodePage), 0, data, index1 + 60, 20);
-                Array.Copy(Functions.getBytesFromStringChangedCharset(admin.Name, 55, Globals.CodePage), 0, data, index2, 55);
-                index1 += 80;
-                index2 += 56;
+                new BitArray(new bool[] { false, false, admin.RepIn1, admin.RepIn2, admin.RepOut1, admin.RepOut2, admin.RepButton, false }).CopyTo(data, settingsOffset + 2);
+                new BitArray(new bool[] { admin.CtrlOut1, admin.CtrlOut2, admin.CtrlButton, false, false, false, false, false }).CopyTo(data, settingsOffset + 4);
+                Array.Copy(Functions.getBytesFromStringChangedCharset(admin.Name, 48, Globals.CodePage), 0, data, settingsOffset + 12, 48);
+                Array.Copy(Functions.getBytesFromStringChangedCharset(admin.Tel, 20, Globals.CodePage), 0, data, settingsOffset + 60, 20);
+                Array.Copy(Functions.getBytesFromStringChangedCharset(admin.Name, 55, Globals.CodePage), 0, data, nameOffset, 55);
+                settingsOffset += 80;
+                nameOffset += 56;
             }
             return data;
         }
