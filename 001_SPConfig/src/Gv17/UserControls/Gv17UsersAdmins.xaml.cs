@@ -260,9 +260,9 @@ namespace SPConfig.Gv17.UserControls
             if (SPConfig.Globals.mainWindow.gv17.menuGv17.GpioSettings.GetDataContext.GpioSettingsList[(int)GpioType.Output1].ContactType > 0)
             {
                 headerColumn1WidthPlus += 45;
-                int temp = SPConfig.Globals.mainWindow.gv17.menuGv17.GpioSettings.GetDataContext.GpioSettingsList[(int)GpioType.Output1].ContactType;
+                int contactType = SPConfig.Globals.mainWindow.gv17.menuGv17.GpioSettings.GetDataContext.GpioSettingsList[(int)GpioType.Output1].ContactType;
                 // ContactTypeList is indexed by the contact type value itself.
-                byte ioByte = SPConfig.Globals.mainWindow.gv17.menuGv17.GpioSettings.GetDataContext.ContactTypeList[temp].IoByte;
+                byte ioByte = SPConfig.Globals.mainWindow.gv17.menuGv17.GpioSettings.GetDataContext.ContactTypeList[contactType].IoByte;
 
                 // IoByte 0 shows two columns and adds 45 to each header. IoByte 1 or 3 shows one
                 // column, so only header 1 grows.
@@ -284,8 +284,8 @@ namespace SPConfig.Gv17.UserControls
                     SPConfig.Globals.mainWindow.gv17.menuGv17.GpioSettings.GetDataContext.GpioSettingsList[(int)GpioType.Output2].ContactType != 8)
             {
                 headerColumn1WidthPlus += 45;
-                int temp = SPConfig.Globals.mainWindow.gv17.menuGv17.GpioSettings.GetDataContext.GpioSettingsList[(int)GpioType.Output2].ContactType;
-                byte ioByte = SPConfig.Globals.mainWindow.gv17.menuGv17.GpioSettings.GetDataContext.ContactTypeList[temp].IoByte;
+                int contactType = SPConfig.Globals.mainWindow.gv17.menuGv17.GpioSettings.GetDataContext.GpioSettingsList[(int)GpioType.Output2].ContactType;
+                byte ioByte = SPConfig.Globals.mainWindow.gv17.menuGv17.GpioSettings.GetDataContext.ContactTypeList[contactType].IoByte;
 
                 if (ioByte == 0)// only output
                 {

@@ -55,8 +55,8 @@ namespace SPConfig.Gv17.UserControls
                 // With no selected cell, the paste starts at the first row.
                 if (dtgBlackList.SelectedCells.Count > 0)
                 {
-                    DataGridCellInfo xxx = dtgBlackList.SelectedCells[0];
-                    column = xxx.Column.DisplayIndex;
+                    DataGridCellInfo cell = dtgBlackList.SelectedCells[0];
+                    column = cell.Column.DisplayIndex;
                     idx = this.GetDataContext.BlackListLst.IndexOf((Gv17UsersAdminsData.TextAck)dtgBlackList.SelectedCells[0].Item);
                 }
 
@@ -79,8 +79,8 @@ namespace SPConfig.Gv17.UserControls
                 // Only cells in the name column are cleared. Other selected cells are ignored.
                 for (int i = 0; i < dtgBlackList.SelectedCells.Count; i++)
                 {
-                    DataGridCellInfo xxx = dtgBlackList.SelectedCells[i];
-                    int column = xxx.Column.DisplayIndex;
+                    DataGridCellInfo cell = dtgBlackList.SelectedCells[i];
+                    int column = cell.Column.DisplayIndex;
                     int row = this.GetDataContext.BlackListLst.IndexOf((Gv17UsersAdminsData.TextAck)dtgBlackList.SelectedCells[i].Item);
                     
                     if (column == 0)
