@@ -55,7 +55,7 @@ namespace SPConfig.Gv17.UserControls
                         return;
 
                     TextBox txt = (TextBox)e.OriginalSource;
-                    txt.MaxLength = 32;
+                    txt.MaxLength = Gv17UsersAdminsData.TextAckLength;
                 }
             }
             catch

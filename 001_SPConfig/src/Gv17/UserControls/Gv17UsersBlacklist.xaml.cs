@@ -105,7 +105,7 @@ namespace SPConfig.Gv17.UserControls
                     {
                         TextBox txt = (TextBox)e.OriginalSource;
                         // Same 64-character limit that paste applies when it truncates.
-                        txt.MaxLength = 64;
+                        txt.MaxLength = Gv17UsersBlacklistData.EntryLength;
                     }
 
                 }
@@ -146,9 +146,9 @@ namespace SPConfig.Gv17.UserControls
 
                     string buf = rowData[i][0];
                     // For example, a 70-character name is stored as its first 64 characters.
-                    if (buf.Length > 64) 
+                    if (buf.Length > Gv17UsersBlacklistData.EntryLength) 
                     { 
-                        buf = buf.Remove(64);
+                        buf = buf.Remove(Gv17UsersBlacklistData.EntryLength);
                     }
 
                     if (buf.Length > 0) 

@@ -324,7 +324,7 @@ namespace SPConfig.Gv17.UserControls
 					// module was read at least once, so they can be replayed into the new layout
 					// below.
 					if(Globals.mainWindow.gv17 != null && Globals.mainWindow.gv17.moduleReadAtLeastOnce){
-						oldAdmins = new byte[10000];
+						oldAdmins = new byte[Gv17ReadWrite.ConfigurationSize];
 						oldAdmins = Globals.mainWindow.gv17.menuGv17.UsersAdmins.GetDataContext.GetDataOld(oldAdmins);
 						oldUsers = Globals.mainWindow.gv17.menuGv17.UsersUsers.GetDataContext.GetDataUserlistOld();
 					}
@@ -351,7 +351,7 @@ namespace SPConfig.Gv17.UserControls
 				if(GetDataContext.UsersList.Count < 2 || GetDataContext.UsersList[0].IsAdmin == true){
 					turnedOnOff = true;
 					if(Globals.mainWindow.gv17 != null && Globals.mainWindow.gv17.moduleReadAtLeastOnce){
-						oldAdmins = new byte[10000];
+						oldAdmins = new byte[Gv17ReadWrite.ConfigurationSize];
 						oldAdmins = Globals.mainWindow.gv17.menuGv17.UsersUsers.GetDataContext.GetDataOfAdmins(oldAdmins);
 						oldUsers = Globals.mainWindow.gv17.menuGv17.UsersUsers.GetDataContext.GetDataUserlistNew();
 					}
