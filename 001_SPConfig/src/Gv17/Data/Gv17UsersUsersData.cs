@@ -52,20 +52,20 @@ namespace SPConfig.Gv17.Data
         this.scheduleList.Add(schedule);
       }
       this.usersTopList = new List<Gv17UsersUsersData.User>();
-      Gv17UsersUsersData.User user1 = new Gv17UsersUsersData.User();
-      user1.Id = 1;
+      Gv17UsersUsersData.User topUser = new Gv17UsersUsersData.User();
+      topUser.Id = 1;
       // IdStr must come after Id, because the Id setter writes Id + 11 ("12") into IdStr.
-      user1.IdStr = "10";
-      user1.Name = "No name";
-      user1.Tel = "";
-      user1.Greet = false;
-      this.usersTopList.Add(user1);
+      topUser.IdStr = "10";
+      topUser.Name = "No name";
+      topUser.Tel = "";
+      topUser.Greet = false;
+      this.usersTopList.Add(topUser);
       this.usersList = new List<Gv17UsersUsersData.User>();
       for (int index = 0; index < 990; ++index)
       {
-        Gv17UsersUsersData.User user2 = new Gv17UsersUsersData.User();
-        user2.Id = index;
-        this.usersList.Add(user2);
+        Gv17UsersUsersData.User user = new Gv17UsersUsersData.User();
+        user.Id = index;
+        this.usersList.Add(user);
       }
     }
 
@@ -1489,19 +1489,19 @@ namespace SPConfig.Gv17.Data
     /// </summary>
     private int GetSecoundsFromData(DateTime date)
     {
-      DateTime dateTime1 = new DateTime(2016, 3, 1, 0, 0, 0, 0, DateTimeKind.Utc);
+      DateTime epoch = new DateTime(2016, 3, 1, 0, 0, 0, 0, DateTimeKind.Utc);
       // The lower bound gives -2,082,844,800 seconds (24,107 days before the epoch) and the upper
       // bound gives 2,019,686,400 (23,376 days after it). Both fit within Int32 (±2,147,483,647),
       // so the cast below cannot overflow.
-      DateTime dateTime2 = new DateTime(1950, 3, 1, 0, 0, 0, 0, DateTimeKind.Utc);
-      DateTime dateTime3 = new DateTime(2080, 3, 1, 0, 0, 0, 0, DateTimeKind.Utc);
-      if (date > dateTime3)
-        date = dateTime3;
-      if (date < dateTime2)
-        date = dateTime2;
+      DateTime earliest = new DateTime(1950, 3, 1, 0, 0, 0, 0, DateTimeKind.Utc);
+      DateTime latest = new DateTime(2080, 3, 1, 0, 0, 0, 0, DateTimeKind.Utc);
+      if (date > latest)
+        date = latest;
+      if (date < earliest)
+        date = earliest;
       // The DateTimes built by the callers are marked Utc, so ToUniversalTime leaves them
       // unchanged, and the count has no time-zone offset.
-      return (int) (date.ToUniversalTime() - dateTime1).TotalSeconds;
+      return (int) (date.ToUniversalTime() - epoch).TotalSeconds;
     }
 
     protected void OnPropertyChanged(string name)
