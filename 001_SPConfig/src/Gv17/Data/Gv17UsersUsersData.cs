@@ -154,15 +154,15 @@ namespace SPConfig.Gv17.Data
           {
             data[offset + 16]
           });
-          int dIx3 = this.UsersTopList[index1].DialList.IndexOf(this.UsersTopList[index1].DialList.Where(X => X.Id == 3).FirstOrDefault());
-          int dIx4 = this.UsersTopList[index1].DialList.IndexOf(this.UsersTopList[index1].DialList.Where(X => X.Id == 4).FirstOrDefault());
-          int dIx5 = this.UsersTopList[index1].DialList.IndexOf(this.UsersTopList[index1].DialList.Where(X => X.Id == 5).FirstOrDefault());
-          if (dIx3 >= 0)
-            this.UsersTopList[index1].DialList[dIx3].IsChecked = bitArray2[0];
-          if (dIx4 >= 0)
-            this.UsersTopList[index1].DialList[dIx4].IsChecked = bitArray2[1];
-          if (dIx5 >= 0)
-            this.UsersTopList[index1].DialList[dIx5].IsChecked = bitArray2[2];
+          int dialIndex3 = this.UsersTopList[index1].DialList.IndexOf(this.UsersTopList[index1].DialList.Where(X => X.Id == 3).FirstOrDefault());
+          int dialIndex4 = this.UsersTopList[index1].DialList.IndexOf(this.UsersTopList[index1].DialList.Where(X => X.Id == 4).FirstOrDefault());
+          int dialIndex5 = this.UsersTopList[index1].DialList.IndexOf(this.UsersTopList[index1].DialList.Where(X => X.Id == 5).FirstOrDefault());
+          if (dialIndex3 >= 0)
+            this.UsersTopList[index1].DialList[dialIndex3].IsChecked = bitArray2[0];
+          if (dialIndex4 >= 0)
+            this.UsersTopList[index1].DialList[dialIndex4].IsChecked = bitArray2[1];
+          if (dialIndex5 >= 0)
+            this.UsersTopList[index1].DialList[dialIndex5].IsChecked = bitArray2[2];
         }
         offset += 48;
       }
@@ -272,19 +272,19 @@ namespace SPConfig.Gv17.Data
           {
             data[offset + 16]
           });
-          int dIx3 = this.UsersTopList[index1].DialList.IndexOf(this.UsersTopList[index1].DialList.Where(X => X.Id == 3).FirstOrDefault());
-          int dIx4 = this.UsersTopList[index1].DialList.IndexOf(this.UsersTopList[index1].DialList.Where(X => X.Id == 4).FirstOrDefault());
-          int dIx5 = this.UsersTopList[index1].DialList.IndexOf(this.UsersTopList[index1].DialList.Where(X => X.Id == 5).FirstOrDefault());
-          if (dIx3 >= 0)
-            bitArray4[0] = this.UsersTopList[index1].DialList[dIx3].IsChecked;
+          int dialIndex3 = this.UsersTopList[index1].DialList.IndexOf(this.UsersTopList[index1].DialList.Where(X => X.Id == 3).FirstOrDefault());
+          int dialIndex4 = this.UsersTopList[index1].DialList.IndexOf(this.UsersTopList[index1].DialList.Where(X => X.Id == 4).FirstOrDefault());
+          int dialIndex5 = this.UsersTopList[index1].DialList.IndexOf(this.UsersTopList[index1].DialList.Where(X => X.Id == 5).FirstOrDefault());
+          if (dialIndex3 >= 0)
+            bitArray4[0] = this.UsersTopList[index1].DialList[dialIndex3].IsChecked;
           else
             bitArray4[0] = false;
-          if (dIx4 >= 0)
-            bitArray4[1] = this.UsersTopList[index1].DialList[dIx4].IsChecked;
+          if (dialIndex4 >= 0)
+            bitArray4[1] = this.UsersTopList[index1].DialList[dialIndex4].IsChecked;
           else
             bitArray4[1] = false;
-          if (dIx5 >= 0)
-            bitArray4[2] = this.UsersTopList[index1].DialList[dIx5].IsChecked;
+          if (dialIndex5 >= 0)
+            bitArray4[2] = this.UsersTopList[index1].DialList[dialIndex5].IsChecked;
           else
             bitArray4[2] = false;
           bitArray4.CopyTo(data, offset + 16);
@@ -454,15 +454,15 @@ namespace SPConfig.Gv17.Data
             {
               data[index1 + 18]
             });
-            int dIx3 = this.UsersList[index2].DialList.IndexOf(this.UsersList[index2].DialList.Where(X => X.Id == 3).FirstOrDefault());
-            int dIx4 = this.UsersList[index2].DialList.IndexOf(this.UsersList[index2].DialList.Where(X => X.Id == 4).FirstOrDefault());
-            int dIx5 = this.UsersList[index2].DialList.IndexOf(this.UsersList[index2].DialList.Where(X => X.Id == 5).FirstOrDefault());
-            if (dIx3 >= 0)
-              this.UsersList[index2].DialList[dIx3].IsChecked = bitArray2[0];
-            if (dIx4 >= 0)
-              this.UsersList[index2].DialList[dIx4].IsChecked = bitArray2[1];
-            if (dIx5 >= 0)
-              this.UsersList[index2].DialList[dIx5].IsChecked = bitArray2[2];
+            int dialIndex3 = this.UsersList[index2].DialList.IndexOf(this.UsersList[index2].DialList.Where(X => X.Id == 3).FirstOrDefault());
+            int dialIndex4 = this.UsersList[index2].DialList.IndexOf(this.UsersList[index2].DialList.Where(X => X.Id == 4).FirstOrDefault());
+            int dialIndex5 = this.UsersList[index2].DialList.IndexOf(this.UsersList[index2].DialList.Where(X => X.Id == 5).FirstOrDefault());
+            if (dialIndex3 >= 0)
+              this.UsersList[index2].DialList[dialIndex3].IsChecked = bitArray2[0];
+            if (dialIndex4 >= 0)
+              this.UsersList[index2].DialList[dialIndex4].IsChecked = bitArray2[1];
+            if (dialIndex5 >= 0)
+              this.UsersList[index2].DialList[dialIndex5].IsChecked = bitArray2[2];
           }
         }
         offset += 128;
@@ -611,19 +611,19 @@ namespace SPConfig.Gv17.Data
             {
               record[index2 + 18]
             });
-            int dIx3 = this.UsersList[index1].DialList.IndexOf(this.UsersList[index1].DialList.Where(X => X.Id == 3).FirstOrDefault());
-            int dIx4 = this.UsersList[index1].DialList.IndexOf(this.UsersList[index1].DialList.Where(X => X.Id == 4).FirstOrDefault());
-            int dIx5 = this.UsersList[index1].DialList.IndexOf(this.UsersList[index1].DialList.Where(X => X.Id == 5).FirstOrDefault());
-            if (dIx3 >= 0)
-              bitArray4[0] = this.UsersList[index1].DialList[dIx3].IsChecked;
+            int dialIndex3 = this.UsersList[index1].DialList.IndexOf(this.UsersList[index1].DialList.Where(X => X.Id == 3).FirstOrDefault());
+            int dialIndex4 = this.UsersList[index1].DialList.IndexOf(this.UsersList[index1].DialList.Where(X => X.Id == 4).FirstOrDefault());
+            int dialIndex5 = this.UsersList[index1].DialList.IndexOf(this.UsersList[index1].DialList.Where(X => X.Id == 5).FirstOrDefault());
+            if (dialIndex3 >= 0)
+              bitArray4[0] = this.UsersList[index1].DialList[dialIndex3].IsChecked;
             else
               bitArray4[0] = false;
-            if (dIx4 >= 0)
-              bitArray4[1] = this.UsersList[index1].DialList[dIx4].IsChecked;
+            if (dialIndex4 >= 0)
+              bitArray4[1] = this.UsersList[index1].DialList[dialIndex4].IsChecked;
             else
               bitArray4[1] = false;
-            if (dIx5 >= 0)
-              bitArray4[2] = this.UsersList[index1].DialList[dIx5].IsChecked;
+            if (dialIndex5 >= 0)
+              bitArray4[2] = this.UsersList[index1].DialList[dialIndex5].IsChecked;
             else
               bitArray4[2] = false;
             bitArray4.CopyTo(record, index2 + 18);
@@ -983,15 +983,15 @@ namespace SPConfig.Gv17.Data
             {
               data[index1 + 18]
             });
-            int dIx3 = this.UsersList[index3].DialList.IndexOf(this.UsersList[index3].DialList.Where(X => X.Id == 3).FirstOrDefault());
-            int dIx4 = this.UsersList[index3].DialList.IndexOf(this.UsersList[index3].DialList.Where(X => X.Id == 4).FirstOrDefault());
-            int dIx5 = this.UsersList[index3].DialList.IndexOf(this.UsersList[index3].DialList.Where(X => X.Id == 5).FirstOrDefault());
-            if (dIx3 >= 0)
-              this.UsersList[index3].DialList[dIx3].IsChecked = bitArray2[0];
-            if (dIx4 >= 0)
-              this.UsersList[index3].DialList[dIx4].IsChecked = bitArray2[1];
-            if (dIx5 >= 0)
-              this.UsersList[index3].DialList[dIx5].IsChecked = bitArray2[2];
+            int dialIndex3 = this.UsersList[index3].DialList.IndexOf(this.UsersList[index3].DialList.Where(X => X.Id == 3).FirstOrDefault());
+            int dialIndex4 = this.UsersList[index3].DialList.IndexOf(this.UsersList[index3].DialList.Where(X => X.Id == 4).FirstOrDefault());
+            int dialIndex5 = this.UsersList[index3].DialList.IndexOf(this.UsersList[index3].DialList.Where(X => X.Id == 5).FirstOrDefault());
+            if (dialIndex3 >= 0)
+              this.UsersList[index3].DialList[dialIndex3].IsChecked = bitArray2[0];
+            if (dialIndex4 >= 0)
+              this.UsersList[index3].DialList[dialIndex4].IsChecked = bitArray2[1];
+            if (dialIndex5 >= 0)
+              this.UsersList[index3].DialList[dialIndex5].IsChecked = bitArray2[2];
           }
         }
         offset += recordLength;
@@ -1136,19 +1136,19 @@ namespace SPConfig.Gv17.Data
             {
               record[index2 + 18]
             });
-            int dIx3 = this.UsersList[index1].DialList.IndexOf(this.UsersList[index1].DialList.Where(X => X.Id == 3).FirstOrDefault());
-            int dIx4 = this.UsersList[index1].DialList.IndexOf(this.UsersList[index1].DialList.Where(X => X.Id == 4).FirstOrDefault());
-            int dIx5 = this.UsersList[index1].DialList.IndexOf(this.UsersList[index1].DialList.Where(X => X.Id == 5).FirstOrDefault());
-            if (dIx3 >= 0)
-              bitArray4[0] = this.UsersList[index1].DialList[dIx3].IsChecked;
+            int dialIndex3 = this.UsersList[index1].DialList.IndexOf(this.UsersList[index1].DialList.Where(X => X.Id == 3).FirstOrDefault());
+            int dialIndex4 = this.UsersList[index1].DialList.IndexOf(this.UsersList[index1].DialList.Where(X => X.Id == 4).FirstOrDefault());
+            int dialIndex5 = this.UsersList[index1].DialList.IndexOf(this.UsersList[index1].DialList.Where(X => X.Id == 5).FirstOrDefault());
+            if (dialIndex3 >= 0)
+              bitArray4[0] = this.UsersList[index1].DialList[dialIndex3].IsChecked;
             else
               bitArray4[0] = false;
-            if (dIx4 >= 0)
-              bitArray4[1] = this.UsersList[index1].DialList[dIx4].IsChecked;
+            if (dialIndex4 >= 0)
+              bitArray4[1] = this.UsersList[index1].DialList[dialIndex4].IsChecked;
             else
               bitArray4[1] = false;
-            if (dIx5 >= 0)
-              bitArray4[2] = this.UsersList[index1].DialList[dIx5].IsChecked;
+            if (dialIndex5 >= 0)
+              bitArray4[2] = this.UsersList[index1].DialList[dialIndex5].IsChecked;
             else
               bitArray4[2] = false;
             bitArray4.CopyTo(record, index2 + 18);
@@ -1243,15 +1243,15 @@ namespace SPConfig.Gv17.Data
           {
             data[index1 + 6]
           });
-          int dIx3 = this.UsersList[index3].DialList.IndexOf(this.UsersList[index3].DialList.Where(X => X.Id == 3).FirstOrDefault());
-          int dIx4 = this.UsersList[index3].DialList.IndexOf(this.UsersList[index3].DialList.Where(X => X.Id == 4).FirstOrDefault());
-          int dIx5 = this.UsersList[index3].DialList.IndexOf(this.UsersList[index3].DialList.Where(X => X.Id == 5).FirstOrDefault());
-          if (dIx3 >= 0)
-            this.UsersList[index3].DialList[dIx3].IsChecked = bitArray5[0];
-          if (dIx4 >= 0)
-            this.UsersList[index3].DialList[dIx4].IsChecked = bitArray5[1];
-          if (dIx5 >= 0)
-            this.UsersList[index3].DialList[dIx5].IsChecked = bitArray5[2];
+          int dialIndex3 = this.UsersList[index3].DialList.IndexOf(this.UsersList[index3].DialList.Where(X => X.Id == 3).FirstOrDefault());
+          int dialIndex4 = this.UsersList[index3].DialList.IndexOf(this.UsersList[index3].DialList.Where(X => X.Id == 4).FirstOrDefault());
+          int dialIndex5 = this.UsersList[index3].DialList.IndexOf(this.UsersList[index3].DialList.Where(X => X.Id == 5).FirstOrDefault());
+          if (dialIndex3 >= 0)
+            this.UsersList[index3].DialList[dialIndex3].IsChecked = bitArray5[0];
+          if (dialIndex4 >= 0)
+            this.UsersList[index3].DialList[dialIndex4].IsChecked = bitArray5[1];
+          if (dialIndex5 >= 0)
+            this.UsersList[index3].DialList[dialIndex5].IsChecked = bitArray5[2];
         }
         // Bytes 0 and 1 are kept unchanged so GetDataOfAdmins can write them back as they were.
         this.UsersList[index3].FirstByte = data[index1];
@@ -1340,19 +1340,19 @@ namespace SPConfig.Gv17.Data
           {
             data[index1 + 6]
           });
-          int dIx3 = this.UsersList[index3].DialList.IndexOf(this.UsersList[index3].DialList.Where(X => X.Id == 3).FirstOrDefault());
-          int dIx4 = this.UsersList[index3].DialList.IndexOf(this.UsersList[index3].DialList.Where(X => X.Id == 4).FirstOrDefault());
-          int dIx5 = this.UsersList[index3].DialList.IndexOf(this.UsersList[index3].DialList.Where(X => X.Id == 5).FirstOrDefault());
-          if (dIx3 >= 0)
-            bitArray2[0] = this.UsersList[index3].DialList[dIx3].IsChecked;
+          int dialIndex3 = this.UsersList[index3].DialList.IndexOf(this.UsersList[index3].DialList.Where(X => X.Id == 3).FirstOrDefault());
+          int dialIndex4 = this.UsersList[index3].DialList.IndexOf(this.UsersList[index3].DialList.Where(X => X.Id == 4).FirstOrDefault());
+          int dialIndex5 = this.UsersList[index3].DialList.IndexOf(this.UsersList[index3].DialList.Where(X => X.Id == 5).FirstOrDefault());
+          if (dialIndex3 >= 0)
+            bitArray2[0] = this.UsersList[index3].DialList[dialIndex3].IsChecked;
           else
             bitArray2[0] = false;
-          if (dIx4 >= 0)
-            bitArray2[1] = this.UsersList[index3].DialList[dIx4].IsChecked;
+          if (dialIndex4 >= 0)
+            bitArray2[1] = this.UsersList[index3].DialList[dialIndex4].IsChecked;
           else
             bitArray2[1] = false;
-          if (dIx5 >= 0)
-            bitArray2[2] = this.UsersList[index3].DialList[dIx5].IsChecked;
+          if (dialIndex5 >= 0)
+            bitArray2[2] = this.UsersList[index3].DialList[dialIndex5].IsChecked;
           else
             bitArray2[2] = false;
           bitArray2.CopyTo(data, index1 + 6);

@@ -162,29 +162,29 @@ namespace SPConfig.Gv17.UserControls
 
             if (row.Item is Gv17GpioSettingsData.GpioSetting)
             {
-                Gv17GpioSettingsData.GpioSetting o = row.Item as Gv17GpioSettingsData.GpioSetting;
+                Gv17GpioSettingsData.GpioSetting setting = row.Item as Gv17GpioSettingsData.GpioSetting;
 
                 // The loop starts at 1, so entry 0 of ContactTypeList stays visible for every row.
                 for (int i = 1; i < GetDataContext.ContactTypeList.Count; i++) GetDataContext.ContactTypeList[i].IsVisible = false;
-                if (o.Id == 0)
+                if (setting.Id == 0)
                 {
                     GetDataContext.ContactTypeList[1].IsVisible = true;
                     // On the Cwi module type, contacts 0 and 1 also offer entry 5.
                     if (Globals.mainWindow.gv17.moduleType == SPConfig.TConfig.ChangeConfig.Gv17.Gv17Type.Cwi)
                         GetDataContext.ContactTypeList[5].IsVisible = true;
                 }
-                if (o.Id == 1)
+                if (setting.Id == 1)
                 {
                     GetDataContext.ContactTypeList[2].IsVisible = true;
                     if (Globals.mainWindow.gv17.moduleType == SPConfig.TConfig.ChangeConfig.Gv17.Gv17Type.Cwi)
                         GetDataContext.ContactTypeList[5].IsVisible = true;
                 }
-                if (o.Id == 2)
+                if (setting.Id == 2)
                 {
                     GetDataContext.ContactTypeList[3].IsVisible = true;
                     GetDataContext.ContactTypeList[5].IsVisible = true;
                 }
-                if (o.Id == 3)
+                if (setting.Id == 3)
                 {
                     GetDataContext.ContactTypeList[4].IsVisible = true;
                     GetDataContext.ContactTypeList[6].IsVisible = true;
@@ -192,15 +192,15 @@ namespace SPConfig.Gv17.UserControls
                     if (Globals.mainWindow.gv17.CheckIfFwOrBlVersionIsBigerOrEqualThan(Globals.mainWindow.gv17.CurrentFw, 2, 1))
                         GetDataContext.ContactTypeList[8].IsVisible = true;
                 }
-                if (o.Id == 4)
+                if (setting.Id == 4)
                 {
                     GetDataContext.ContactTypeList[7].IsVisible = true;
                 }
                 // Contacts 5 to 20 alternate: odd ids get entries 1 and 9, and even ids get entry
                 // 7.
-                if (o.Id > 4 && o.Id < 21)
+                if (setting.Id > 4 && setting.Id < 21)
                 {
-                    if(o.Id%2 == 1)
+                    if(setting.Id%2 == 1)
                     {
                         GetDataContext.ContactTypeList[1].IsVisible = true;
                         GetDataContext.ContactTypeList[9].IsVisible = true;
@@ -213,7 +213,7 @@ namespace SPConfig.Gv17.UserControls
                 int minValue = 0, visibleColumn = 0;
                 // ContactType is used as an index into ContactTypeList, so it must be within that
                 // list's range.
-                byte typeIo = GetDataContext.ContactTypeList[o.ContactType].IoByte;
+                byte typeIo = GetDataContext.ContactTypeList[setting.ContactType].IoByte;
 
                 // The visible TypeList entries form the window from minValue up to minValue +
                 // visibleColumn. For example, IoByte 1 on contact 7 gives minValue 1 and width 2,
@@ -227,7 +227,7 @@ namespace SPConfig.Gv17.UserControls
                 {
                     minValue = 1;
                     visibleColumn = 3;
-                    if (o.Id >= 5 && o.Id < 21) visibleColumn--;
+                    if (setting.Id >= 5 && setting.Id < 21) visibleColumn--;
 
                 }
                 else if (typeIo == 2)
@@ -250,7 +250,7 @@ namespace SPConfig.Gv17.UserControls
                 }
                 // For an output, only inputs that no contact already uses as Assoc or Confirm are
                 // offered.
-                if (o.isOutput())
+                if (setting.isOutput())
                 {
                     for (int i = 0; i < GetDataContext.GpioSettingsList.Count; i++)
                     {

@@ -35,10 +35,10 @@ namespace SPConfig.Gv17.UserControls
         /// </summary>
         private void MaskedTextBox_PreviewLostKeyboardFocus_1(object sender, KeyboardFocusChangedEventArgs e)
         {
-            MaskedTextBox cmb = (MaskedTextBox)sender;
-            cmb.Text = cmb.Text.Replace('_', '0');
+            MaskedTextBox maskedTextBox = (MaskedTextBox)sender;
+            maskedTextBox.Text = maskedTextBox.Text.Replace('_', '0');
 
-            string value = cmb.Text; //the time format : 08:00 - 22:00
+            string value = maskedTextBox.Text; //the time format : 08:00 - 22:00
 
             try
             {
@@ -47,12 +47,12 @@ namespace SPConfig.Gv17.UserControls
 
                 if (firstValue > 23)
                 {
-                    cmb.Text = "23" + cmb.Text.Substring(2);
+                    maskedTextBox.Text = "23" + maskedTextBox.Text.Substring(2);
                 }
 
                 if (lastValue > 59)
                 {
-                    cmb.Text = cmb.Text.Remove(3) + "59";
+                    maskedTextBox.Text = maskedTextBox.Text.Remove(3) + "59";
                 }
             }
             catch
